@@ -1,0 +1,18 @@
+using Lanravia;
+
+namespace Lanravia.PermissionsLogType
+{
+    /// <summary>
+    /// 自定义权限日志值;提示，本文档为自动生成
+    /// </summary>
+    [System.Serializable]
+    public class ArticleParamLog : IPermissionsLogType
+    {
+        public MyDictionary<string,string> RegistTo()
+        {
+            MyDictionary<string, string> dic = new MyDictionary<string, string>();
+            dic.Add(ArticleParamLogType.ArticleParamList.ToString(), "信息参数管理");
+            return dic;
+        }
+    }
+}
