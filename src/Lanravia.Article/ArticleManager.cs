@@ -127,7 +127,7 @@ namespace Lanravia.BLL
                     var services = GetExcelServices();
                     if (services != null && services.Count > 0)
                     {
-                        foreach (var item5 in services)
+                        foreach (var item5 in services.Where(m => m.WebChannelTypeId == webTypeId))
                         {
                             if (typeof(IArticleExcelExportService).IsInstanceOfType(item5))
                             {
@@ -179,7 +179,7 @@ namespace Lanravia.BLL
             return result;
         }
 
-        public static FormValidator GetFormValidator(bool isInsert, long webId, long webTypeId, long channelId, string groupName)
+        public static FormValidator GetFormValidator(bool isInsert, long webId, long webTypeId, long channelId, string groupName = "1")
         {
             return WebInfoChannelTypeManager.GetCacheGetFormValidator(isInsert, webId, webTypeId, channelId, groupName);
         }
@@ -1996,7 +1996,7 @@ namespace Lanravia.BLL
         /// 获取新增表单数据
         /// </summary>
         /// <returns></returns>
-        public static FormValidator GetExcelFormValidator<T>(long permissionId, long webId, long webTypeId, string groupName) where T : IArticleExcelService
+        public static FormValidator GetExcelFormValidator<T>(long permissionId, long webId, long webTypeId, string groupName = "1") where T : IArticleExcelService
         {
             var item = GetExcelServices()?.FirstOrDefault(m => typeof(T).IsInstanceOfType(m) && m.PermissionId == permissionId && m.WebChannelTypeId == webTypeId);
             if (item != null)

@@ -206,7 +206,7 @@ namespace Lanravia
             }
             string url2 = "";
             var authorityUrl = IPUrlHelper.GetAuthorityUrl().ToLower();
-            var yuMingList = Lanravia.BLL.WebInfoManager.GetYuMingList();
+            var yuMingList = Lanravia.WebInfoManager.GetYuMingList();
             if (yuMingList.ContainsKey(authorityUrl))
             {
                 var action = QueryAndExe(yuMingList[authorityUrl].Key, "");
@@ -215,7 +215,7 @@ namespace Lanravia
                     return action;
                 }
             }
-            var webConfig = Lanravia.BLL.WebConfigManager.GetConfigByCache();
+            var webConfig = Lanravia.WebConfigManager.GetConfigByCache();
             if (webConfig!=null&&!string.IsNullOrWhiteSpace(webConfig.DefaultPage))
             {
                 if (webConfig.DefaultPage.StartsWith("/")|| webConfig.DefaultPage.StartsWith("http://", StringComparison.OrdinalIgnoreCase)|| webConfig.DefaultPage.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
@@ -281,7 +281,7 @@ namespace Lanravia
                 var webInfoChannelType = Lanravia.BLL.WebInfoChannelTypeManager.GetModelbyCacheId(channel.WebInfoChannelTypeId);
                 if (webInfoChannelType != null)
                 {
-                    var rootWebInfo = Lanravia.BLL.WebInfoManager.GetModelbyCacheId(channel.WebInfoId);
+                    var rootWebInfo = Lanravia.WebInfoManager.GetModelbyCacheId(channel.WebInfoId);
                     if (webInfoChannelType.ControllerName.ToLower() == "web")
                     {
                         Lanravia.Models.PageValidateAttribute.SetWebInfo(rootWebInfo.ID);
@@ -600,7 +600,7 @@ namespace Lanravia
             var webConfig = WebConfigManager.GetConfigByCache();
             if (!string.IsNullOrWhiteSpace(chaingeContent.customUrl)&&!Lanravia.Models.WebInfoHelper.GetAuthorityUrl200(uxMode.http).ToLower().Contains(chaingeContent.customUrl.ToLower()) && webConfig.CustomUrlRedirectMode != Lanravia.Enum.CustomUrlRedirectMode.不重定向)
             {
-                return new RedirectResult(WebModel.GetWebUrl(chaingeContent.customUrl), webConfig.CustomUrlRedirectMode== Lanravia.Enum.CustomUrlRedirectMode.短效重定向);
+                return new RedirectResult(WebModel.GetWebUrl(chaingeContent.customUrl), webConfig.CustomUrlRedirectMode!= Lanravia.Enum.CustomUrlRedirectMode.短效重定向);
             }
             WebModel.articleId = chaingeContent.ID;
             chaingeContent.clicks =chaingeContent.clicks+1;
@@ -801,7 +801,7 @@ namespace Lanravia
             var webConfig = WebConfigManager.GetConfigByCache();
             if (!string.IsNullOrWhiteSpace(chaingeContent.customUrl) && !IPUrlHelper.GetCurrentPage().ToLower().Contains(chaingeContent.customUrl.ToLower()) && webConfig.CustomUrlRedirectMode != Lanravia.Enum.CustomUrlRedirectMode.不重定向)
             {
-                return new RedirectResult(WebModel.GetWebUrl(chaingeContent.customUrl), webConfig.CustomUrlRedirectMode == Lanravia.Enum.CustomUrlRedirectMode.短效重定向);
+                return new RedirectResult(WebModel.GetWebUrl(chaingeContent.customUrl), webConfig.CustomUrlRedirectMode != Lanravia.Enum.CustomUrlRedirectMode.短效重定向);
             }
             WebModel.articleId = chaingeContent.ID;
             chaingeContent.clicks = chaingeContent.clicks + 1;
@@ -856,7 +856,7 @@ namespace Lanravia
                 fileName += fileExtension2;
             }
             var contentType = GetContentType(attachmentURL);
-            return File(attachmentURL, contentType);
+            return File(attachmentURL, contentType, fileName);
         }
 
 
@@ -973,7 +973,7 @@ namespace Lanravia
           
             var channel =  Lanravia.BLL.ChannelManager.GetModelbyCacheId(channelId);
            
-            Models.WebInfoChannelType webInfoChannelType = null;
+            WebInfoChannelType webInfoChannelType = null;
             if (channel != null)
             {
                 webInfoChannelType = Lanravia.BLL.WebInfoChannelTypeManager.GetModelbyCacheId(channel.WebInfoChannelTypeId);
@@ -1426,7 +1426,7 @@ namespace Lanravia
             public static WebInfo GetCurrentWebInfo(long webId)
             {
                 var authorityUrl = IPUrlHelper.GetAuthorityUrl().ToLower();
-                var yuMingList = Lanravia.BLL.WebInfoManager.GetFilterYuMingList();
+                var yuMingList = Lanravia.WebInfoManager.GetFilterYuMingList();
                 if (yuMingList.ContainsKey(authorityUrl))
                 {
                     long webId2= yuMingList.GetValueOrDefault(authorityUrl).Key;
@@ -1564,7 +1564,7 @@ namespace Lanravia
             /// </summary>
             public string GetWebUrl(string url)
             {
-                return Lanravia.BLL.CommonMvc.GetWebUrl(CurrentWebInfo, "", url);
+                return Lanravia.CommonMvc.GetWebUrl(CurrentWebInfo, "", url);
             }
             /// <summary>
             /// 获取网站根路径
@@ -1573,7 +1573,7 @@ namespace Lanravia
             {
                 if (webInfo!=null)
                 {
-                    return Lanravia.BLL.CommonMvc.GetWebUrl(webInfo, "", url);
+                    return Lanravia.CommonMvc.GetWebUrl(webInfo, "", url);
                 }
                 return url;
             }
@@ -1602,7 +1602,7 @@ namespace Lanravia
             public static string GetStaticWebChildUrl(string url, long articleId, long channelId, string customUrl)
             {
                 var channel =  Lanravia.BLL.ChannelManager.GetModelbyCacheId(channelId);
-                var webInfo = BLL.WebInfoManager.GetModelbyCacheId(channel?.WebInfoId??0);
+                var webInfo = WebInfoManager.GetModelbyCacheId(channel?.WebInfoId??0);
                 if (string.IsNullOrWhiteSpace(customUrl))
                 {
                     return GetWebUrl(webInfo, url.Replace("{channelId}", "" + channelId).Replace("{articleId}", "" + articleId));

@@ -80,7 +80,7 @@ namespace Lanravia
         /// 获取表单验证
         /// </summary>
         /// <returns></returns>
-        public static UIContextBase.FormValidator GetFormValidator(long webId,string groupName)
+        public static UIContextBase.FormValidator GetFormValidator(long webId,string groupName = "1")
         { 
             UIContextBase.FormValidator v = UIContextBase.SimpleFormValidator("基本信息", Command + "GetFormValidator").SetGroup(groupName)
                 .AddFormValidatorItem(op => op.Creat("栏目类型", "WebInfoChannelTypeId", Lanravia.Enum.DoNetControl. 下拉选择).SetDefaultValue("").SetParam(GetWebInfoChannelType(webId)).SetOnShow("请选择栏目类型", "请选择栏目类型", "请选择栏目类型", null).SetInputValidator(new Lanravia.InputValidator(Lanravia.Enum.FormValidType. 字符串限制, "1", int.MaxValue.ToString(), "请选择栏目类型")))
@@ -373,7 +373,7 @@ namespace Lanravia
                     List<ArticleAboutConfig> models = new List<ArticleAboutConfig>();
                     foreach (var li in Cmodels)
                     {
-                        models.Add((ArticleAboutConfig)li.CopyToModel(new Lanravia.Models.ArticleAboutConfig()));
+                        models.Add((ArticleAboutConfig)li.CopyToModel(new ArticleAboutConfig()));
                     }
                     if (Lanravia.DAL.ArticleAboutConfigServices.InsertList(models))
                     {
@@ -528,7 +528,7 @@ namespace Lanravia
             List<Lanravia.Models.PermissionsMenu> models = new List<PermissionsMenu>();
             DateTime now = TimeHelper.Now;
             string ip = IPUrlHelper.GetIP();
-            IList<WebInfo> webList = WebInfoManager.GetAllList(0, li => li.CopyWebType != Lanravia.Enum.WebInfoCopyWebType. 按模版生成网站 && li.CopyWebInfoId == webId, null, false);
+            IList<WebInfo> webList = WebInfoManager.GetAllList(0, li => li.CopyWebType != CopyWebType. 按模版生成网站 && li.CopyWebInfoId == webId, null, false);
             if (webList != null)
             {
                 foreach (var web in webList)
@@ -658,7 +658,7 @@ namespace Lanravia
             DateTime now = TimeHelper.Now;
             string ip = IPUrlHelper.GetIP();
             List<ArticleAboutConfig> list = new List<ArticleAboutConfig> {
-                new Lanravia.Models.ArticleAboutConfig(){
+                new ArticleAboutConfig(){
 WebInfoChannelTypeId=webCtID,
 Name="channelId",
 Title="所属分类",
@@ -678,7 +678,7 @@ AddTime=now,
 AddIp=ip
 }
 
-,new Lanravia.Models.ArticleAboutConfig(){
+,new ArticleAboutConfig(){
 WebInfoChannelTypeId=webCtID,
 Name="title",
 Title="标题",
@@ -698,7 +698,7 @@ AddTime=now,
 AddIp=ip
 }
 
-,new Lanravia.Models.ArticleAboutConfig(){
+,new ArticleAboutConfig(){
 WebInfoChannelTypeId=webCtID,
 Name="seoTitle",
 Title="SEO标题",
@@ -718,7 +718,7 @@ AddTime=now,
 AddIp=ip
 }
 
-,new Lanravia.Models.ArticleAboutConfig(){
+,new ArticleAboutConfig(){
 WebInfoChannelTypeId=webCtID,
 Name="seoKeywords",
 Title="SEO关键词",
@@ -738,7 +738,7 @@ AddTime=now,
 AddIp=ip
 }
 
-,new Lanravia.Models.ArticleAboutConfig(){
+,new ArticleAboutConfig(){
 WebInfoChannelTypeId=webCtID,
 Name="seoDescription",
 Title="SEO描述",
@@ -758,7 +758,7 @@ AddTime=now,
 AddIp=ip
 }
 
-,new Lanravia.Models.ArticleAboutConfig(){
+,new ArticleAboutConfig(){
 WebInfoChannelTypeId=webCtID,
 Name="isShow",
 Title="状态",
@@ -778,7 +778,7 @@ AddTime=now,
 AddIp=ip
 }
 
-,new Lanravia.Models.ArticleAboutConfig(){
+,new ArticleAboutConfig(){
 WebInfoChannelTypeId=webCtID,
 Name="sortTime",
 Title="排序时间",
@@ -798,7 +798,7 @@ AddTime=now,
 AddIp=ip
 }
 
-,new Lanravia.Models.ArticleAboutConfig(){
+,new ArticleAboutConfig(){
 WebInfoChannelTypeId=webCtID,
 Name="image",
 Title="缩略图",
@@ -818,7 +818,7 @@ AddTime=now,
 AddIp=ip
 }
 
-,new Lanravia.Models.ArticleAboutConfig(){
+,new ArticleAboutConfig(){
 WebInfoChannelTypeId=webCtID,
 Name="comment",
 Title="内容",

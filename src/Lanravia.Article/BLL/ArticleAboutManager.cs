@@ -1,7 +1,7 @@
 using Lanravia.DAL;
 using Lanravia.Enum;
 using Lanravia.Models;
-using Lanravia.UIContextBase;
+using static Lanravia.UIContextBase;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,7 +28,7 @@ namespace Lanravia.BLL
         {
             var channelList = ArticleManager.GetChannelList(webId);
             var web = WebInfoManager.GetModelbyCacheId(webId);
-            FlexiGrid modelgrid = UIContextBase.UIContextBase.SimpleGrid("Article_ApiManager", Command + "List/" + webTypeId.ToString())
+            FlexiGrid modelgrid = UIContextBase.SimpleGrid("Article_ApiManager", Command + "List/" + webTypeId.ToString())
                 .SetUsePager(true)
 
                 .AddGridColumn(new GridColumn("ID", "ID", GridServiceFun.Creat<ArticleAbout>(delegate (Models.ArticleAbout m) { return m.ID; }), false, "left", 50, false, false, ""))
@@ -60,8 +60,8 @@ namespace Lanravia.BLL
                     new GridColumnButton("Article_ApiManager", GridColumnButtonType.AJAX_POST, "上移", "Edit_moveUp", GridServiceFun.Creat<Models.ArticleAbout>(delegate (Models.ArticleAbout m) { return true; }), "layui-btn-moveUp", Command + "Move/" + webTypeId));
             }
 
-            modelgrid.AddGridColumn(new GridColumn("添加时间", "lastTime", GridServiceFun.Creat<ArticleAbout>(delegate (ArticleAbout m) { return Lanravia.TimeHelper.FormatTime(m.addTime); }), false, "center", 120, false, false, ""))
-                .AddGridColumn(new GridColumn("添加IP", "lastIp", GridServiceFun.Creat<ArticleAbout>(delegate (ArticleAbout m) { return m.addIp; }), false, "center", 100, false, false, ""));
+            modelgrid.AddGridColumn(new GridColumn("添加时间", "addTime", GridServiceFun.Creat<ArticleAbout>(delegate (ArticleAbout m) { return Lanravia.TimeHelper.FormatTime(m.addTime); }), false, "center", 120, false, false, ""))
+                .AddGridColumn(new GridColumn("添加IP", "addIp", GridServiceFun.Creat<ArticleAbout>(delegate (ArticleAbout m) { return m.addIp; }), false, "center", 100, false, false, ""));
             modelgrid.AddGridColumn(new GridColumn("更新时间", "lastTime", GridServiceFun.Creat<ArticleAbout>(delegate (ArticleAbout m) { return Lanravia.TimeHelper.FormatTime(m.lastTime); }), false, "center", 120, false, false, ""))
                 .AddGridColumn(new GridColumn("更新IP", "lastIp", GridServiceFun.Creat<ArticleAbout>(delegate (ArticleAbout m) { return m.lastIp; }), false, "center", 100, false, false, ""));
 
@@ -106,7 +106,7 @@ namespace Lanravia.BLL
         /// <param name="groupName"></param>
         /// <param name="noId">不能重复的id</param>
         /// <returns></returns>
-        public static FormValidator GetFormValidator(bool isInsert, long webId, long webInfoChannelTypeId, string groupName, string noId = "")
+        public static FormValidator GetFormValidator(bool isInsert, long webId, long webInfoChannelTypeId, string groupName = "1", string noId = "")
         {
             return ArticleAboutConfigManager.GetFormValidator(isInsert, webId, webInfoChannelTypeId, groupName, noId);
         }

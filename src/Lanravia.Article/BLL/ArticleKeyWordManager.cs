@@ -6,6 +6,7 @@ using System.Web;
 using System.Web.Mvc;
 using System.Linq.Expressions;
 using Lanravia;
+using Lanravia.Models;
 
 namespace Lanravia.BLL
 {
@@ -82,7 +83,7 @@ namespace Lanravia.BLL
 
         #region 验证
 
-        public static UIContextBase.FormValidator GetFormValidator(string groupName)
+        public static UIContextBase.FormValidator GetFormValidator(string groupName = "1")
         {
             return UIContextBase.SimpleFormValidator("基本信息", "WebInfoGetInsertFormValidator").SetGroup(groupName)
                 .AddFormValidatorItem(delegate (UIContextBase.FormValidatorItem op)

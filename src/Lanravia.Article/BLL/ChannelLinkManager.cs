@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Lanravia.Models;
 using  Lanravia;
-using Lanravia.UIContextBase;
+using static Lanravia.UIContextBase;
 using Lanravia.DAL;
 using Lanravia.Enum;
 using Lanravia.MySystemData;
@@ -57,7 +57,7 @@ namespace Lanravia.BLL
             return myFlexiGrid;
         }
 
-        public static FormValidator GetFormValidator(bool isInsert, long webId, string groupName)
+        public static FormValidator GetFormValidator(bool isInsert, long webId, string groupName = "1")
         {
             FormValidator myFormValidator = ChannelLinkConfigManager.GetCreatFormValidator(isInsert, webId, groupName);
             return myFormValidator;

@@ -2,7 +2,6 @@ using Lanravia;
 using Lanravia.DAL;
 using Lanravia.Enum;
 using Lanravia.Models;
-using Lanravia.UploadHelper;
 using System;
 using System.Web;
 

@@ -6,7 +6,8 @@ using System.Web;
 using System.Linq.Expressions;
 using Lanravia;
 using Lanravia.DAL;
-using Lanravia.UIContextBase;
+using Lanravia.Models;
+using static Lanravia.UIContextBase;
 using Lanravia.Enum;
 using Lanravia.MySystemData;
 using System.Reflection;
@@ -65,7 +66,7 @@ namespace Lanravia.BLL
 
             var statusList = ChannelManager.GetStatusDictionary();
 
-            var grid = UIContextBase.UIContextBase.SimpleGrid("Article_ApiManager", Command + "List").SetUsePager(false)
+            var grid = UIContextBase.SimpleGrid("Article_ApiManager", Command + "List").SetUsePager(false)
             .AddGridColumn(new GridColumn("ID", "ID", GridServiceFun.Creat<Models.Channel>(m => m.ID), false, "left", 50, false, false, ""))
             .AddGridColumn(new GridColumn("栏目名称", "Title", GridServiceFun.Creat<Models.Channel>(m => GetPrefix(m.Leveled) + m.Title), false, "left", 200, false, false))
             .AddGridColumn(new GridColumn("副标题", "TitleSub", GridServiceFun.Creat<Models.Channel>(m => m.TitleSub), false, "left", 150, false, false))
@@ -92,7 +93,7 @@ namespace Lanravia.BLL
 
              .AddGridColumn(new GridColumn("底部导航", "IsFooterDisplay", GridServiceFun.Creat<Models.Channel>(m => displayList.Lanravia_GetOrDefault(m.IsFooterDisplay.ToString(), "")), false, "center", 70, false, false))
 
-                .AddGridColumn(new GridColumnSwitch("Article_ApiManager", "状态", "isShow", GridServiceFun.Creat<Models.Channel>(m => m.Status), Command + "Status", "", false, 60, false));
+                .AddGridColumn(new GridColumnSwitch("Article_ApiManager", "状态", "Status", GridServiceFun.Creat<Models.Channel>(m => m.Status), Command + "Status", "", false, 60, false));
 
             AuthorizeIdentity<Models.PermissionsAdmin> adminOp = AuthorizeIHelper.GetPrincipal<Models.PermissionsAdmin>();
             if (adminOp != null && adminOp.UserModel != null)
@@ -131,7 +132,7 @@ namespace Lanravia.BLL
         }
         #endregion
         #region 添加修改
-        public static FormValidator GetFormValidator(Boolean isInsert, long webId, string groupName, string noId)
+        public static FormValidator GetFormValidator(Boolean isInsert, long webId, string groupName = "1", string noId = "")
         {
             return GetCacheGetFormValidator(isInsert, webId, noId, groupName);
         }
@@ -142,7 +143,7 @@ namespace Lanravia.BLL
             if (resultModel == null)
             {
 
-                resultModel = UIContextBase.UIContextBase.SimpleFormValidator("基本信息", "ChannelCacheGetFormValidator_" + 0).SetGroup(groupName);
+                resultModel = UIContextBase.SimpleFormValidator("基本信息", "ChannelCacheGetFormValidator_" + 0).SetGroup(groupName);
 
                 IList<ChannelConfig> configList = ChannelConfigManager.GetCacheList(0);
                 if (configList != null)
@@ -193,7 +194,7 @@ namespace Lanravia.BLL
         {
 
 
-            var formValidator = UIContextBase.UIContextBase.SimpleFormValidator("基本信息", Command + "GetFormValidator")
+            var formValidator = UIContextBase.SimpleFormValidator("基本信息", Command + "GetFormValidator")
                 .SetGroup(groupName)
             .AddFormValidatorItem((op =>
             {
@@ -1512,7 +1513,7 @@ namespace Lanravia.BLL
             }
             return list;
         }
-        public static IList<Models.Channel> GetAllChildList(long webId, long lid, IList<long> noList, Boolean isMustDisplay = false, Boolean isMustStatus = false, IList<Models.Channel> list = null)
+        public static IList<Models.Channel> GetAllChildList(long webId = 0, long lid = 0, IList<long> noList = null, Boolean isMustDisplay = false, Boolean isMustStatus = false, IList<Models.Channel> list = null)
         {
             if (list == null)
             {
@@ -1612,7 +1613,7 @@ namespace Lanravia.BLL
 
         }
 
-        public static Dictionary<long, string> GetAllChildIDList(long webId, long lid, IList<long> noList, Boolean isMustDisplay = false, Boolean isMustStatus = false)
+        public static Dictionary<long, string> GetAllChildIDList(long webId, long lid = 0, IList<long> noList = null, Boolean isMustDisplay = false, Boolean isMustStatus = false)
         {
 
             if (noList == null)
@@ -1639,14 +1640,14 @@ namespace Lanravia.BLL
             }
             return list;
         }
-        public static Dictionary<long, string> GetAllChildIDUrlList(long webId, long lid, IList<long> noList, Boolean isMustDisplay = false, Boolean isMustStatus = false)
+        public static Dictionary<long, string> GetAllChildIDUrlList(long webId = 0, long lid = 0, IList<long> noList = null, Boolean isMustDisplay = false, Boolean isMustStatus = false)
         {
 
             if (noList == null)
             {
                 noList = new List<long>();
             }
-            Dictionary<long, string> list = CacheHelper.Get(Command + "_GetAllChildIDList_" + webId + "_" + lid + "_" + JsonHelper.ToJsonString(noList) + isMustDisplay + "_" + isMustStatus) as Dictionary<long, string>;
+            Dictionary<long, string> list = CacheHelper.Get(Command + "_GetAllChildIDUrlList_" + webId + "_" + lid + "_" + JsonHelper.ToJsonString(noList) + isMustDisplay + "_" + isMustStatus) as Dictionary<long, string>;
             if (list == null)
             {
                 list = new Dictionary<long, string>();
@@ -1660,7 +1661,7 @@ namespace Lanravia.BLL
                 }
                 if (list != null)
                 {
-                    CacheHelper.Set(Command + "_GetAllChildIDList_" + webId + "_" + lid + "_" + JsonHelper.ToJsonString(noList) + isMustDisplay + "_" + isMustStatus, list, new TimeSpan(365, 0, 0, 0));
+                    CacheHelper.Set(Command + "_GetAllChildIDUrlList_" + webId + "_" + lid + "_" + JsonHelper.ToJsonString(noList) + isMustDisplay + "_" + isMustStatus, list, new TimeSpan(365, 0, 0, 0));
                 }
                 return list;
             }
@@ -1668,7 +1669,7 @@ namespace Lanravia.BLL
 
         }
 
-        public static Dictionary<long, Models.Channel> GetAllIDTitleByType(long webId, long channelTypeId, IList<long> noList, Boolean isMustDisplay = false, Boolean isMustStatus = false)
+        public static Dictionary<long, Models.Channel> GetAllIDTitleByType(long webId, long channelTypeId, IList<long> noList = null, Boolean isMustDisplay = false, Boolean isMustStatus = false)
         {
             if (noList == null)
             {
@@ -1765,7 +1766,7 @@ namespace Lanravia.BLL
             var displayList = GetDisplayDictionary();
 
             var statusList = ChannelManager.GetStatusDictionary();
-            var grid = UIContextBase.UIContextBase.SimpleGrid("Article_ApiManager", Command + "List/" + webInfoChannelTypeId).SetUsePager(false)
+            var grid = UIContextBase.SimpleGrid("Article_ApiManager", Command + "List/" + webInfoChannelTypeId).SetUsePager(false)
             .AddGridColumn(new GridColumn("ID", "ID", GridServiceFun.Creat<Models.Channel>(m => m.ID), false, "left", 50, false, false))
              .AddGridColumn(new GridColumn("上级栏目", "ParentId", GridServiceFun.Creat<Models.Channel>(m => channelList.GetStringValue(m.ParentId)), false, "left", 150, false, false))
             .AddGridColumn(new GridColumn("名称", "Title", GridServiceFun.Creat<Models.Channel>(m => m.Title), false, "left", 200, false, false))
@@ -1817,7 +1818,7 @@ namespace Lanravia.BLL
         }
 
         #region 添加修改
-        public static FormValidator GetSubFormValidator(Boolean isInsert, long webId, long webInfoChannelTypeId, string groupName, string noId)
+        public static FormValidator GetSubFormValidator(Boolean isInsert, long webId, long webInfoChannelTypeId, string groupName = "1", string noId = "")
         {
             return GetSubCacheGetFormValidator(isInsert, webId, webInfoChannelTypeId, noId, groupName);
         }
@@ -1828,7 +1829,7 @@ namespace Lanravia.BLL
             if (resultModel == null)
             {
 
-                resultModel = UIContextBase.UIContextBase.SimpleFormValidator("基本信息", "ChannelGetSubCacheGetFormValidator_" + webInfoChannelTypeId).SetGroup(groupName);
+                resultModel = UIContextBase.SimpleFormValidator("基本信息", "ChannelGetSubCacheGetFormValidator_" + webInfoChannelTypeId).SetGroup(groupName);
 
                 IList<ChannelConfig> configList = ChannelConfigManager.GetCacheList(webInfoChannelTypeId);
                 if (configList != null && configList.Count > 0)

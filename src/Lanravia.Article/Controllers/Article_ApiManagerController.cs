@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Web;
 using System.Web.Http;
-using UIContextBase;
+using static Lanravia.UIContextBase;
 
 namespace Lanravia.Controllers
 {

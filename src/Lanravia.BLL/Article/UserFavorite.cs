@@ -1,5 +1,5 @@
 using Lanravia.Models;
-using Lanravia.UIContextBase;
+using static Lanravia.UIContextBase;
 using Lanravia.BLL;
 using Lanravia.DAL;
 using Lanravia.Enum;
@@ -23,7 +23,7 @@ namespace Lanravia.BLL
         {
             UploadHelper.GetUploadList();
 
-            FlexiGrid grid = UIContextBase.UIContextBase.SimpleGrid("Article_ApiManager", Command + "List");
+            FlexiGrid grid = UIContextBase.SimpleGrid("Article_ApiManager", Command + "List");
             grid.SetUsePager(true).AddGridColumn(new GridColumn("ID", "ID", GridServiceFun.Creat<UserFavorite>(m => m.ID), false, "left", 50, false))
             .AddGridColumn(new GridColumn("用户ID", "UserId", GridServiceFun.Creat<UserFavorite>(m => m.UserId), false, "left", 100))
             .AddGridColumn(new GridColumn("缩略图", "Image", GridServiceFun.Creat<UserFavorite>(m => LinkHelper.GetImage("followtips", m.Image, m.Image, 56, 16)), false, "center", 60))

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data.Entity;
 using Lanravia.MySystemData;
 using Lanravia.Models;
-using Lanravia.Common;
 
 
 namespace Lanravia.DAL

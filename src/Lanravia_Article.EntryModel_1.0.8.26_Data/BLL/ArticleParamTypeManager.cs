@@ -68,7 +68,7 @@ namespace Lanravia.BLL
         #endregion
 
         #region  生成表单验证
-        public static UIContextBase.FormValidator GetFormValidator(string groupName)
+        public static UIContextBase.FormValidator GetFormValidator(string groupName = "1")
         {
             UIContextBase.FormValidator formValidator = Lanravia.UIContextBase.SimpleFormValidator("基本信息", Command + "GetFormValidator")
                  .SetGroup(groupName)

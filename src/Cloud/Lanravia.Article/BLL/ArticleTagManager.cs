@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Data;
+using Lanravia.Models;
 
 namespace Lanravia.BLL
 {
@@ -96,7 +97,7 @@ namespace Lanravia.BLL
         /// 获取添加表单
         /// </summary>
         /// <returns></returns>
-        public static UIContextBase.FormValidator GetFormValidator(string groupName)
+        public static UIContextBase.FormValidator GetFormValidator(string groupName = "1")
         {
             var form = UIContextBase.SimpleFormValidator("基本信息", "WebInfoGetInsertFormValidator")
                 .SetGroup(groupName)

@@ -8,7 +8,7 @@ using Lanravia.Models;
 using Lanravia.Enum;
 namespace Lanravia.BLL
 {
-	public class ArticleExcelImportService36 : IArticleExcelImportService
+	public partial class ArticleExcelImportService36 : IArticleExcelExportService
 	{
 		public override long WebChannelTypeId => 10086;
 		public override void ExcelExportData(Expression<Func<Article, bool>> exp, long webInfoId, bool isHastitle)
@@ -96,7 +96,7 @@ namespace Lanravia.BLL
 			ExcelHelper.ExcelXLSOut(dt, name, isHastitle);
 		}
 		#region 数据转换数据表转换为 文案对象集合
-		public override ResultModel ConvertImportData(DataTable dt, bool isHastitle, long webInfoId, long channelId, PermissionsAdmin admin, out List<Article> rtlist)
+		public ResultModel ConvertImportData(DataTable dt, bool isHastitle, long webInfoId, long channelId, PermissionsAdmin admin, out List<Article> rtlist)
 		{
 			rtlist = new List<Article>();
 			ResultModel result = new ResultModel(nameof(ArticleExcelImportService36));

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using Lanravia.Attibute;
 using Lanravia.Enum;
+using Lanravia.Models;
 
 namespace Lanravia
 {
@@ -22,7 +23,7 @@ namespace Lanravia
             var dlist = UI.GetDoNetControlList();
             UIContextBase.FlexiGrid grid = UIContextBase.SimpleGrid("Article_ApiManager", Command + "List").SetUsePager(true)
                 .AddGridColumn(new GridColumn("ID", "ID", GridServiceFun.Creat<ChannelLinkConfig>(delegate (ChannelLinkConfig m) { return m.ID; }), false, "left", 50))
-                 .AddGridColumn(new GridColumn("网站目录", "WebInfoChannelTypeId", GridServiceFun.Creat<ChannelLinkConfig>(delegate (ChannelLinkConfig m) { return webinfoList.GetStringValue(m.WebInfoID.ToString() ?? "", "默认网站目录"); }), false, "left", 100))
+                 .AddGridColumn(new GridColumn("网站目录", "WebInfoID", GridServiceFun.Creat<ChannelLinkConfig>(delegate (ChannelLinkConfig m) { return webinfoList.GetStringValue(m.WebInfoID.ToString() ?? "", "默认网站目录"); }), false, "left", 100))
                 .AddGridColumn(new GridColumn("标题", "Title", GridServiceFun.Creat<ChannelLinkConfig>(delegate (ChannelLinkConfig m) { return m.Title; }), false, "left", 100))
                 .AddGridColumn(new GridColumn("名称", "Name", GridServiceFun.Creat<ChannelLinkConfig>(delegate (ChannelLinkConfig m) { return m.Name; }), false, "left", 100))
                 .AddGridColumn(new GridColumn("必填", "IsRequired", GridServiceFun.Creat<ChannelLinkConfig>(delegate (ChannelLinkConfig m) { return m.IsRequired ? "必填" : ""; }), false, "left", 50))
@@ -59,7 +60,7 @@ namespace Lanravia
 
             return grid;
         }
-        public static UIContextBase.FormValidator GetFormValidator(string groupName)
+        public static UIContextBase.FormValidator GetFormValidator(string groupName = "1")
         {
             return UIContextBase.SimpleFormValidator("基本信息", "ChannelLinkConfigGetFormValidator").SetGroup(groupName).AddFormValidatorItem(op =>
                 {

@@ -27,7 +27,7 @@ namespace Lanravia.BLL
                       .AddGridColumn(new GridColumn("ID", "ID", GridServiceFun.Creat<ArticleParam>((m) => { return m.ID; })))
                        .AddGridColumn(new GridColumn("分类", "ArticleParamTypeId", GridServiceFun.Creat<ArticleParam>((m) => { return channelList.Lanravia_GetOrDefault(m.ArticleParamTypeId.ToString(), ""); }), align: "center", width: 100))
                        .AddGridColumn(new GridColumn("名称", "Title", GridServiceFun.Creat<ArticleParam>((m) => { return m.Title; }), align: "left", width: 200))
-                       .AddGridColumn(new GridColumn("图片", "img", GridServiceFun.Creat<ArticleParam>((m) => { return LinkHelper.GetImage("followtips", m.Image, m.Image, 56, 16, ""); }), align: "center", width: 60))
+                       .AddGridColumn(new GridColumn("图片", "Image", GridServiceFun.Creat<ArticleParam>((m) => { return LinkHelper.GetImage("followtips", m.Image, m.Image, 56, 16, ""); }), align: "center", width: 60))
                        .AddGridColumn(new GridColumn("值", "Value", GridServiceFun.Creat<ArticleParam>((m) => { return m.Value; }), align: "center", width: 50))
                        .AddGridColumn(new GridColumn("排序时间", "SortTime", GridServiceFun.Creat<ArticleParam>((m) => { return m.SortTime.FormatTime(); }), align: "center", width: 120));
 

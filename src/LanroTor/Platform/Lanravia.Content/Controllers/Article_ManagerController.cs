@@ -10,7 +10,7 @@ using System.Linq;
 using System.Text;
 using System.Web;
 using System.Web.Mvc;
-using UIContextBase;
+using static Lanravia.UIContextBase;
 
 namespace Lanravia.Controllers
 {

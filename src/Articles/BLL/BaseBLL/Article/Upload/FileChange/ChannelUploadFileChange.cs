@@ -1,6 +1,5 @@
 using Lanravia.Enum;
 using Lanravia.Models;
-using Lanravia.UploadHelper;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +15,7 @@ namespace Lanravia.BLL
         /// 更换
         /// </summary>
         /// <returns></returns>
-        public override (long successCount, long failCount) Change()
+        public override (long success, long error) Change()
         {
             #region 初始化
             long successCount = 0;
@@ -208,8 +207,8 @@ namespace Lanravia.BLL
                                             model.Set(config.Name, changeRes.html);
 
                                             hasChange = true;
-                                            successCount += changeRes.successCount;
-                                            failCount += changeRes.failCount;
+                                            successCount += changeRes.success;
+                                            failCount += changeRes.error;
                                         }
                                         break;
                                     case DoNetControl.图文列表:
