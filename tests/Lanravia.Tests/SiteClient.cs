@@ -48,3 +48,6 @@ namespace Lanravia.Tests
         public void Dispose() => Http.Dispose();
     }
 }
+
+// 测试共用一个运行中的网站和数据库：不并行
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
