@@ -35,6 +35,18 @@ namespace Lanravia
             }
         }
 
+        // 找不到控制器或方法（HttpException 404）时就地以 404 页应答：Mono 的 customErrors 只会 302 转向（无会话的请求仍由它转向，404 页的 PageError 要用会话）
+        protected void Application_Error(object sender, EventArgs e)
+        {
+            if (Context.Session == null || (Server.GetLastError() as HttpException)?.GetHttpCode() != 404) return;
+            Server.ClearError();
+            Response.Clear();
+            var routeData = new RouteData();
+            routeData.Values["controller"] = "Error";
+            routeData.Values["action"] = nameof(ErrorController.NotFound);
+            ((System.Web.Mvc.IController)new ErrorController()).Execute(new RequestContext(new HttpContextWrapper(Context), routeData));
+        }
+
         protected void Application_End(object sender, EventArgs e)
         {
             foreach (var item in globalRegisters)
