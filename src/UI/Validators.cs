@@ -44,8 +44,8 @@ namespace Lanravia
             value = value ?? "";
             if (value.Length == 0)
             {
-                // 空值:必填或最小长度大于0时不通过
-                return !isRequired && (IsNumber() || ToDecimal(min, 0) <= 0);
+                // 空值:数值类型必填时不通过;长度类型最小长度大于0时不通过(可留空的项也传 isRequired=true,如 SEO标题 0-500)
+                return IsNumber() ? !isRequired : ToDecimal(min, 0) <= 0;
             }
             if (IsNumber())
             {
