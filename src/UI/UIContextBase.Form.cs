@@ -82,7 +82,7 @@ namespace Lanravia
             }
 
             /// <summary>
-            /// 验证模型,返回第一个不通过的项的提示;修改时(isInsert=false)不验证禁用项
+            /// 验证模型,返回第一个不通过的项的提示;禁用项页面不提交,不验证(如修改信息参数时的唯一值)
             /// </summary>
             public ResultModel Check(object model, bool isInsert = true)
             {
@@ -90,7 +90,7 @@ namespace Lanravia
                 foreach (var item in formValidatorArray)
                 {
                     var property = model?.GetType().GetProperty(item.name);
-                    if (property == null || (item.disable && !isInsert) || (item.inputValidator == null && item.regexValidator == null))
+                    if (property == null || item.disable || (item.inputValidator == null && item.regexValidator == null))
                     {
                         continue;
                     }
