@@ -581,7 +581,7 @@ if (DAL.ArticleKeyWordServices.Update(oldModel))
                             else
                                 newresult += model.Key;
                         }
-                    } while (indexkey < count.Length && indexkey > -1);
+                    } while (indexkey > -1);
                     result = newresult + count;
                 }
             }
