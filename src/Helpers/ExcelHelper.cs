@@ -66,7 +66,7 @@ namespace Lanravia
         }
 
         /// <summary>
-        /// 读取上传的 Excel，返回工作簿及第一个工作表的数据（isHasTitle 时第一行为列名，否则列名为 Column1、Column2…；值为文本）
+        /// 读取上传的 Excel，返回工作簿及第一个工作表的数据（isHasTitle 时第一行为列名，否则列名为 Column1、Column2…；值为文本；工作表为空时 dt 为 null）
         /// </summary>
         public static ResultModel<(IWorkbook workbook, DataTable dt)> ExcelInHasImage(string filePath, bool isHasTitle)
         {
@@ -77,10 +77,11 @@ namespace Lanravia
             {
                 return result;
             }
-            var dt = new DataTable();
+            DataTable dt = null;
             ISheet sheet = read.content.NumberOfSheets > 0 ? read.content.GetSheetAt(0) : null;
             if (sheet != null && sheet.PhysicalNumberOfRows > 0)
             {
+                dt = new DataTable();
                 int firstRow = sheet.FirstRowNum;
                 int columnCount = Enumerable.Range(firstRow, sheet.LastRowNum - firstRow + 1).Max(i => (int?)sheet.GetRow(i)?.LastCellNum ?? 0);
                 IRow titleRow = isHasTitle ? sheet.GetRow(firstRow) : null;
