@@ -84,6 +84,27 @@ namespace EntityFramework.MySql
                 }
                 sql = sql.Substring(0, m.Index) + "SELECT " + m.Groups[1].Value + sql.Substring(start, i - start) + " LIMIT " + m.Groups[2].Value + sql.Substring(i);
             }
+            //CHARINDEX(a + b, s) 改为 LOCATE(CONCAT(a, b), s)（Contains 的参数为拼接的字符串时；MariaDB 的 + 是数值加法）
+            for (int at = sql.IndexOf("CHARINDEX("); at > -1; at = sql.IndexOf("CHARINDEX(", at))
+            {
+                var parts = new System.Collections.Generic.List<string>();
+                int start = at + "CHARINDEX(".Length, i = start, depth = 0;
+                inString = false;
+                for (; i < sql.Length; i++)
+                {
+                    char c = sql[i];
+                    if (c == '\'') inString = !inString;
+                    else if (!inString && c == '(') depth++;
+                    else if (!inString && c == ')') depth--;
+                    else if (!inString && depth == 0 && (c == ',' || c == '+'))
+                    {
+                        parts.Add(sql.Substring(start, i - start).Trim());
+                        start = i + 1;
+                        if (c == ',') break;
+                    }
+                }
+                sql = sql.Substring(0, at) + "LOCATE(" + (parts.Count > 1 ? "CONCAT(" + string.Join(", ", parts) + ")" : parts[0]) + "," + sql.Substring(i + 1);
+            }
             return sql;
         }
     }
