@@ -1714,7 +1714,7 @@ namespace Lanravia.BLL
         public static Article GetNextModel(Article model)
         {
             if (model == null) { return null; }
-            IList<Article> list = GetAllList(1, li => li.channelId == model.channelId && li.isShow == true && li.ID != model.ID && (li.sortTime > model.sortTime || (li.sortTime == model.sortTime && li.ID > model.ID)), linqOrder: new Dictionary<Expression<Func<Article, object>>, bool>() { { m => m.isTop, true }, { m => m.sortTime, true }, { m => m.ID, true } });
+            IList<Article> list = GetAllList(0, li => li.channelId == model.channelId && li.isShow == true && li.ID != model.ID && (li.sortTime > model.sortTime || (li.sortTime == model.sortTime && li.ID > model.ID)), linqOrder: new Dictionary<Expression<Func<Article, object>>, bool>() { { m => m.isTop, true }, { m => m.sortTime, true }, { m => m.ID, true } });
             if (list != null && list.Count > 0)
             {
                 return list[list.Count - 1];
