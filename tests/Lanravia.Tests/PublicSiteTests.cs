@@ -43,10 +43,10 @@ namespace Lanravia.Tests
         /// <summary>
         /// 添加信息（列表类型的字段）
         /// </summary>
-        private static async Task AddArticle(SiteClient site, long type, long channelId, string title, string sortTime = "2026-01-01", string customUrl = "", string url = null, bool isShow = true)
+        private static async Task AddArticle(SiteClient site, long type, long channelId, string title, string sortTime = "2026-01-01", string customUrl = "", string url = null, bool isShow = true, string tags = "")
         {
             var fields = new Dictionary<string, string> {
-                { "channelId", channelId.ToString() }, { "title", title }, { "titleSub", "" }, { "image", "" }, { "profile", "" }, { "customUrl", customUrl },
+                { "channelId", channelId.ToString() }, { "title", title }, { "titleSub", "" }, { "image", "" }, { "profile", "" }, { "customUrl", customUrl }, { "Tags", tags },
                 { "comment", "<p>正文" + title + "</p>" }, { "seoTitle", "" }, { "seoKeywords", "" }, { "seoDescription", "" },
                 { "sortTime", sortTime }, { "isShow", isShow.ToString() }, { "isTop", "false" } };
             if (url != null)
@@ -198,7 +198,7 @@ namespace Lanravia.Tests
         }
 
         [Fact]
-        public async Task TagListAndDetailCountClicks()
+        public async Task TagListAndDetailShowTaggedArticlesAndCountClicks()
         {
             using (var site = await SignedIn())
             {
@@ -211,8 +211,13 @@ namespace Lanravia.Tests
                 string list = await site.GetString("tags-" + key + ".html?keyText=" + key);
                 string url = LinkOf(list, "标签" + key);
                 Assert.StartsWith("/tags-" + key + "/", url);
+                long channelId = await AddChannel(site, List, "tagged-" + key + ".html", "tagged-" + key + "/{articleId}.html");
+                await AddArticle(site, List, channelId, "有标签" + key, tags: Regex.Match(url, "(\\d+)\\.html").Groups[1].Value);
+                string article = await site.GetString(LinkOf(await site.GetString("tagged-" + key + ".html"), "有标签" + key));
+                Assert.Matches("<a href=\"[^\"]+\">标签" + key + "<", article);
                 string html = await site.GetString(url);
                 Assert.Contains("说明" + key, html);
+                Assert.Contains("有标签" + key + "<", html);
                 int clicks = int.Parse(Regex.Match(html, "浏览：(\\d+)").Groups[1].Value);
                 Assert.Contains("浏览：" + (clicks + 1), await site.GetString(url));
             }
