@@ -36,9 +36,10 @@ namespace Lanravia.MySystemData
         }
 
         /// <summary>
-        /// 数据库连接字符串（配置文件 connectionStrings 中名为 Lanravia 的项）
+        /// 数据库连接字符串：环境变量 LANRAVIA_DB（run.sh 按 DB_PORT 设置）优先，否则配置文件 connectionStrings 中名为 Lanravia 的项
+        /// （Mono 在进程内用到 HttpRuntime 后，ConfigurationManager 改读网站配置，测试进程就读不到 App.config）
         /// </summary>
-        public static string ConnectionString => ConfigurationManager.ConnectionStrings["Lanravia"]?.ConnectionString;
+        public static string ConnectionString => Environment.GetEnvironmentVariable("LANRAVIA_DB") ?? ConfigurationManager.ConnectionStrings["Lanravia"]?.ConnectionString;
 
         /// <summary>
         /// 编译后的 EF 模型
