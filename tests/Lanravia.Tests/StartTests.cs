@@ -35,7 +35,7 @@ namespace Lanravia.Tests
         }
 
         /// <summary>
-        /// 后台新建的栏目，其地址即刻由路由交给 WebController（不是 404）
+        /// 后台新建的栏目，其地址即刻由路由交给 WebController 的列表页
         /// </summary>
         [Fact]
         public async Task ChannelUrlReachesWebController()
@@ -50,7 +50,9 @@ namespace Lanravia.Tests
                     { "Title", "栏目" + url }, { "Url", url }, { "WebInfoChannelTypeId", "3" }, { "IsPage", "False" }, { "Status", "True" }, { "IsDisplay", "True" },
                 });
                 Assert.Contains("\"success\":true", await added.Content.ReadAsStringAsync());
-                Assert.NotEqual(HttpStatusCode.NotFound, (await site.Get(url)).StatusCode);
+                var page = await site.Get(url);
+                Assert.Equal(HttpStatusCode.OK, page.StatusCode);
+                Assert.Contains("<h1>栏目" + url + "</h1>", await page.Content.ReadAsStringAsync());
             }
         }
 
