@@ -1,9 +1,11 @@
 using Lanravia.Enum;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Web;
 using static Lanravia.UIContextBase;
@@ -246,7 +248,7 @@ namespace Lanravia
             var result = new List<Tuple<string, string, bool>>();
             if (param is string json)
             {
-                param = FromJson<Dictionary<string, string>>(json);
+                param = json.TrimEnd().EndsWith(")") ? CallParam(json.Trim()) : FromJson<Dictionary<string, string>>(json);
             }
             if (param is IDictionary dictionary)
             {
@@ -265,6 +267,20 @@ namespace Lanravia
                 result.Add(Tuple.Create("False", "否", false));
             }
             return result;
+        }
+
+        /// <summary>
+        /// 字段配置的选项方法 "命名空间.类.静态方法(参数,...)"(参数为JSON值，如 1,"",true)：调用并返回结果，找不到时为null
+        /// </summary>
+        static object CallParam(string call)
+        {
+            int open = call.IndexOf('(');
+            int dot = open < 0 ? -1 : call.LastIndexOf('.', open);
+            var args = dot < 0 ? null : FromJson<JArray>("[" + call.Substring(open + 1, call.Length - open - 2) + "]");
+            var type = args == null ? null : AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(call.Substring(0, dot))).FirstOrDefault(t => t != null);
+            var method = type?.GetMethods(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(m => m.Name == call.Substring(dot + 1, open - dot - 1)
+                && m.GetParameters().Length >= args.Count && m.GetParameters().Skip(args.Count).All(p => p.IsOptional));
+            return method?.Invoke(null, method.GetParameters().Select((p, i) => i < args.Count ? args[i].ToObject(p.ParameterType) : p.DefaultValue).ToArray());
         }
 
         /// <summary>
