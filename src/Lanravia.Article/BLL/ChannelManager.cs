@@ -2106,7 +2106,8 @@ namespace Lanravia.BLL
                 linqWhere = linqWhere.And(li => li.WebInfoId == webId && idlist.Contains(li.ID));
                 if (webInfoChannelTypeId > 0)
                 {
-                    linqWhere = linqWhere.And(li => idlist.Contains(li.ParentId));
+                    var typeIdList = GetChannelByType(webInfoChannelTypeId);
+                    linqWhere = linqWhere.And(li => typeIdList.Contains(li.ParentId));
                 }
                 var model = GetAllList(0, linqWhere);
                 if (model == null || model.Count == 0)
