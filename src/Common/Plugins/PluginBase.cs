@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Web.Http;
+using System.Web.Http.Controllers;
 using System.Web.Http.Filters;
 
 namespace Lanravia
@@ -113,9 +114,10 @@ namespace Lanravia
     }
 
     /// <summary>
-    /// ajax下拉选择接口的基类，实现类为Web API控制器，由WebApiConfig按GetRegUrl()注册路由
+    /// ajax下拉选择接口的基类，实现类为Web API控制器，由WebApiConfig按GetRegUrl()注册路由(路由的siteRootID由MyApiController转为webId)
     /// </summary>
-    public abstract class IChosenSelectAjaxHelper : ApiController
+    [ChosenSelectAjaxBinding]
+    public abstract class IChosenSelectAjaxHelper : MyApiController
     {
         /// <summary>
         /// 附加参数（接口地址?后的部分）
@@ -166,6 +168,17 @@ namespace Lanravia
         /// </summary>
         [NonAction]
         public abstract IList<ChosenSelectAjaxModel> GetTitleSelectedList(string IdList);
+    }
+
+    /// <summary>
+    /// ajax下拉选择接口为GET请求：已选中数据selected从查询字符串绑定
+    /// </summary>
+    public class ChosenSelectAjaxBindingAttribute : Attribute, IControllerConfiguration
+    {
+        public void Initialize(HttpControllerSettings controllerSettings, HttpControllerDescriptor controllerDescriptor)
+        {
+            controllerSettings.ParameterBindingRules.Insert(0, typeof(IList<ChosenSelectAjaxModel>), p => p.BindWithAttribute(new FromUriAttribute()));
+        }
     }
 
     /// <summary>
