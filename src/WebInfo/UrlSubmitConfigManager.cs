@@ -12,9 +12,9 @@ namespace Lanravia.BLL
     public class UrlSubmitConfigManager
     {
         /// <summary>
-        /// 推送接口地址，Web.config appSettings "UrlSubmitApi"
+        /// 推送接口地址，Web.config appSettings "UrlSubmitApi"，否则为网址推送替身(端口取环境变量 URLSUBMIT_PORT，默认8090)
         /// </summary>
-        public static string ApiUrl => System.Web.Configuration.WebConfigurationManager.AppSettings["UrlSubmitApi"] ?? "http://127.0.0.1:8090/urls";
+        public static string ApiUrl => System.Web.Configuration.WebConfigurationManager.AppSettings["UrlSubmitApi"] ?? "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("URLSUBMIT_PORT") ?? "8090") + "/urls";
 
         /// <summary>
         /// 推送地址
