@@ -83,8 +83,6 @@ start_urlsubmit() {
 }
 
 start_web() {
-    # Web.config 的连接字符串端口跟随 DB_PORT
-    sed -i -E "/name=\"Lanravia\"/s/Port=[0-9]+/Port=$DB_PORT/" src/Web.config
     fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:"$FASTCGI_PORT" \
         /logfile="$RUN/fastcgi.log" /loglevels=Standard >"$RUN/fastcgi.out" 2>&1 &
     PIDS+=($!)
@@ -108,6 +106,8 @@ http {
     server {
         listen 127.0.0.1:$LANRAVIA_PORT;
         root $ROOT/src;
+        # 与 ASP.NET 一样不对外提供 bin、App_Data
+        location ~* ^/(bin|App_Data)/ { return 404; }
         location / {
             include /etc/nginx/fastcgi_params;
             fastcgi_param PATH_INFO "";
