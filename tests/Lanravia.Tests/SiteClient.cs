@@ -5,6 +5,9 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 
+// 测试共用一个运行中的网站和数据库：不并行
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Lanravia.Tests
 {
     /// <summary>
@@ -48,6 +51,3 @@ namespace Lanravia.Tests
         public void Dispose() => Http.Dispose();
     }
 }
-
-// 测试共用一个运行中的网站和数据库：不并行
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
