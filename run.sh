@@ -157,6 +157,8 @@ start)
     ;;
 test)
     up
+    # 测试进程内直接调用数据服务，读测试的配置文件：端口同样跟随 DB_PORT
+    sed -i -E "/name=\"Lanravia\"/s/Port=[0-9]+/Port=$DB_PORT/" tests/Lanravia.Tests/bin/*/net48/Lanravia.Tests.dll.config
     rc=0
     dotnet test tests/Lanravia.Tests --no-build 2>&1 | tee "$RUN/test.log" || rc=$?
     # 通用结束行：N passed, N failed, N skipped

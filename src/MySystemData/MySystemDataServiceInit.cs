@@ -36,9 +36,10 @@ namespace Lanravia.MySystemData
         }
 
         /// <summary>
-        /// 数据库连接字符串（配置文件 connectionStrings 中名为 Lanravia 的项）
+        /// 数据库连接字符串（配置文件 connectionStrings 中名为 Lanravia 的项），首次使用时读取一次：
+        /// 在网站以外的进程（测试）中，Mono 的 System.Web 初始化后换掉配置系统，之后读不到该进程的配置文件
         /// </summary>
-        public static string ConnectionString => ConfigurationManager.ConnectionStrings["Lanravia"]?.ConnectionString;
+        public static string ConnectionString { get; } = ConfigurationManager.ConnectionStrings["Lanravia"]?.ConnectionString;
 
         /// <summary>
         /// 编译后的 EF 模型
