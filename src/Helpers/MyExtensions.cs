@@ -151,7 +151,7 @@ namespace Lanravia
         #region 集合
 
         /// <summary>
-        /// 追加多项（items 为 null 时忽略）
+        /// 追加多项（items 为 null 时忽略；已在列表中的项不重复追加，递归时可传入并返回同一列表）
         /// </summary>
         public static void Lanravia_AddRange<T>(this IList<T> list, IEnumerable<T> items)
         {
@@ -161,7 +161,10 @@ namespace Lanravia
             }
             foreach (T item in items.ToList())
             {
-                list.Add(item);
+                if (!list.Contains(item))
+                {
+                    list.Add(item);
+                }
             }
         }
 
