@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Lanravia.BLL;
 using Lanravia.DAL;
@@ -79,5 +80,52 @@ namespace Lanravia.Tests
             Assert.Equal(0, ChannelLinkConfigServices.GetCount(m => m.WebInfoID == attributeWeb.ID));
         }
 
+        /// <summary>
+        /// 新的上传存储（云存储）
+        /// </summary>
+        private class CloudUpload : FileUploadProvider
+        {
+            public override string Domain => "https://cdn.example.com";
+
+            public override string GetRootUrl() => Domain + "/upload/";
+
+            public override string Save(Stream stream, string fileName) => null;
+        }
+
+        /// <summary>
+        /// 上传存储换为云存储：上传存储模块设新存储后调用全部 UploadFileChange，信息、标签、栏目链接、栏目中本地上传的文件地址改为新存储的地址，其他地址不变
+        /// </summary>
+        [Fact]
+        public void UploadFileChangeRewritesFileUrlsToNewStorage()
+        {
+            string local = UploadHelper.LocalUpload.GetRootUrl() + Key + "/";
+            string cloud = new CloudUpload().GetRootUrl() + Key + "/";
+            var web = AddWeb("file", CopyWebType.不复制);
+            var channel = AddChannel(web.ID, 0, "<img src=\"" + local + "c.jpg\">");
+            var article = new Article { channelId = channel.ID, title = "信息" + Key, image = local + "a.jpg", comment = "<p>无文件</p>" };
+            ArticleServices.Insert(article);
+            var tag = new ArticleTag { WebInfoId = web.ID, Title = "标签" + Key, Comment = "<p><img src=\"" + local + "t.jpg\" /></p>" };
+            ArticleTagServices.Insert(tag);
+            var link = new ChannelLink { ChannelId = channel.ID, Title = "链接" + Key, Image = local + "l.jpg", BackgroundImage = "http://other.example.com/b.jpg", Comment = "<a href=\"" + local + "f.pdf\">f</a>" };
+            ChannelLinkServices.Insert(link);
+
+            UploadFileChange.FileUpload = new CloudUpload();
+            try
+            {
+                foreach (var type in AssemblyHelper.GetItemClassTypes(typeof(UploadFileChange)))
+                {
+                    ((UploadFileChange)Activator.CreateInstance(type)).Change();
+                }
+            }
+            finally
+            {
+                UploadFileChange.FileUpload = UploadHelper.LocalUpload;
+            }
+            Assert.Equal(cloud + "a.jpg", ArticleServices.GetModelbyId(article.ID).image);
+            Assert.Equal("<p><img src=\"" + cloud + "t.jpg\" /></p>", ArticleTagServices.GetModelbyId(tag.ID).Comment);
+            var newLink = ChannelLinkManager.GetModelbyId(link.ID);
+            Assert.Equal(new[] { cloud + "l.jpg", link.BackgroundImage, "<a href=\"" + cloud + "f.pdf\">f</a>" }, new[] { newLink.Image, newLink.BackgroundImage, newLink.Comment });
+            Assert.Equal("<img src=\"" + cloud + "c.jpg\">", ChannelManager.GetModelbyId(channel.ID).Comment);
+        }
     }
 }

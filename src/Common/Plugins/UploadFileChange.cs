@@ -18,9 +18,9 @@ namespace Lanravia
         public abstract (long success, long error) Change();
 
         /// <summary>
-        /// 当前（新）存储：配置了静态文件存储时为静态文件存储，否则为本地存储
+        /// 当前（新）存储：配置了静态文件存储时为静态文件存储，否则为本地存储；更换存储的模块先设为新存储，再调用各实现的 Change()
         /// </summary>
-        public static FileUploadProvider FileUpload => UploadHelper.StaticFileUpload ?? UploadHelper.LocalUpload;
+        public static FileUploadProvider FileUpload { get; set; } = UploadHelper.StaticFileUpload ?? UploadHelper.LocalUpload;
 
         /// <summary>
         /// 旧存储的根地址（本地存储的根地址及带域名的形式），长的在前

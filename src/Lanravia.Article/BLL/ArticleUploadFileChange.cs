@@ -43,10 +43,10 @@ namespace Lanravia.BLL
                             foreach (var trr in mWebInfoChannelTypeLists.FindAll(t => t.WebInfoChannelTypeId == webTypeId))
                             {
                                 var mresult = ChangeDotNetControl(trr.DoNetControl, r.Get<string>(trr.Name, ""), r.ID);
-                                yes = mresult.Item1;
+                                yes |= mresult.Item1;
                                 string html = mresult.Item2;
                                 r.Set(trr.Name, html);
-                                if (yes)
+                                if (mresult.Item1)
                                 {
                                     _success++;
                                 }
