@@ -36,10 +36,11 @@ namespace Lanravia.MySystemData
         }
 
         /// <summary>
-        /// 数据库连接字符串（配置文件 connectionStrings 中名为 Lanravia 的项），首次使用时读取一次：
-        /// 在网站以外的进程（测试）中，Mono 的 System.Web 初始化后换掉配置系统，之后读不到该进程的配置文件
+        /// 数据库连接字符串（配置文件 connectionStrings 中名为 Lanravia 的项），首次使用时读取一次；
+        /// 在网站以外的进程（测试）中，Mono 的 System.Web 初始化后换掉配置系统，读不到时改从该进程的配置文件读取
         /// </summary>
-        public static string ConnectionString { get; } = ConfigurationManager.ConnectionStrings["Lanravia"]?.ConnectionString;
+        public static string ConnectionString { get; } = ConfigurationManager.ConnectionStrings["Lanravia"]?.ConnectionString
+            ?? ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).ConnectionStrings.ConnectionStrings["Lanravia"]?.ConnectionString;
 
         /// <summary>
         /// 编译后的 EF 模型
