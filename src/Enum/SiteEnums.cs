@@ -28,14 +28,6 @@ namespace Lanravia.Enum
     }
 
     /// <summary>
-    /// 旧版的站点复制方式名称，WebInfo.CopyWebType 的类型为 CopyWebType
-    /// </summary>
-    public enum WebInfoCopyWebType
-    {
-        按模版生成网站 = CopyWebType.CopyWeb,
-    }
-
-    /// <summary>
     /// 自定义链接重定向方式
     /// </summary>
     public enum CustomUrlRedirectMode
