@@ -108,12 +108,6 @@ namespace Lanravia.DAL
             builder.Entity<WebInfoChannelTypeList>().Property(m => m.AddTime).IsUnicode(IsUnicode).IsRequired().HasDefaultValue(ColumnType_DateTime);
             builder.Entity<WebInfoChannelTypeList>().Property(m => m.AddIp).IsUnicode(IsUnicode).IsRequired().HasMaxLength(50).HasDefaultValue(ColumnType_LimitText);
         }
-        public static long Insert(WebInfoChannelTypeList model)
-        {
-            if (WriteContext.InsertEntity(model))
-                return model.ID;
-            return -1;
-        }
         public static bool InsertList(IList<WebInfoChannelTypeList> list)
         {
             return WriteContext.InsertListEntity(list);
@@ -149,12 +143,6 @@ namespace Lanravia.DAL
             builder.Entity<ChannelConfig>().Property(m => m.ValidError).IsUnicode(IsUnicode).IsRequired().HasMaxLength(500).HasDefaultValue(ColumnType_LimitText);
             builder.Entity<ChannelConfig>().Property(m => m.AddTime).IsUnicode(IsUnicode).IsRequired().HasDefaultValue(ColumnType_DateTime);
             builder.Entity<ChannelConfig>().Property(m => m.AddIp).IsUnicode(IsUnicode).IsRequired().HasMaxLength(50).HasDefaultValue(ColumnType_LimitText);
-        }
-        public static long Insert(ChannelConfig model)
-        {
-            if (WriteContext.InsertEntity(model))
-                return model.ID;
-            return -1;
         }
         public static bool InsertList(IList<ChannelConfig> list)
         {
@@ -221,12 +209,6 @@ namespace Lanravia.DAL
             builder.Entity<RazorCshtml>().Property(m => m.Name).IsUnicode(IsUnicode).IsRequired().HasMaxLength(200).HasDefaultValue(ColumnType_LimitText);
             builder.Entity<RazorCshtml>().Property(m => m.Title).IsUnicode(IsUnicode).IsRequired().HasMaxLength(200).HasDefaultValue(ColumnType_LimitText);
         }
-        public static long Insert(RazorCshtml model)
-        {
-            if (WriteContext.InsertEntity(model))
-                return model.ID;
-            return -1;
-        }
         public static bool InsertList(IList<RazorCshtml> list)
         {
             return WriteContext.InsertListEntity(list);
@@ -270,12 +252,6 @@ namespace Lanravia.DAL
             builder.Entity<UserFiles>().Property(m => m.UserID).IsUnicode(IsUnicode).IsRequired().HasDefaultValue(0);
             builder.Entity<UserFiles>().Property(m => m.FilePath).IsUnicode(IsUnicode).IsRequired().HasMaxLength(500).HasDefaultValue(ColumnType_LimitText);
             builder.Entity<UserFiles>().Property(m => m.AddTime).IsUnicode(IsUnicode).IsRequired().HasDefaultValue(ColumnType_DateTime);
-        }
-        public static long Insert(UserFiles model)
-        {
-            if (WriteContext.InsertEntity(model))
-                return model.ID;
-            return -1;
         }
     }
 }
