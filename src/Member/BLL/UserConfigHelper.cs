@@ -43,29 +43,5 @@ namespace Lanravia.Models
         {
             userConfigChannelList = fun;
         }
-
-        /// <summary>
-        /// 栏目地址
-        /// </summary>
-        public static string GetChannelUrl(long channelId)
-        {
-            return getChannelUrl?.Invoke(channelId) ?? "javascript:void(0);";
-        }
-
-        /// <summary>
-        /// 栏目下信息的地址
-        /// </summary>
-        public static string GetChannelChildUrl(long channelId, long id)
-        {
-            return getChannelChildUrl?.Invoke(channelId, id) ?? "javascript:void(0);";
-        }
-
-        /// <summary>
-        /// 会员中心可选栏目
-        /// </summary>
-        public static Dictionary<string, string> GetUserConfigChannelList()
-        {
-            return userConfigChannelList?.Invoke() ?? new Dictionary<string, string>();
-        }
     }
 }
