@@ -21,7 +21,6 @@ namespace Lanravia
             public string successScript { get; set; }
             public string errorScript { get; set; }
             public string param { get; set; }
-            public bool isDialog { get; set; }
             public long language { get; set; }
             public string translate { get; set; }
 
@@ -67,7 +66,6 @@ namespace Lanravia
                 this.successScript = successScript;
                 this.errorScript = errorScript;
                 this.param = param;
-                this.isDialog = isDialog;
                 return this;
             }
 
@@ -132,8 +130,6 @@ namespace Lanravia
             public object param { get; set; }
             public string onShow { get; set; }
             public string onFocus { get; set; }
-            public string onEmpty { get; set; }
-            public string onCorrect { get; set; }
             public InputValidator inputValidator { get; set; }
             public RegexValidator regexValidator { get; set; }
             public bool disable { get; set; }
@@ -167,8 +163,6 @@ namespace Lanravia
             {
                 this.onShow = onShow;
                 this.onFocus = onFocus;
-                this.onEmpty = onEmpty;
-                this.onCorrect = onCorrect;
                 return this;
             }
 
