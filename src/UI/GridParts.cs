@@ -34,8 +34,6 @@ namespace Lanravia
         public string align { get; set; }
         public int width { get; set; }
         public bool hide { get; set; }
-        public bool isEdit { get; set; }
-        public string editUrl { get; set; }
         /// <summary>
         /// 列类型:text、switch、button
         /// </summary>
@@ -50,8 +48,6 @@ namespace Lanravia
             this.align = align;
             this.width = width;
             this.hide = hide;
-            this.isEdit = isEdit;
-            this.editUrl = editUrl;
         }
 
         /// <summary>
@@ -141,24 +137,20 @@ namespace Lanravia
     public class GridSearch
     {
         public DoNetControl control { get; set; }
-        public bool isLike { get; set; }
         public string name { get; set; }
         public string display { get; set; }
         public string defaultValue { get; set; }
         public long width { get; set; }
         public object param { get; set; }
-        public string other { get; set; }
 
         public GridSearch(DoNetControl control, bool isLike, string name, string display, string defaultValue = "", long width = 0, object param = null, string other = "")
         {
             this.control = control;
-            this.isLike = isLike;
             this.name = name;
             this.display = display;
             this.defaultValue = defaultValue;
             this.width = width;
             this.param = param;
-            this.other = other;
         }
     }
 

@@ -53,7 +53,6 @@ namespace Lanravia
             public string searchTranslate { get; set; }
             public string buttonTranslate { get; set; }
             public string gridTranslate { get; set; }
-            public string alertTranslate { get; set; }
             /// <summary>
             /// 列(含开关列、按钮列,按添加顺序)
             /// </summary>
@@ -112,7 +111,6 @@ namespace Lanravia
                 this.searchTranslate = searchTranslate;
                 this.buttonTranslate = buttonTranslate;
                 this.gridTranslate = gridTranslate;
-                this.alertTranslate = alertTranslate;
                 return this;
             }
         }
