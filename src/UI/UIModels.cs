@@ -19,7 +19,6 @@ namespace Lanravia
     public class WaterMarkModel
     {
         public string markUrl { get; set; }
-        public string position { get; set; }
     }
 
     /// <summary>
