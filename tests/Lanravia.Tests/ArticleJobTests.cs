@@ -23,21 +23,10 @@ namespace Lanravia.Tests
         private const string AboutType = "1";
         private const string TagType = "6";
 
-        private static async Task<SiteClient> SignedIn()
-        {
-            var site = new SiteClient();
-            await site.SignIn();
-            return site;
-        }
-
         /// <summary>
         /// 与后台页面脚本相同：POST JSON，返回 ResultModel
         /// </summary>
-        private static async Task<JObject> Post(SiteClient site, string action, object data)
-        {
-            var response = await site.Http.PostAsync(Api + action, new StringContent(JsonConvert.SerializeObject(data), Encoding.UTF8, "application/json"));
-            return JObject.Parse(await response.Content.ReadAsStringAsync());
-        }
+        private static Task<JObject> Post(SiteClient site, string action, object data) => site.PostJson(Api + action, data);
 
         private static async Task<JObject> Ok(SiteClient site, string action, object data)
         {
@@ -83,7 +72,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ArticleJob_AddListEditDeleteAndCustomUrlRoute()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 Assert.Contains("Article_ApiManager/ArticleList/" + ListType, await site.GetString(SiteClient.AdminPath + "Article_Manager/ArticleList/" + ListType));
                 Assert.Contains("name=\"customUrl\"", await site.GetString(SiteClient.AdminPath + "Article_Manager/ArticleAdd/" + ListType));
@@ -113,7 +102,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ArticleJob_SearchSortAndPaging()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 var name = Unique();
                 long channel = await AddChannel(site, ListType, "as-" + name + ".html");
@@ -138,7 +127,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ArticleJob_MoveResetOrderAndSwitches()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 long channel = await AddChannel(site, ListType, "am-" + Unique() + ".html");
                 long a = await AddArticle(site, channel, "A" + Unique(), "2020-01-03");
@@ -170,7 +159,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ArticleJob_CopyAndMoveToAnotherChannel()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 var name = Unique();
                 long from = await AddChannel(site, ListType, "ac-" + name + ".html");
@@ -196,7 +185,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task Pickers_ArticleAndTagSelects()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 var name = Unique();
                 long channel = await AddChannel(site, ListType, "ap-" + name + ".html");
@@ -221,7 +210,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task Push_ArticleTagAndChannelUrls()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 var name = Unique();
                 long channel = await AddChannel(site, ListType, "au-" + name + ".html");
@@ -245,7 +234,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ArticleFormRulesAndTakenCustomUrlAreRefused()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 var name = Unique();
                 var channelUrl = "af-" + name + ".html";

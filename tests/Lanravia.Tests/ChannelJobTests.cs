@@ -21,21 +21,10 @@ namespace Lanravia.Tests
         // 栏目类型：空列表(Web/EmptyList，详情页不查信息)
         private const string EmptyListType = "4";
 
-        private static async Task<SiteClient> SignedIn()
-        {
-            var site = new SiteClient();
-            await site.SignIn();
-            return site;
-        }
-
         /// <summary>
         /// 与后台页面脚本相同：POST JSON，返回 ResultModel
         /// </summary>
-        private static async Task<JObject> Post(SiteClient site, string action, object data)
-        {
-            var response = await site.Http.PostAsync(Api + action, new StringContent(JsonConvert.SerializeObject(data), Encoding.UTF8, "application/json"));
-            return JObject.Parse(await response.Content.ReadAsStringAsync());
-        }
+        private static Task<JObject> Post(SiteClient site, string action, object data) => site.PostJson(Api + action, data);
 
         private static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 10);
 
@@ -81,7 +70,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ChannelJob_AddEditStatusDeleteFromTheAdminPages()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 Assert.Contains("Article_ApiManager/ChannelList", await site.GetString(SiteClient.AdminPath + "Article_Manager/ChannelList"));
                 var url = "ch-" + Unique() + ".html";
@@ -111,7 +100,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ChannelSubJob_ListAddEditDelete()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 long parent = await AddChannel(site, 0, "sub-parent-" + Unique() + ".html");
                 var url = "sub-" + Unique() + ".html";
@@ -136,7 +125,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ChannelDeleteAndParentChangeAreRefused()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 var url = "p-" + Unique() + ".html";
                 long parent = await AddChannel(site, 0, url);
@@ -161,7 +150,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ChannelChangeRecomputesTheNestedSet()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 long a = await AddChannel(site, 0, "a-" + Unique() + ".html");
                 long c = await AddChannel(site, a, "c-" + Unique() + ".html");
@@ -189,7 +178,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ChannelUrlsAreRoutesAfterAddEditAndDelete()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 var name = "r-" + Unique();
                 Assert.Equal(HttpStatusCode.NotFound, await Status(site, name + ".html"));

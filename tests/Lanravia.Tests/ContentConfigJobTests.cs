@@ -21,21 +21,9 @@ namespace Lanravia.Tests
         /// <summary>
         /// 后台接口（与页面脚本相同：POST JSON），返回 ResultModel
         /// </summary>
-        private static async Task<JObject> Api(SiteClient site, string action, object body)
-        {
-            var response = await site.Http.PostAsync("api/" + SiteClient.AdminPath + "Article_ApiManager/" + action,
-                new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json"));
-            return JObject.Parse(await response.Content.ReadAsStringAsync());
-        }
+        private static Task<JObject> Api(SiteClient site, string action, object body) => site.PostJson("api/" + SiteClient.AdminPath + "Article_ApiManager/" + action, body);
 
         private static async Task<JArray> Rows(SiteClient site, string action, object body) => (JArray)(await Api(site, action, body))["content"]["rows"];
-
-        private static async Task<SiteClient> SignIn()
-        {
-            var site = new SiteClient();
-            await site.SignIn();
-            return site;
-        }
 
         /// <summary>
         /// 建一个栏目，返回其ID
@@ -51,7 +39,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task TagsAreListedSearchedPagedEditedDeletedAndCounted()
         {
-            using (var site = await SignIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 foreach (var n in new[] { "a", "b", "c" })
                 {
@@ -76,7 +64,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task KeyWordsAreListedEditedAndDeleted()
         {
-            using (var site = await SignIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 Assert.True((bool)(await Api(site, "ArticleKeyWordAdd", new { Title = "kw" + Key, IsShow = true, Url = "http://example.com/kw" }))["success"]);
                 long id = (long)(await Rows(site, "ArticleKeyWordList", new { Title = "kw" + Key })).Single()["id"];
@@ -91,7 +79,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ParamTypeCountFollowsItsParams()
         {
-            using (var site = await SignIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 async Task<long> addType(string title)
                 {
@@ -123,7 +111,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task AboutTextsAreAddedEditedReorderedAndDeleted()
         {
-            using (var site = await SignIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 // 文案类型(2)的字段由 WebInfoChannelTypeSubscriber 在种子载入时写入
                 var html = await site.GetString(SiteClient.AdminPath + "Article_Manager/ArticleAboutAdd/2");
@@ -149,7 +137,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ChannelLinksAreAddedEditedCopiedSwitchedAndDeleted()
         {
-            using (var site = await SignIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 // 链接表单的字段由本站的栏目链接参数决定（已有同名字段时拒绝，已配置即可）
                 await Api(site, "ChannelLinkConfigAdd", new { Title = "所属栏目", Name = "ChannelId", DoNetControl = "Select", Pid = 1, Param = "Lanravia.BLL.ChannelLinkManager.GetChannelList({webId})", IsDisplay = true, FormValidType = "Number", MinLength = "1", ValidList = "无" });
@@ -175,7 +163,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task DuplicateNamesAreRefused()
         {
-            using (var site = await SignIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 async Task<int> refused(string action, object body)
                 {
@@ -225,7 +213,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task FieldConfigChangesTheForm()
         {
-            using (var site = await SignIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 long channelId = await AddChannel(site, 2, "cfgch" + Key);
                 var about = new { channelId, title = "cfg" + Key, isShow = true, sortTime = "2026-01-01" };

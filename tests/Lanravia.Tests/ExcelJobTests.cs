@@ -22,8 +22,7 @@ namespace Lanravia.Tests
 
         static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
 
-        static async Task<JObject> PostJson(SiteClient site, string path, object body) =>
-            JObject.Parse(await (await site.Http.PostAsync(path, new StringContent(JObject.FromObject(body).ToString(), Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync());
+        static Task<JObject> PostJson(SiteClient site, string path, object body) => site.PostJson(path, body);
 
         static async Task<HttpResponseMessage> PostExcel(SiteClient site, string path, object body) =>
             await site.Http.PostAsync(path, new StringContent(JObject.FromObject(body).ToString(), Encoding.UTF8, "application/json"));

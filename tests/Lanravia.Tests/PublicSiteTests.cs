@@ -62,17 +62,10 @@ namespace Lanravia.Tests
         /// </summary>
         private static string LinkOf(string html, string title) => Regex.Match(html, "href=\"([^\"]+)\">" + Regex.Escape(title) + "<").Groups[1].Value;
 
-        private static async Task<SiteClient> SignedIn()
-        {
-            var site = new SiteClient();
-            await site.SignIn();
-            return site;
-        }
-
         [Fact]
         public async Task HomePageShowsTheIndexChannel()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 string key = NewKey();
                 long channelId = await AddChannel(site, About, "index.html");
@@ -94,7 +87,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task AboutShowsTheChannelsFirstArticle()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 string key = NewKey();
                 long channelId = await AddChannel(site, About, "about-" + key + ".html");
@@ -108,7 +101,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ArticleAboutShowsTheAboutText()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 string key = NewKey();
                 long channelId = await AddChannel(site, ArticleAbout, "text-" + key + ".html");
@@ -125,7 +118,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ListPagesAndSearches()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 string key = NewKey();
                 long channelId = await AddChannel(site, List, "list-" + key + ".html", "list-" + key + "/{articleId}.html", isPage: true);
@@ -149,7 +142,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ListDetailShowsPrevNextAndCountsClicks()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 string key = NewKey();
                 long channelId = await AddChannel(site, List, "detail-" + key + ".html", "detail-" + key + "/{articleId}.html");
@@ -171,7 +164,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task EmptyListAndDetailShowTheChannel()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 string key = NewKey();
                 await AddChannel(site, EmptyList, "empty-" + key + ".html", "empty-" + key + "/{articleId}.html");
@@ -183,7 +176,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task ListDownDownloadsTheFile()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 string key = NewKey();
                 var content = new MultipartFormDataContent { { new ByteArrayContent(System.Text.Encoding.ASCII.GetBytes("%PDF " + key)), "file", "a.pdf" } };
@@ -200,7 +193,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task TagListAndDetailShowTaggedArticlesAndCountClicks()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 string key = NewKey();
                 var result = await Api(site, "Article_ApiManager/ArticleTagAdd/0", new Dictionary<string, string> {
@@ -226,7 +219,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task MovedArticleLoginAndCustomUrlRedirects()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             using (var visitor = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new Uri(SiteClient.BaseUrl + "/") })
             {
                 string key = NewKey();
@@ -263,7 +256,7 @@ namespace Lanravia.Tests
         [Fact]
         public async Task HiddenChannelsAndUnknownIdsAnswerNotFound()
         {
-            using (var site = await SignedIn())
+            using (var site = await SiteClient.SignedIn())
             {
                 string key = NewKey();
                 await AddChannel(site, List, "hidden-" + key + ".html", "hidden-" + key + "/{articleId}.html", status: false);

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Net;
 using System.Net.Http;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using System.Threading.Tasks;
 
 // 测试共用一个运行中的网站和数据库：不并行
@@ -47,6 +50,22 @@ namespace Lanravia.Tests
         /// </summary>
         public Task<HttpResponseMessage> SignIn(string userName = "admin", string password = "admin123") =>
             PostForm(AdminPath, new Dictionary<string, string> { { "userName", userName }, { "password", password } });
+
+        /// <summary>
+        /// 与后台页面脚本相同：POST JSON，返回 ResultModel
+        /// </summary>
+        public async Task<JObject> PostJson(string path, object body) =>
+            JObject.Parse(await (await Http.PostAsync(path.TrimStart('/'), new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync());
+
+        /// <summary>
+        /// 已登录后台的客户端
+        /// </summary>
+        public static async Task<SiteClient> SignedIn()
+        {
+            var site = new SiteClient();
+            await site.SignIn();
+            return site;
+        }
 
         public void Dispose() => Http.Dispose();
     }
