@@ -35,6 +35,22 @@ namespace Lanravia.Tests
         }
 
         /// <summary>
+        /// 后台首页（admin/main）：未登录转到登录页；登录后列出各管理列表页，含种子栏目类型的信息列表
+        /// </summary>
+        [Fact]
+        public async Task AdminHomeLinksListPages()
+        {
+            using (var site = new SiteClient())
+            {
+                Assert.Contains("Manager/Login", (await site.Get(SiteClient.AdminPath + "main")).RequestMessage.RequestUri.AbsolutePath);
+                await site.SignIn();
+                var response = await site.Get(SiteClient.AdminPath + "main");
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                Assert.Contains("href=\"/" + SiteClient.AdminPath + "Article_Manager/ArticleList/3\"", await response.Content.ReadAsStringAsync());
+            }
+        }
+
+        /// <summary>
         /// 后台新建的栏目，其地址即刻由路由交给 WebController 的列表页
         /// </summary>
         [Fact]

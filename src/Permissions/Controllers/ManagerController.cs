@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Web.Mvc;
 using Lanravia.BLL;
 using Lanravia.Models;
@@ -36,7 +37,7 @@ namespace Lanravia.Controllers
             {
                 return Redirect(backUrl);
             }
-            return Redirect("/" + WebInfoManager.GetModelbyCacheId(GetSiteRootId())?.SysPath + "Article_Manager/ChannelList");
+            return Redirect("/" + WebInfoManager.GetModelbyCacheId(GetSiteRootId())?.SysPath + "main");
         }
 
         /// <summary>
@@ -51,6 +52,20 @@ namespace Lanravia.Controllers
         private long GetSiteRootId()
         {
             return SetHelper.GetLong(RouteData.Values["siteRootID"]?.ToString(), 0);
+        }
+    }
+
+    /// <summary>
+    /// 后台首页:/{SysPath}main(后台路由的默认动作为Login),各管理列表页的链接
+    /// </summary>
+    public class MainController : ManagerDefaultController
+    {
+        [HttpGet, ActionName("Login")]
+        [PageAdminValidate("", true, false)]
+        public ActionResult Index(long webId)
+        {
+            ViewBag.ChannelTypes = WebInfoChannelTypeManager.GetAllListbyCache().Where(m => m.TargetWebInfoId == webId).ToList();
+            return View("~/Views/Manager/Main.cshtml", new ListModel(WebInfoManager.GetModelbyCacheId(webId), "管理首页"));
         }
     }
 }
