@@ -20,11 +20,11 @@ namespace Lanravia.Tests
         private static readonly string Key = Guid.NewGuid().ToString("N").Substring(0, 8);
 
         /// <summary>
-        /// 只允许会员留言、允许收藏的栏目中的一条显示的信息
+        /// 只允许会员留言（或按 allowDiscuss）、允许收藏的栏目中的一条显示的信息
         /// </summary>
-        private static Article AddArticle()
+        private static Article AddArticle(ChannelAllowDiscuss allowDiscuss = ChannelAllowDiscuss.只允许会员留言)
         {
-            var channel = new Channel { WebInfoId = 1, Title = "栏目" + Key, Url = Guid.NewGuid().ToString("N") + ".html", WebInfoChannelTypeId = 3, AllowDiscuss = ChannelAllowDiscuss.只允许会员留言, AllowGiveThumbsup = true };
+            var channel = new Channel { WebInfoId = 1, Title = "栏目" + Key, Url = Guid.NewGuid().ToString("N") + ".html", WebInfoChannelTypeId = 3, AllowDiscuss = allowDiscuss, AllowGiveThumbsup = true };
             ChannelServices.Insert(channel);
             var article = new Article { channelId = channel.ID, title = "信息" + Key, isShow = true };
             ArticleServices.Insert(article);
@@ -60,7 +60,7 @@ namespace Lanravia.Tests
         }
 
         /// <summary>
-        /// 会员留言（记下会员昵称）后删除自己的留言
+        /// 会员留言（记下会员昵称）后删除自己的留言；允许所有人留言时访客也可留言
         /// </summary>
         [Fact]
         public async Task MemberAddsAndDeletesMessage()
@@ -75,6 +75,12 @@ namespace Lanravia.Tests
 
                 AssertResult(true, 5003, await Post(site, "api/web/delArticleUserMessage?id=" + message.ID));
                 Assert.Null(ArticleUserMessageServices.GetModelbyId(message.ID));
+
+                // 允许所有人留言的栏目：访客（无令牌）的留言也存下，UserId 为 0
+                var open = AddArticle(ChannelAllowDiscuss.允许所有人留言);
+                AssertResult(true, 1005, await Post(site, "api/web/addArticleUserMessage?id=" + open.ID, new { Comment = "访客" + Key }, token: null));
+                var visitor = ArticleUserMessageServices.GetAllList(1, m => m.ArticleId == open.ID)[0];
+                Assert.Equal((0L, "访客" + Key), (visitor.UserId, visitor.Comment));
             }
         }
 

@@ -147,7 +147,7 @@ namespace Lanravia.BLL
                     }
                     model.UserId = userId;
                     model.ArticleId = mArticle.ID;
-                    model.UserPic = mUserInfo?.Avatar;
+                    model.UserPic = mUserInfo?.Avatar ?? "";
                     model.NickName = mUserInfo?.NickName ?? "";
                     model.addTime = TimeHelper.Now;
                     model.addIp = IPUrlHelper.GetIP();
