@@ -195,7 +195,7 @@ namespace Lanravia.Tests
 
                 var articles = JObject.Parse(await site.GetString("selectapi/" + SiteClient.AdminPath + "ArticleSelectAjax?" + ListType + "&keyWord=" + name + "&selected[0].value=" + b));
                 Assert.True((bool)articles["success"], (string)articles["showMessage"]);
-                Assert.Equal(new[] { a + ":False", b + ":True" }, articles["content"]["data"].Select(m => m["value"] + ":" + m["selected"]).OrderBy(m => m));
+                Assert.Equal(new[] { a + ":False", b + ":True" }, articles["content"]["data"].OrderBy(m => (long)m["value"]).Select(m => m["value"] + ":" + m["selected"]));
                 // 其他栏目类型下没有
                 Assert.Empty(JObject.Parse(await site.GetString("selectapi/" + SiteClient.AdminPath + "ArticleSelectAjax?" + AboutType + "&keyWord=" + name))["content"]["data"]);
 
