@@ -103,6 +103,8 @@ http {
     scgi_temp_path $RUN/nginx/scgi;
     uwsgi_temp_path $RUN/nginx/uwsgi;
     client_max_body_size 100m;
+    # 无请求体（无 Content-Length 也非分块）时 CONTENT_LENGTH 传 0（与 IIS 相同），GET 调用的 [FromBody] 参数为 null，而不是 415
+    map "\$content_length\$http_transfer_encoding" \$lanravia_content_length { "" 0; default \$content_length; }
     server {
         listen 127.0.0.1:$LANRAVIA_PORT;
         root $ROOT/src;
@@ -111,6 +113,7 @@ http {
         location / {
             include /etc/nginx/fastcgi_params;
             fastcgi_param PATH_INFO "";
+            fastcgi_param CONTENT_LENGTH \$lanravia_content_length;
             fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
             fastcgi_pass 127.0.0.1:$FASTCGI_PORT;
             fastcgi_read_timeout 600s;

@@ -44,14 +44,6 @@ namespace Lanravia.Enum
     }
 
     /// <summary>
-    /// 网址协议
-    /// </summary>
-    public enum uxMode
-    {
-        http = 0,
-    }
-
-    /// <summary>
     /// 链接打开方式
     /// </summary>
     public enum Target

@@ -114,7 +114,7 @@ namespace Lanravia
             {
                 return value == null ? defaultValue : (T)ChangeType(value, typeof(T));
             }
-            catch (Exception ex) when (ex is InvalidCastException || ex is FormatException || ex is OverflowException)
+            catch (Exception ex) when (ex is InvalidCastException || ex is FormatException || ex is OverflowException || ex is ArgumentException)
             {
                 return defaultValue;
             }
@@ -151,7 +151,7 @@ namespace Lanravia
         #region 集合
 
         /// <summary>
-        /// 追加多项（items 为 null 时忽略，已在列表中的项跳过：ChannelManager.GetAllChildList 递归时把同一列表传入并追加回来）
+        /// 追加多项（items 为 null 时忽略，已在列表中的项跳过）
         /// </summary>
         public static void Lanravia_AddRange<T>(this IList<T> list, IEnumerable<T> items)
         {

@@ -629,7 +629,7 @@ namespace Lanravia.BLL
                                         {
                                             syncInsertModel.customUrl = WebInfoManager.GetModelbyCacheId(syncInsertWebInfoId)?.WebPath + syncInsertModel.customUrl.TrimStart('/');
                                         }
-                                        if (!string.IsNullOrWhiteSpace(syncInsertModel.customUrl) && (GetCount(li => li.Channel.WebInfoId == webId && li.customUrl == syncInsertModel.customUrl) > 0 || ChannelManager.GetCount(li => li.WebInfoId == syncInsertWebInfoId && li.Url == syncInsertModel.customUrl) > 0))
+                                        if (!string.IsNullOrWhiteSpace(syncInsertModel.customUrl) && (GetCount(li => li.Channel.WebInfoId == syncInsertWebInfoId && li.customUrl == syncInsertModel.customUrl) > 0 || ChannelManager.GetCount(li => li.WebInfoId == syncInsertWebInfoId && li.Url == syncInsertModel.customUrl) > 0))
                                         {
                                             result.Set(false, 1107, "自定义地址已存在，不可以重复！");
                                         }
@@ -925,7 +925,7 @@ namespace Lanravia.BLL
                             }
                             if (!string.IsNullOrWhiteSpace(x.customUrl))
                             {
-                                return rootUlr + x.customUrl;
+                                return x.customUrl.ToLower().StartsWith("http://") || x.customUrl.ToLower().StartsWith("https://") ? x.customUrl : rootUlr + x.customUrl;
                             }
                             var url = CommonMvc.GetChildUrl(CommonMvc.GetWebUrl(webInfo, "", ChannelManager.GetModelbyCacheId(x.channelId).ChildUrl), x.channelId, x.ID);
                             if (url.ToLower().StartsWith("http://") || url.ToLower().StartsWith("https://"))
@@ -1655,7 +1655,7 @@ namespace Lanravia.BLL
         /// <returns></returns>
         public static Article GetNextModel(long channelId, long Id, DateTime sortTime)
         {
-            IList<Article> list = GetAllList(1, li => li.channelId == channelId && li.isShow == true && li.ID != Id && (li.sortTime > sortTime || (li.sortTime == sortTime && li.ID > Id)), linqOrder: new Dictionary<Expression<Func<Article, object>>, bool>() { { model => model.isTop, true }, { model => model.sortTime, true }, { model => model.ID, true } });
+            IList<Article> list = GetAllList(1, li => li.channelId == channelId && li.isShow == true && li.ID != Id && (li.sortTime > sortTime || (li.sortTime == sortTime && li.ID > Id)), linqOrder: new Dictionary<Expression<Func<Article, object>>, bool>() { { model => model.isTop, false }, { model => model.sortTime, false }, { model => model.ID, false } });
             if (list != null && list.Count > 0)
             {
                 return list[list.Count - 1];
@@ -1682,7 +1682,7 @@ namespace Lanravia.BLL
                 }
                 exp = exp.And(tag);
             }
-            IList<Article> list = GetAllList(1, exp, linqOrder: new Dictionary<Expression<Func<Article, object>>, bool>() { { model => model.isTop, true }, { model => model.sortTime, true }, { model => model.ID, true } });
+            IList<Article> list = GetAllList(1, exp, linqOrder: new Dictionary<Expression<Func<Article, object>>, bool>() { { model => model.isTop, false }, { model => model.sortTime, false }, { model => model.ID, false } });
 
             if (list != null && list.Count > 0)
             {
@@ -1747,7 +1747,7 @@ namespace Lanravia.BLL
         {
             if (model == null) { return null; }
             var channelTypeId = model.Channel.WebInfoChannelTypeId;
-            IList<Article> list = GetAllList(1, li => li.Channel.WebInfoChannelTypeId == channelTypeId && li.isShow == true && li.ID != model.ID && (li.sortTime > model.sortTime || (li.sortTime == model.sortTime && li.ID > model.ID)), linqOrder: new Dictionary<Expression<Func<Article, object>>, bool>() { { m => m.isTop, true }, { m => m.sortTime, true }, { m => m.ID, true } });
+            IList<Article> list = GetAllList(1, li => li.Channel.WebInfoChannelTypeId == channelTypeId && li.isShow == true && li.ID != model.ID && (li.sortTime > model.sortTime || (li.sortTime == model.sortTime && li.ID > model.ID)), linqOrder: new Dictionary<Expression<Func<Article, object>>, bool>() { { m => m.isTop, false }, { m => m.sortTime, false }, { m => m.ID, false } });
             if (list != null && list.Count > 0)
             {
                 return list[list.Count - 1];

@@ -598,7 +598,7 @@ namespace Lanravia
                 }
             }
             var webConfig = WebConfigManager.GetConfigByCache();
-            if (!string.IsNullOrWhiteSpace(chaingeContent.customUrl)&&!Lanravia.Models.WebInfoHelper.GetAuthorityUrl200(uxMode.http).ToLower().Contains(chaingeContent.customUrl.ToLower()) && webConfig.CustomUrlRedirectMode != Lanravia.Enum.CustomUrlRedirectMode.不重定向)
+            if (!string.IsNullOrWhiteSpace(chaingeContent.customUrl)&&!IPUrlHelper.GetCurrentPage().ToLower().Contains(chaingeContent.customUrl.ToLower()) && webConfig.CustomUrlRedirectMode != Lanravia.Enum.CustomUrlRedirectMode.不重定向)
             {
                 return new RedirectResult(WebModel.GetWebUrl(chaingeContent.customUrl), webConfig.CustomUrlRedirectMode!= Lanravia.Enum.CustomUrlRedirectMode.短效重定向);
             }

@@ -239,25 +239,6 @@ namespace Lanravia.Models
     }
 
     /// <summary>
-    /// 站点地址
-    /// </summary>
-    public static class WebInfoHelper
-    {
-        /// <summary>
-        /// 当前请求的完整地址(按mode的协议)
-        /// </summary>
-        public static string GetAuthorityUrl200(uxMode mode)
-        {
-            var request = HttpContext.Current?.Request;
-            if (request == null)
-            {
-                return "";
-            }
-            return mode.ToString() + "://" + request.Url.Authority + request.RawUrl;
-        }
-    }
-
-    /// <summary>
     /// 语言包：App_Data/Lang/{键}.json，内容为 {"原文":"译文"}
     /// </summary>
     public static class LangHelper

@@ -5,6 +5,8 @@ using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using Lanravia.BLL;
+using Lanravia.DAL;
+using Lanravia.Models;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -147,6 +149,15 @@ namespace Lanravia.Tests
                 Assert.True((bool)(await Api(site, "ChannelLinkAdd", new { ChannelId = channelId, Title = "link" + Key }))["success"]);
                 long id = (long)(await Rows(site, "ChannelLinkList", new { ChannelId = channelId })).Single()["id"];
                 Assert.True((bool)(await Api(site, "ChannelLinkEdit", new { id, ChannelId = channelId, Title = "link" + Key + "x" }))["success"]);
+                // 另一站点的链接不可修改
+                var otherWeb = new WebInfo { Name = "other" + Key, WebPath = "other" + Key + "/" };
+                WebInfoServices.Insert(otherWeb);
+                var otherChannel = new Channel { WebInfoId = otherWeb.ID, Title = "other" + Key, Url = "other" + Key + ".html", WebInfoChannelTypeId = 3 };
+                ChannelServices.Insert(otherChannel);
+                var otherLink = new ChannelLink { ChannelId = otherChannel.ID, Title = "other" + Key };
+                ChannelLinkServices.Insert(otherLink);
+                Assert.Equal(2002, (int)(await Api(site, "ChannelLinkEdit", new { id = otherLink.ID, ChannelId = channelId, Title = "link" + Key + "y" }))["errorCode"]);
+                Assert.Equal(("other" + Key, otherChannel.ID), (ChannelLinkServices.GetModelbyId(otherLink.ID).Title, ChannelLinkServices.GetModelbyId(otherLink.ID).ChannelId));
                 Assert.True((bool)(await Api(site, "ChannelLinkStatus", new { id, status = true }))["success"]);
                 Assert.True((bool)(await Api(site, "ChannelLinkCopy", new { id = id.ToString() }))["success"]);
                 var rows = await Rows(site, "ChannelLinkList", new { ChannelId = channelId });
@@ -205,6 +216,8 @@ namespace Lanravia.Tests
             Assert.Equal("<p><a href=\"/cms\" target=\"_blank\">Lanravia CMS</a> runs on <a href=\"/db\" target=\"_blank\">MariaDB</a>; <a href=\"/x\">see MariaDB</a>. "
                 + "<a href=\"/c\" target=\"_blank\">CMS</a> and CMS.</p>", html);
             Assert.Equal("<A HREF=\"/x\">MariaDB</A> <a href=\"/db\" target=\"_blank\">MariaDB</a>", ArticleKeyWordManager.ReplaceKeyWord(webId, "<A HREF=\"/x\">MariaDB</A> MariaDB"));
+            // 标签属性中的关键词不加链接
+            Assert.Equal("<img alt=\"MariaDB\"> <a href=\"/db\" target=\"_blank\">MariaDB</a>", ArticleKeyWordManager.ReplaceKeyWord(webId, "<img alt=\"MariaDB\"> MariaDB"));
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Infrastructure;
 using System.Linq;
+using Lanravia.BLL;
 using Lanravia.DAL;
 using Lanravia.Models;
 using Lanravia.MySystemData;
@@ -76,6 +77,27 @@ namespace Lanravia.Tests
             {
                 ChannelServices.DeletebyId(channel.ID);
             }
+        }
+
+        /// <summary>
+        /// 前台模版的下一条（栏目内、标签内、栏目类型内；信息和附加信息）：取紧邻的后一条，不是最后一条
+        /// </summary>
+        [Fact]
+        public void NextArticleIsTheAdjacentOne()
+        {
+            long typeId = 900000 + new Random().Next(90000);
+            var channel = new Channel { WebInfoId = WebInfoServices.GetAllList(1)[0].ID, Title = "下一条" + typeId, WebInfoChannelTypeId = typeId };
+            ChannelServices.Insert(channel);
+            var articles = Enumerable.Range(0, 3).Select(i => new Article { channelId = channel.ID, title = "信息" + i, isShow = true, Tags = "," + typeId + ",", sortTime = new DateTime(2020, 1, 1).AddDays(i), Channel = channel }).ToList();
+            var abouts = Enumerable.Range(0, 3).Select(i => new ArticleAbout { channelId = channel.ID, title = "附加" + i, isShow = true, sortTime = new DateTime(2020, 1, 1).AddDays(i), Channel = channel }).ToList();
+            articles.ForEach(m => ArticleServices.Insert(m));
+            abouts.ForEach(m => ArticleAboutServices.Insert(m));
+
+            Assert.Equal(articles[1].ID, ArticleManager.GetNextModel(channel.ID, articles[0].ID, articles[0].sortTime).ID);
+            Assert.Equal(articles[1].ID, ArticleManager.GetTagsNextModel(new[] { typeId }, typeId, articles[0].ID, articles[0].sortTime).ID);
+            Assert.Equal(articles[1].ID, ArticleManager.GetNextTypeModel(articles[0]).ID);
+            Assert.Equal(abouts[1].ID, ArticleAboutManager.GetNextModel(abouts[0]).ID);
+            Assert.Equal(abouts[1].ID, ArticleAboutManager.GetNextTypeModel(abouts[0]).ID);
         }
 
         /// <summary>

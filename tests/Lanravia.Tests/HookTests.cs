@@ -72,6 +72,8 @@ namespace Lanravia.Tests
             Assert.Equal(paramType.ID, Assert.Single(ArticleParamManager.GetAllList(0, m => m.WebInfoId == newWeb.ID)).ArticleParamTypeId);
             Assert.Equal("text1", Assert.Single(ChannelLinkConfigManager.GetAllList(0, m => m.WebInfoID == newWeb.ID)).Name);
             Assert.Equal(1, ArticleParamTypeServices.GetCount(m => m.Title == paramType.Title));
+            // 两个站点的同值参数：类型的参数字典仍可取
+            Assert.Equal("参数" + Key, ArticleParamManager.GetDictionaryList(paramType.ID)["0"]);
 
             var attributeWeb = AddWeb("attr", CopyWebType.复制站组属性, oldWeb.ID);
             CopyWeb(attributeWeb, oldWeb);
@@ -102,6 +104,9 @@ namespace Lanravia.Tests
             string cloud = new CloudUpload().GetRootUrl() + Key + "/";
             var web = AddWeb("file", CopyWebType.不复制);
             var channel = AddChannel(web.ID, 0, "<img src=\"" + local + "c.jpg\">");
+            // 栏目类型为 0 的栏目用通用字段配置
+            var genericChannel = new Channel { WebInfoId = web.ID, Title = "栏目" + Key, Url = Guid.NewGuid().ToString("N") + ".html", WebInfoChannelTypeId = 0, Comment = "<img src=\"" + local + "g.jpg\">" };
+            ChannelServices.Insert(genericChannel);
             var article = new Article { channelId = channel.ID, title = "信息" + Key, image = local + "a.jpg", comment = "<p>无文件</p>" };
             ArticleServices.Insert(article);
             var tag = new ArticleTag { WebInfoId = web.ID, Title = "标签" + Key, Comment = "<p><img src=\"" + local + "t.jpg\" /></p>" };
@@ -126,6 +131,7 @@ namespace Lanravia.Tests
             var newLink = ChannelLinkManager.GetModelbyId(link.ID);
             Assert.Equal(new[] { cloud + "l.jpg", link.BackgroundImage, "<a href=\"" + cloud + "f.pdf\">f</a>" }, new[] { newLink.Image, newLink.BackgroundImage, newLink.Comment });
             Assert.Equal("<img src=\"" + cloud + "c.jpg\">", ChannelManager.GetModelbyId(channel.ID).Comment);
+            Assert.Equal("<img src=\"" + cloud + "g.jpg\">", ChannelManager.GetModelbyId(genericChannel.ID).Comment);
         }
     }
 }

@@ -76,6 +76,12 @@ namespace Lanravia.Tests
                 AssertResult(true, 5003, await Post(site, "api/web/delArticleUserMessage?id=" + message.ID));
                 Assert.Null(ArticleUserMessageServices.GetModelbyId(message.ID));
 
+                // 图片为 null 时同无图片；同一张自己的图片写两次也通过核对
+                AssertResult(true, 1005, await Post(site, "api/web/addArticleUserMessage?id=" + article.ID, new { Comment = "无图" + Key, Images = (string)null }));
+                string image = "/upload/" + Key + ".png";
+                UserFilesServices.WriteContext.InsertEntity(new Lanravia.BLL.UserFiles { UserID = MemberId, FilePath = image });
+                AssertResult(true, 1005, await Post(site, "api/web/addArticleUserMessage?id=" + article.ID, new { Comment = "图" + Key, Images = image + "," + image }));
+
                 // 允许所有人留言的栏目：访客（无令牌）的留言也存下，UserId 为 0
                 var open = AddArticle(ChannelAllowDiscuss.允许所有人留言);
                 AssertResult(true, 1005, await Post(site, "api/web/addArticleUserMessage?id=" + open.ID, new { Comment = "访客" + Key }, token: null));
@@ -120,6 +126,8 @@ namespace Lanravia.Tests
                 var list = await Post(site, "api/admin/Article_ApiManager/ArticleUserMessageList", new { ArticleId = article.ID });
                 Assert.Equal(1, (int)list["content"]["total"]);
                 Assert.Equal(message.ID, (long)list["content"]["rows"][0]["id"]);
+                // 也可用 GET（无筛选）
+                Assert.True((bool)JObject.Parse(await site.GetString("api/admin/Article_ApiManager/ArticleUserMessageList"))["success"]);
                 Assert.Contains("留言" + Key, await site.GetString("admin/Article_Manager/ArticleUserMessageView?id=" + message.ID));
 
                 AssertResult(true, 0, await Post(site, "api/admin/Article_ApiManager/ArticleUserMessageDelete", new { id = message.ID.ToString() }));
@@ -142,6 +150,7 @@ namespace Lanravia.Tests
                 var list = await Post(site, "api/admin/Article_ApiManager/UserFavoriteList", new { favorite.UserId });
                 Assert.Equal(1, (int)list["content"]["total"]);
                 Assert.Equal(favorite.ID, (long)list["content"]["rows"][0]["id"]);
+                Assert.True((bool)JObject.Parse(await site.GetString("api/admin/Article_ApiManager/UserFavoriteList"))["success"]);
 
                 AssertResult(true, 0, await Post(site, "api/admin/Article_ApiManager/UserFavoriteDelete", new { id = favorite.ID.ToString() }));
                 Assert.Null(UserFavoriteServices.GetModelbyId(favorite.ID));

@@ -539,7 +539,7 @@ namespace Lanravia
                     {
                         pid = pmenu.ID;
                     }
-                    long subPid = TimeHelper.Now.Year + TimeHelper.Now.Month * 1000000 + TimeHelper.Now.Day * 10000 + TimeHelper.Now.Hour * 100 + TimeHelper.Now.Minute;
+                    long subPid = now.Year * 100000000L + now.Month * 1000000 + now.Day * 10000 + now.Hour * 100 + now.Minute;
                     List<string> checkList = new List<string>() { "articleaboutlist_" + webCtID.ToString(), "articleaboutedit_" + webCtID.ToString(), "articleaboutadd_" + webCtID.ToString(), "articleaboutdelete_" + webCtID.ToString() };
                     IList<PermissionsMenu> menuList = PermissionsMenuManager.GetAllList(0, m => m.WebInfoId == web.ID && checkList.Contains(m.CheckKey), null, false);
                     if (menuList == null || !menuList.Any(m => m.CheckKey == "articleaboutlist_" + webCtID.ToString()))

@@ -844,7 +844,7 @@ namespace Lanravia.BLL
         /// <returns></returns>
         public static ArticleAbout GetNextModel(long channelId, long Id, DateTime sortTime)
         {
-            var list = GetAllList(1, li => li.channelId == channelId && li.isShow == true && li.ID != Id && (li.sortTime > sortTime || (li.sortTime == sortTime && li.ID > Id)), new Dictionary<Expression<Func<ArticleAbout, object>>, bool>() { { model => model.sortTime, true }, { model => model.ID, true } });
+            var list = GetAllList(1, li => li.channelId == channelId && li.isShow == true && li.ID != Id && (li.sortTime > sortTime || (li.sortTime == sortTime && li.ID > Id)), new Dictionary<Expression<Func<ArticleAbout, object>>, bool>() { { model => model.sortTime, false }, { model => model.ID, false } });
             if (list != null && list.Count > 0)
             {
                 return list[list.Count - 1];
@@ -912,7 +912,7 @@ namespace Lanravia.BLL
                 return null;
             }
             var wId = model.Channel.WebInfoChannelTypeId;
-            var list = GetAllList(1, li => li.Channel.WebInfoChannelTypeId == wId && li.isShow == true && li.ID != model.ID && (li.sortTime > model.sortTime || (li.sortTime == model.sortTime && li.ID > model.ID)), new Dictionary<Expression<Func<ArticleAbout, object>>, bool>() { { m => m.sortTime, true }, { m => m.ID, true } });
+            var list = GetAllList(1, li => li.Channel.WebInfoChannelTypeId == wId && li.isShow == true && li.ID != model.ID && (li.sortTime > model.sortTime || (li.sortTime == model.sortTime && li.ID > model.ID)), new Dictionary<Expression<Func<ArticleAbout, object>>, bool>() { { m => m.sortTime, false }, { m => m.ID, false } });
             if (list != null && list.Count > 0)
             {
                 return list[list.Count - 1];

@@ -14,7 +14,7 @@ namespace Lanravia.BLL
     {
         private static string Command = "ArticleKeyWord";
         private static object lockObj = new object();
-        private static Dictionary<long, ToolGood.Words.WordsSearchEx3> _WordsMatchList = null;
+        private static System.Collections.Concurrent.ConcurrentDictionary<long, ToolGood.Words.WordsSearchEx3> _WordsMatchList = null;
         #region 列表
 
         public static UIContextBase.FlexiGrid GetGrid(long webId)
@@ -539,7 +539,7 @@ if (DAL.ArticleKeyWordServices.Update(oldModel))
                         if (null == keyWordsList)
                             keyWordsList = new List<string>();
                         if (null == _WordsMatchList)
-                            _WordsMatchList = new Dictionary<long, ToolGood.Words.WordsSearchEx3>();
+                            _WordsMatchList = new System.Collections.Concurrent.ConcurrentDictionary<long, ToolGood.Words.WordsSearchEx3>();
                         ToolGood.Words.WordsSearchEx3 list = new ToolGood.Words.WordsSearchEx3();
                         if (keyWordsList.Count > 0)
                             list.SetKeywords(keyWordsList);
@@ -573,7 +573,7 @@ if (DAL.ArticleKeyWordServices.Update(oldModel))
                         {
                             newresult += count.Substring(0, indexkey);
                             count = count.Substring(indexkey + model.Key.Length);
-                            if (newresult.ToLower().LastIndexOf("<a ") <= newresult.ToLower().LastIndexOf("</a"))
+                            if (newresult.ToLower().LastIndexOf("<a ") <= newresult.ToLower().LastIndexOf("</a") && newresult.LastIndexOf("<") <= newresult.LastIndexOf(">"))
                             {
                                 newresult += "<a href=\"" + model.Value + "\" target=\"_blank\">" + model.Key + "</a>";
                                 indexkey = -1;

@@ -138,9 +138,10 @@ namespace Lanravia.BLL
                             return mResult;
                         }
                     }
-                    var images = model.Images?.Split(',').Where(x => !string.IsNullOrWhiteSpace(x));
+                    model.Images = model.Images ?? "";
+                    var images = model.Images.Split(',').Where(x => !string.IsNullOrWhiteSpace(x)).Distinct().ToList();
                     int? croub = UserFilesManager.GetAllList(linqWhere: m => m.UserID == userId && images.Contains(m.FilePath))?.Count;
-                    if (croub != images?.Count())
+                    if (croub != images.Count)
                     {
                         mResult.Set(false, 1007, "图片信息核对失败！");
                         return mResult;

@@ -234,7 +234,7 @@ namespace Lanravia.BLL
             }
 
             myResultModel.Set(Command);
-            ChannelLink mychannellink = GetModelbyId(model.ID);
+            ChannelLink mychannellink = GetModelbyId(model.ID, webId);
 
             if (mychannellink == null)
             {

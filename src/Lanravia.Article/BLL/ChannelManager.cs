@@ -224,7 +224,7 @@ namespace Lanravia.BLL
         /// <param name="webId"></param>
         public static void RemoveCache(long webId)
         {
-            if (webId > 0)
+            if (webId <= 0)
             {
                 var webDictionary = WebInfoManager.GetWebInfoSysPathList();
                 if (webDictionary != null)
@@ -797,7 +797,7 @@ namespace Lanravia.BLL
                                 {
                                     ex += "----";
                                 }
-                                if (webId == 0 || li.WebInfoChannelTypeId == webTypeId)
+                                if (webTypeId == 0 || li.WebInfoChannelTypeId == webTypeId)
                                 {
                                     list.Add(new ChosenDisableModel() { Value = li.ID + "", Title = ex + li.Title, Disabled = false });
                                 }
@@ -1531,7 +1531,7 @@ namespace Lanravia.BLL
                     list.Add(li);
                     if (li.Count > 0)
                     {
-                        list.Lanravia_AddRange(GetAllChildList(webId, li.ID, noList, isMustDisplay, isMustStatus, list));
+                        list.Lanravia_AddRange(GetAllChildList(webId, li.ID, noList, isMustDisplay, isMustStatus));
                     }
                 }
             }
@@ -1581,7 +1581,7 @@ namespace Lanravia.BLL
                     list.Add(li);
                     if (li.Count > 0)
                     {
-                        list.Lanravia_AddRange(GetAllFooterChildList(webId, li.ID, noList, isMustDisplay, isMustStatus, list));
+                        list.Lanravia_AddRange(GetAllFooterChildList(webId, li.ID, noList, isMustDisplay, isMustStatus));
                     }
                 }
             }

@@ -2201,6 +2201,7 @@ namespace Lanravia.Controllers
         public ResultModel ArticleUserMessageList(long webId, [FromBody]GetArticleUserMessageListModel model)
         {
             ResultModel result = new ResultModel("ArticleUserMessageList");
+            model = model ?? new GetArticleUserMessageListModel();
 
             Models.AuthorizeIHelper.GetPrincipal<Models.PermissionsAdmin>();
 
@@ -3104,6 +3105,7 @@ namespace Lanravia.Controllers
         public ResultModel UserFavoriteList(long webId, [FromBody]GetUserFavoriteListModel model)
         {
             ResultModel result = new ResultModel("UserFavoriteList");
+            model = model ?? new GetUserFavoriteListModel();
 
             Models.AuthorizeIHelper.GetPrincipal<Models.PermissionsAdmin>();
 

@@ -11,7 +11,7 @@ namespace Lanravia.EmailSubscription
 		{
 			if (subject.IsSetArticleAbout)
 			{
-				if (subject.ID <= 0)
+				if (subject.ID > 0)
 				{
 					DAL.ArticleAboutConfigServices.InsertList(ArticleAboutConfigManager.GetArticleConfigList(subject.ID));
 				}

@@ -106,7 +106,7 @@ namespace Lanravia
                     data.Add(new ChosenSelectAjaxModel
                     {
                         value = li.ID.ToString(),
-                        name = string.Format("[ID:{0}][{1}", li.ID, li.title),
+                        name = string.Format("[ID:{0}][{1}]", li.ID, li.title),
                         selected = selected.FirstOrDefault(m => m.value == (li.ID.ToString() ?? "")) != null,
                         disabled = false
                     });
@@ -179,7 +179,7 @@ namespace Lanravia
                     data.Add(new ChosenSelectAjaxModel
                     {
                         value = li.ID.ToString(),
-                        name = string.Format("[ID:{0}][{1}", li.ID, li.title),
+                        name = string.Format("[ID:{0}][{1}]", li.ID, li.title),
                         selected = true,
                         disabled = false
                     });

@@ -305,6 +305,7 @@ namespace Lanravia.BLL
 
             if (ArticleParamServices.InsertList(ds))//批量插入
             {
+                ArticleParamTypeManager.UpdateCount(ds.Select(m => m.ArticleParamTypeId).Distinct().ToList());
                 RemoveCache();
                 resultModel.Set(true, 5003, "操作成功！");
                 return resultModel;
@@ -555,7 +556,7 @@ namespace Lanravia.BLL
                 {
                     foreach (ArticleParam param in las)
                     {
-                        li.Add(param.Value.ToString()??"", param.Title);
+                        li[param.Value.ToString() ?? ""] = param.Title;
                     }
                     CacheHelper.Set(Command + "_GetDictionaryList_" + webId + "_" + lid, li);
                 }
@@ -584,7 +585,7 @@ namespace Lanravia.BLL
                 {
                     foreach (ArticleParam param in las)
                     {
-                        li.Add(param.Value.ToString() ?? "", param.Title);
+                        li[param.Value.ToString() ?? ""] = param.Title;
                     }
                     CacheHelper.Set(Command + "_GetDictionaryList_" + lid, li);
                 }

@@ -47,7 +47,7 @@ namespace Lanravia.BLL
                     }
                     else
                     {
-                        channelList = ChannelManager.GetAllList(0, li => !webTypeIdList.Contains(li.WebInfoChannelTypeId));
+                        channelList = ChannelManager.GetAllList(0, li => li.WebInfoChannelTypeId == 0 || !webTypeIdList.Contains(li.WebInfoChannelTypeId));
                     }
 
                     List<Lanravia.Models.Channel> updateChannelList = new List<Lanravia.Models.Channel>();
