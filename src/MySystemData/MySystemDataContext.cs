@@ -131,7 +131,7 @@ namespace Lanravia.MySystemData
             long count = 0;
             var list = Run(() =>
             {
-                count = Query(linqWhere, null, false).LongCount();
+                count = Query(linqWhere, preOperation, false).LongCount();
                 return Order(Query(linqWhere, preOperation, true), linqOrder).Skip((Math.Max(pageIndex, 1) - 1) * pageSize).Take(pageSize).ToList();
             });
             doCount = count;

@@ -142,7 +142,7 @@ namespace Lanravia
                 html.Append("<div class=\"lr-item\"" + (item.display ? "" : " hidden") + "><label for=\"" + Attr(item.name) + "\">" + Html(title) + (required && !isView ? "<em>*</em>" : "") + "</label><div class=\"lr-input\">");
                 if (isView)
                 {
-                    html.Append("<div class=\"lr-view\" id=\"" + Attr(item.name) + "\">" + Html(GetOptions(param, raw is bool).FirstOrDefault(o => o.Item1 == value)?.Item2 ?? value) + "</div>");
+                    html.Append("<div class=\"lr-view\" id=\"" + Attr(item.name) + "\">" + Html(GetOptions(param, raw is bool).FirstOrDefault(o => o.Item1 == value || raw is System.Enum && o.Item1 == Convert.ToInt64(raw).ToString())?.Item2 ?? value) + "</div>");
                 }
                 else
                 {

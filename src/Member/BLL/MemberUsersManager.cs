@@ -25,8 +25,8 @@ namespace Lanravia.BLL
         }
 
         /// <summary>
-        /// 初始会员(表为空时),访问令牌取 appSettings:SeedMemberToken,默认 member-token-1
-        /// (会员注册/登录属于会员模块,此处以固定令牌代替)
+        /// 初始会员(表为空时),访问令牌取 appSettings:SeedMemberToken(未设置时不建令牌)
+        /// (会员注册/登录属于会员模块,此处以设置中的令牌代替)
         /// </summary>
         public static void Seed()
         {
@@ -43,10 +43,15 @@ namespace Lanravia.BLL
                 Status = true,
             };
             MemberUsersServices.Insert(member);
+            string token = WebConfigurationManager.AppSettings["SeedMemberToken"];
+            if (string.IsNullOrEmpty(token))
+            {
+                return;
+            }
             UserLoginDeviceServices.Insert(new UserLoginDevice()
             {
                 UserID = member.ID,
-                AccessToken = WebConfigurationManager.AppSettings["SeedMemberToken"] ?? "member-token-1",
+                AccessToken = token,
                 ExpireTime = TimeHelper.Now.AddYears(100),
             });
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Security.Cryptography;
 using System.Web;
+using System.Web.Configuration;
 using System.Text;
 using Lanravia.DAL;
 using Lanravia.Models;
@@ -114,11 +115,12 @@ namespace Lanravia.BLL
         }
 
         /// <summary>
-        /// 初始数据(表为空时):超级管理员 admin/admin123,以及测试会员
+        /// 初始数据(表为空时):超级管理员 admin,密码取 appSettings:SeedAdminPassword(未设置时不建),以及测试会员
         /// </summary>
         public static void Seed()
         {
-            if (PermissionsAdminServices.GetCount() == 0)
+            string password = WebConfigurationManager.AppSettings["SeedAdminPassword"];
+            if (PermissionsAdminServices.GetCount() == 0 && !string.IsNullOrEmpty(password))
             {
                 var admin = new PermissionsAdmin()
                 {
@@ -128,7 +130,7 @@ namespace Lanravia.BLL
                     IsSuper = true,
                     Status = true,
                 };
-                admin.Password = HashPassword("admin123", admin.Salt);
+                admin.Password = HashPassword(password, admin.Salt);
                 PermissionsAdminServices.Insert(admin);
             }
             MemberUsersManager.Seed();
