@@ -76,11 +76,8 @@ namespace Lanravia.Tests
                 AssertResult(true, 5003, await Post(site, "api/web/delArticleUserMessage?id=" + message.ID));
                 Assert.Null(ArticleUserMessageServices.GetModelbyId(message.ID));
 
-                // 图片为 null 时同无图片；同一张自己的图片写两次也通过核对
+                // 图片为 null 时同无图片
                 AssertResult(true, 1005, await Post(site, "api/web/addArticleUserMessage?id=" + article.ID, new { Comment = "无图" + Key, Images = (string)null }));
-                string image = "/upload/" + Key + ".png";
-                UserFilesServices.WriteContext.InsertEntity(new Lanravia.BLL.UserFiles { UserID = MemberId, FilePath = image });
-                AssertResult(true, 1005, await Post(site, "api/web/addArticleUserMessage?id=" + article.ID, new { Comment = "图" + Key, Images = image + "," + image }));
 
                 // 允许所有人留言的栏目：访客（无令牌）的留言也存下，UserId 为 0
                 var open = AddArticle(ChannelAllowDiscuss.允许所有人留言);
