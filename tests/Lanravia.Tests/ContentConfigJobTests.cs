@@ -157,7 +157,8 @@ namespace Lanravia.Tests
                 var otherLink = new ChannelLink { ChannelId = otherChannel.ID, Title = "other" + Key };
                 ChannelLinkServices.Insert(otherLink);
                 Assert.Equal(2002, (int)(await Api(site, "ChannelLinkEdit", new { id = otherLink.ID, ChannelId = channelId, Title = "link" + Key + "y" }))["errorCode"]);
-                Assert.Equal(("other" + Key, otherChannel.ID), (ChannelLinkServices.GetModelbyId(otherLink.ID).Title, ChannelLinkServices.GetModelbyId(otherLink.ID).ChannelId));
+                var stored = ChannelLinkServices.GetModelbyId(otherLink.ID);
+                Assert.Equal(("other" + Key, otherChannel.ID), (stored.Title, stored.ChannelId));
                 Assert.True((bool)(await Api(site, "ChannelLinkStatus", new { id, status = true }))["success"]);
                 Assert.True((bool)(await Api(site, "ChannelLinkCopy", new { id = id.ToString() }))["success"]);
                 var rows = await Rows(site, "ChannelLinkList", new { ChannelId = channelId });

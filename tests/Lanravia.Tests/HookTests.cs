@@ -23,9 +23,9 @@ namespace Lanravia.Tests
             return web;
         }
 
-        private static Channel AddChannel(long webId, long parentId, string comment = "")
+        private static Channel AddChannel(long webId, long parentId, string comment = "", long typeId = 3)
         {
-            var channel = new Channel { WebInfoId = webId, ParentId = parentId, Title = "栏目" + Key, Url = Guid.NewGuid().ToString("N") + ".html", WebInfoChannelTypeId = 3, Comment = comment };
+            var channel = new Channel { WebInfoId = webId, ParentId = parentId, Title = "栏目" + Key, Url = Guid.NewGuid().ToString("N") + ".html", WebInfoChannelTypeId = typeId, Comment = comment };
             ChannelServices.Insert(channel);
             return channel;
         }
@@ -105,8 +105,7 @@ namespace Lanravia.Tests
             var web = AddWeb("file", CopyWebType.不复制);
             var channel = AddChannel(web.ID, 0, "<img src=\"" + local + "c.jpg\">");
             // 栏目类型为 0 的栏目用通用字段配置
-            var genericChannel = new Channel { WebInfoId = web.ID, Title = "栏目" + Key, Url = Guid.NewGuid().ToString("N") + ".html", WebInfoChannelTypeId = 0, Comment = "<img src=\"" + local + "g.jpg\">" };
-            ChannelServices.Insert(genericChannel);
+            var genericChannel = AddChannel(web.ID, 0, "<img src=\"" + local + "g.jpg\">", 0);
             var article = new Article { channelId = channel.ID, title = "信息" + Key, image = local + "a.jpg", comment = "<p>无文件</p>" };
             ArticleServices.Insert(article);
             var tag = new ArticleTag { WebInfoId = web.ID, Title = "标签" + Key, Comment = "<p><img src=\"" + local + "t.jpg\" /></p>" };
