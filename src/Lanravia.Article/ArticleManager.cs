@@ -41,8 +41,8 @@ namespace Lanravia.BLL
                     string link = "";
                     if (channelList.ContainsKey(m.channelId))
                     {
-                        var model5 = channelList[m.channelId];
-                        link = LinkHelper.GetLink(model5.Title, CommonMvc.GetWebUrl(Lanravia.WebInfoManager.GetModelbyCacheId(model5.WebInfoId), "", model5.Url), "_blank", "", "", "");
+                        var channel = channelList[m.channelId];
+                        link = LinkHelper.GetLink(channel.Title, CommonMvc.GetWebUrl(Lanravia.WebInfoManager.GetModelbyCacheId(channel.WebInfoId), "", channel.Url), "_blank", "", "", "");
                     }
                     return link;
                 }, isUseOrder, "center", 100, false, false, "", m => m.channelId)
@@ -71,23 +71,23 @@ namespace Lanravia.BLL
 
 
             var validator = GetFormValidator(true, webId, webTypeId, channelList?.Count > 0 ? channelList.FirstOrDefault().Key : 0, "1");
-            var item = validator.formValidatorArray.FirstOrDefault(x => x.name == "image");
-            if (item != null)
+            var imageItem = validator.formValidatorArray.FirstOrDefault(x => x.name == "image");
+            if (imageItem != null)
             {
-                result.AddGridColumn(item.title, "image", m =>
+                result.AddGridColumn(imageItem.title, "image", m =>
                 {
                     return LinkHelper.GetImage("followtips", m.image, m.image, 56, 16);
                 }, false, "center", 60, false, false, "", null);
             }
-            var item2 = validator.formValidatorArray.FirstOrDefault(x => x.name == "isTop");
-            if (item2 != null)
+            var topItem = validator.formValidatorArray.FirstOrDefault(x => x.name == "isTop");
+            if (topItem != null)
             {
-                result.AddGridColumnSwitch("Article_ApiManager", item2.title, "isTop", m => m.isTop, Command + "IsTop/" + webTypeId, "", isUseOrder, 60, false, m => m.isTop);
+                result.AddGridColumnSwitch("Article_ApiManager", topItem.title, "isTop", m => m.isTop, Command + "IsTop/" + webTypeId, "", isUseOrder, 60, false, m => m.isTop);
             }
-            var item3 = validator.formValidatorArray.FirstOrDefault(x => x.name == "IsHome");
-            if (item3 != null)
+            var homeItem = validator.formValidatorArray.FirstOrDefault(x => x.name == "IsHome");
+            if (homeItem != null)
             {
-                result.AddGridColumnSwitch("Article_ApiManager", item3.title, "IsHome", m => m.IsHome, Command + "Home/" + webTypeId, "", isUseOrder, 80, false, m => m.IsHome);
+                result.AddGridColumnSwitch("Article_ApiManager", homeItem.title, "IsHome", m => m.IsHome, Command + "Home/" + webTypeId, "", isUseOrder, 80, false, m => m.IsHome);
             }
             result.AddGridColumnSwitch("Article_ApiManager", "状态", "isShow", m => m.isShow, Command + "Status/" + webTypeId, "", isUseOrder, 60, false, m => m.isShow)
             .AddGridColumn("浏览", "clicks", m => m.clicks, isUseOrder, "center", 50, false, false, "", m => m.clicks)
@@ -127,19 +127,19 @@ namespace Lanravia.BLL
                     var services = GetExcelServices();
                     if (services != null && services.Count > 0)
                     {
-                        foreach (var item5 in services.Where(m => m.WebChannelTypeId == webTypeId))
+                        foreach (var service in services.Where(m => m.WebChannelTypeId == webTypeId))
                         {
-                            if (typeof(IArticleExcelExportService).IsInstanceOfType(item5))
+                            if (typeof(IArticleExcelExportService).IsInstanceOfType(service))
                             {
                                 result.SetIsExcel(true);
                             }
-                            else if (typeof(IArticleExcelImportService).IsInstanceOfType(item5))
+                            else if (typeof(IArticleExcelImportService).IsInstanceOfType(service))
                             {
-                                result.AddGridButton("Article_Manager", GridButtonType.Add, "Excel" + item5.PermissionId, item5.GetTitle(), Command + "Excel/" + webTypeId + "?permissionId=" + item5.PermissionId, "post", " ");
+                                result.AddGridButton("Article_Manager", GridButtonType.Add, "Excel" + service.PermissionId, service.GetTitle(), Command + "Excel/" + webTypeId + "?permissionId=" + service.PermissionId, "post", " ");
                             }
                             else
                             {
-                                result.AddGridButton("Article_Manager", GridButtonType.Add, "ExcelNoDt" + item5.PermissionId, item5.GetTitle(), Command + "ExcelNoDt/" + webTypeId + "?permissionId=" + item5.PermissionId, "post", " ");
+                                result.AddGridButton("Article_Manager", GridButtonType.Add, "ExcelNoDt" + service.PermissionId, service.GetTitle(), Command + "ExcelNoDt/" + webTypeId + "?permissionId=" + service.PermissionId, "post", " ");
                             }
                         }
                     }
@@ -157,9 +157,9 @@ namespace Lanravia.BLL
             result.AddGridSearch(new GridSearch(Enum.DoNetControl.ChosenSingle, true, "channelId", "请选择分类", "", 0, (isAllWeb ? GetChannelChosenDisable(webTypeId) : GetChannelChosenDisable(webId, webTypeId))))
             .AddGridSearch(new GridSearch(Enum.DoNetControl.Input, true, "title", "标题", "", 100, ""))
             .AddGridSearch(new GridSearch(Enum.DoNetControl.ChosenSingle, true, "isTop", "请选择置顶", "", 0, GetTopDictionary()));
-            if (item3 != null)
+            if (homeItem != null)
             {
-                result.AddGridSearch(new GridSearch(Enum.DoNetControl.ChosenSingle, true, "IsHome", "请选择" + item3.title, "", 0, GetHomeDictionary()));
+                result.AddGridSearch(new GridSearch(Enum.DoNetControl.ChosenSingle, true, "IsHome", "请选择" + homeItem.title, "", 0, GetHomeDictionary()));
             }
             result.AddGridSearch(new GridSearch(Enum.DoNetControl.ChosenSingle, true, "isShow", "请选择状态", "", 0, GetDisplayDictionary()))
             .AddGridSearch(new GridSearch(Enum.DoNetControl.Date, true, "MinTime", "发布时间", "", 100, ""))
@@ -168,11 +168,11 @@ namespace Lanravia.BLL
             var listServices = GetListServices();
             if (listServices != null)
             {
-                foreach (var item5 in listServices)
+                foreach (var service in listServices)
                 {
-                    if (item5.WebChannelTypeId == webTypeId)
+                    if (service.WebChannelTypeId == webTypeId)
                     {
-                        result = item5.UpdateFormValidator(result, webId);
+                        result = service.UpdateFormValidator(result, webId);
                     }
                 }
             }
@@ -337,54 +337,54 @@ namespace Lanravia.BLL
                             var dic = TableTitleValueSelect.GetListValue(item.Get(keyColumn)?.ToString());
                             if (dic != null)
                             {
-                                foreach (var result2 in result)
+                                foreach (var titleValue in result)
                                 {
-                                    if (dic.ContainsKey(result2.Title))
+                                    if (dic.ContainsKey(titleValue.Title))
                                     {
-                                        if (result2.Values == null)
+                                        if (titleValue.Values == null)
                                         {
-                                            result2.Values = new List<string>();
+                                            titleValue.Values = new List<string>();
                                         }
-                                        string dicvalue = dic[result2.Title];
+                                        string dicvalue = dic[titleValue.Title];
                                         if (!string.IsNullOrWhiteSpace(dicvalue))
                                         {
-                                            if (result2.ValueType == TableListValueType.List)
+                                            if (titleValue.ValueType == TableListValueType.List)
                                             {
-                                                foreach (var item2 in dicvalue.Split(','))
+                                                foreach (var value in dicvalue.Split(','))
                                                 {
-                                                    if (!string.IsNullOrEmpty(item2))
+                                                    if (!string.IsNullOrEmpty(value))
                                                     {
-                                                        if (!result2.Values.Contains(item2))
+                                                        if (!titleValue.Values.Contains(value))
                                                         {
-                                                            result2.Values.Add(item2);
+                                                            titleValue.Values.Add(value);
                                                             isUpdate = true;
                                                         }
                                                     }
                                                 }
                                             }
-                                            else if (result2.ValueType == TableListValueType.Number)
+                                            else if (titleValue.ValueType == TableListValueType.Number)
                                             {
-                                                foreach (var item2 in dicvalue.Split('/'))
+                                                foreach (var value in dicvalue.Split('/'))
                                                 {
-                                                    if (!string.IsNullOrEmpty(item2))
+                                                    if (!string.IsNullOrEmpty(value))
                                                     {
-                                                        if (!result2.Values.Contains(item2))
+                                                        if (!titleValue.Values.Contains(value))
                                                         {
-                                                            result2.Values.Add(item2);
+                                                            titleValue.Values.Add(value);
                                                             isUpdate = true;
                                                         }
                                                     }
                                                 }
                                             }
-                                            else if (result2.ValueType == TableListValueType.FileList)
+                                            else if (titleValue.ValueType == TableListValueType.FileList)
                                             {
-                                                foreach (var item2 in dicvalue.Split('+'))
+                                                foreach (var value in dicvalue.Split('+'))
                                                 {
-                                                    if (!string.IsNullOrEmpty(item2))
+                                                    if (!string.IsNullOrEmpty(value))
                                                     {
-                                                        if (!result2.Values.Contains(item2))
+                                                        if (!titleValue.Values.Contains(value))
                                                         {
-                                                            result2.Values.Add(item2);
+                                                            titleValue.Values.Add(value);
                                                             isUpdate = true;
                                                         }
                                                     }
@@ -392,9 +392,9 @@ namespace Lanravia.BLL
                                             }
                                             else
                                             {
-                                                if (!result2.Values.Contains(dicvalue))
+                                                if (!titleValue.Values.Contains(dicvalue))
                                                 {
-                                                    result2.Values.Add(dicvalue);
+                                                    titleValue.Values.Add(dicvalue);
                                                     isUpdate = true;
                                                 }
                                             }
@@ -848,9 +848,9 @@ namespace Lanravia.BLL
             }
             else
             {
-                var list0 = GetAllList(linqWhere: li => idlist.Contains(li.ID) &&
+                var otherTypeList = GetAllList(linqWhere: li => idlist.Contains(li.ID) &&
                 li.Channel != null && li.Channel.WebInfoChannelTypeId != webTypeId);
-                if (list0 != null && list0.Count > 0)
+                if (otherTypeList != null && otherTypeList.Count > 0)
                 {
                     result.Set(false, 3001, "部分信息已更改分类，请刷新后再试！");
                 }
@@ -900,23 +900,23 @@ namespace Lanravia.BLL
             }
             else
             {
-                var list0 = GetAllList(linqWhere: li => idlist.Contains(li.ID) &&
+                var list = GetAllList(linqWhere: li => idlist.Contains(li.ID) &&
                 (li.Channel == null || li.Channel.WebInfoChannelTypeId != webTypeId));
-                if (list0 != null && list0.Count > 0)
+                if (list != null && list.Count > 0)
                 {
                     result.Set(false, 200002, "部分信息已更改分类，请刷新后再试！");
                 }
                 else
                 {
-                    list0 = GetAllList(linqWhere: li => idlist.Contains(li.ID) && li.isShow && li.Channel != null && li.Channel.Status);
-                    if (list0 == null || list0.Count == 0)
+                    list = GetAllList(linqWhere: li => idlist.Contains(li.ID) && li.isShow && li.Channel != null && li.Channel.Status);
+                    if (list == null || list.Count == 0)
                     {
                         result.Set(false, 200003, "请选择要推送的信息,禁止访问的栏目及信息不会被推送！");
                     }
                     else
                     {
-                        var rootUlr = Common.GetRootUrl() + "/";
-                        List<string> urlList = list0.Select(x =>
+                        var rootUrl = Common.GetRootUrl() + "/";
+                        List<string> urlList = list.Select(x =>
                         {
                             var webInfo = WebInfoManager.GetModelbyCacheId(x.Channel.WebInfoId);
                             if (webInfo == null || !webInfo.status)
@@ -925,7 +925,7 @@ namespace Lanravia.BLL
                             }
                             if (!string.IsNullOrWhiteSpace(x.customUrl))
                             {
-                                return x.customUrl.ToLower().StartsWith("http://") || x.customUrl.ToLower().StartsWith("https://") ? x.customUrl : rootUlr + x.customUrl;
+                                return x.customUrl.ToLower().StartsWith("http://") || x.customUrl.ToLower().StartsWith("https://") ? x.customUrl : rootUrl + x.customUrl;
                             }
                             var url = CommonMvc.GetChildUrl(CommonMvc.GetWebUrl(webInfo, "", ChannelManager.GetModelbyCacheId(x.channelId).ChildUrl), x.channelId, x.ID);
                             if (url.ToLower().StartsWith("http://") || url.ToLower().StartsWith("https://"))
@@ -936,7 +936,7 @@ namespace Lanravia.BLL
                             {
                                 return "";
                             }
-                            return rootUlr + url.TrimStart('/');
+                            return rootUrl + url.TrimStart('/');
                         })?.Distinct()?.Where(x => x != "")?.ToList();
 
                         result = UrlSubmitConfigManager.Push(false, urlList);
@@ -960,9 +960,9 @@ namespace Lanravia.BLL
             }
             else
             {
-                var list0 = GetAllList(linqWhere: li => idlist.Contains(li.ID) &&
+                var otherTypeList = GetAllList(linqWhere: li => idlist.Contains(li.ID) &&
                 li.Channel != null && li.Channel.WebInfoChannelTypeId != webTypeId);
-                if (list0 != null && list0.Count > 0)
+                if (otherTypeList != null && otherTypeList.Count > 0)
                 {
                     result.Set(false, 5001, "部分信息已更改分类，请刷新后再试！");
                 }
@@ -1009,8 +1009,8 @@ namespace Lanravia.BLL
             }
             else
             {
-                var list0 = GetAllList(linqWhere: li => idlist.Contains(li.ID) && li.Channel != null && li.Channel.WebInfoChannelTypeId != webTypeId);
-                if (list0 != null && list0.Count > 0)
+                var otherTypeList = GetAllList(linqWhere: li => idlist.Contains(li.ID) && li.Channel != null && li.Channel.WebInfoChannelTypeId != webTypeId);
+                if (otherTypeList != null && otherTypeList.Count > 0)
                 {
                     result.Set(false, 8001, "部分信息已更改分类，请刷新后再试！");
                 }
@@ -1169,9 +1169,9 @@ namespace Lanravia.BLL
             }
             else
             {
-                var list0 = GetAllList(linqWhere: li => idlist.Contains(li.ID) &&
+                var otherTypeList = GetAllList(linqWhere: li => idlist.Contains(li.ID) &&
                 li.Channel != null && li.Channel.WebInfoChannelTypeId != webTypeId);
-                if (list0 != null && list0.Count > 0)
+                if (otherTypeList != null && otherTypeList.Count > 0)
                 {
                     result.Set(false, 7001, "部分信息已更改分类，请刷新后再试！");
                 }
@@ -2079,10 +2079,10 @@ namespace Lanravia.BLL
                             {
                                 List<Article> list = new List<Article>();
                                 var admin = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
-                                var t = Convert(permissionId, model.title, workbookResult.content.workbook, dt, true, webId, webChannelTypeId, model.channelId, admin?.UserModel, out list);
-                                if (t.success)
+                                var convertResult = Convert(permissionId, model.title, workbookResult.content.workbook, dt, true, webId, webChannelTypeId, model.channelId, admin?.UserModel, out list);
+                                if (convertResult.success)
                                 {
-                                    t.Set(Command);
+                                    convertResult.Set(Command);
                                     if (list == null || list.Count == 0)
                                     {
                                         result.Set(false, 5005, "操作失败:未获取到有效数据！");
@@ -2106,7 +2106,7 @@ namespace Lanravia.BLL
                                 }
                                 else
                                 {
-                                    result.Set(t.success, t.command, t.errorCode, t.showMessage, null);
+                                    result.Set(convertResult.success, convertResult.command, convertResult.errorCode, convertResult.showMessage, null);
                                 }
                             }
                         }
@@ -2154,7 +2154,7 @@ namespace Lanravia.BLL
 
         private static readonly object lockObj = new object();
 
-        public static ResultModel ExcelNoDataTable(Article model, long permissionId, long webId, long webChannelTYpeId)
+        public static ResultModel ExcelNoDataTable(Article model, long permissionId, long webId, long webChannelTypeId)
         {
             ResultModel result = new ResultModel(Command);
             if (model == null)
@@ -2163,7 +2163,7 @@ namespace Lanravia.BLL
             }
             else
             {
-                result = GetExcelFormValidator<IArticleExcelNoDtImportService>(permissionId, webId, webChannelTYpeId, "1").Check(model);
+                result = GetExcelFormValidator<IArticleExcelNoDtImportService>(permissionId, webId, webChannelTypeId, "1").Check(model);
                 if (result.success)
                 {
                     result.Set(Command);
@@ -2180,10 +2180,10 @@ namespace Lanravia.BLL
 
                             List<Article> list = new List<Article>();
                             var admin = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
-                            var t = Convert(permissionId, model.title, workbookResult.content, true, webId, webChannelTYpeId, model.channelId, admin?.UserModel, out list);
-                            if (t.success)
+                            var convertResult = Convert(permissionId, model.title, workbookResult.content, true, webId, webChannelTypeId, model.channelId, admin?.UserModel, out list);
+                            if (convertResult.success)
                             {
-                                t.Set(Command);
+                                convertResult.Set(Command);
                                 if (ArticleServices.Excel(list))
                                 {
                                     ArticleManager.RemoveCache(0);
@@ -2200,7 +2200,7 @@ namespace Lanravia.BLL
                             }
                             else
                             {
-                                result.Set(t.success, t.command, t.errorCode, t.showMessage, null);
+                                result.Set(convertResult.success, convertResult.command, convertResult.errorCode, convertResult.showMessage, null);
                             }
                         }
                         else
