@@ -1761,7 +1761,7 @@ namespace Lanravia.BLL
         /// <returns></returns>
         public static Article GetModelbyLid(long lid)
         {
-            return CacheHelper.GetOrSet(string.Format("{0}_{1}_GetModelbyLid", Command, lid), (Func<Article>)(() =>
+            return CacheHelper.GetOrSet(string.Format("{0}_{1}_GetModelbyLid", Command, lid), () =>
              {
                  IList<Article> list = GetAllList(1, li => li.channelId == lid && li.isShow == true, linqOrder: new Dictionary<Expression<Func<Article, object>>, bool>() { { model => model.isTop, true }, { model => model.sortTime, true }, { model => model.ID, true } });
                  if (list != null && list.Count > 0)
@@ -1769,7 +1769,7 @@ namespace Lanravia.BLL
                      return list[0];
                  }
                  return null;
-             }));
+             });
         }
 
         /// <summary>
