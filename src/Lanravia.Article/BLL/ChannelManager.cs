@@ -27,12 +27,12 @@ namespace Lanravia.BLL
 
         private static string GetPrefix(long leveled)
         {
-            string ex = "├-";
+            string prefix = "├-";
             for (long i = 1; i < leveled; i++)
             {
-                ex += "----";
+                prefix += "----";
             }
-            return ex;
+            return prefix;
         }
         public static Dictionary<string, string> GetColumnList()
         {
@@ -288,15 +288,15 @@ namespace Lanravia.BLL
                     }
                     else
                     {
-                        long webId2 = 0;
-                        long channelId2 = 0;
+                        long syncWebId = 0;
+                        long syncParentId = 0;
 
                         if (model.SyncAddChannelId != null && model.SyncAddChannelId < 0)
                         {
-                            webId2 = 0 - (model.SyncAddChannelId ?? 0);
-                            channelId2 = 0;
+                            syncWebId = 0 - (model.SyncAddChannelId ?? 0);
+                            syncParentId = 0;
 
-                            if (WebInfoManager.GetModelbyCacheId(webId2) == null)
+                            if (WebInfoManager.GetModelbyCacheId(syncWebId) == null)
                             {
 
                                 resultModel.Set(false, 1005, "未找到要同步添加到的网站目录！", model);
@@ -308,8 +308,8 @@ namespace Lanravia.BLL
                             var channelModel = GetModelbyCacheId(model.SyncAddChannelId ?? 0);
                             if (channelModel != null)
                             {
-                                webId2 = channelModel.WebInfoId;
-                                channelId2 = channelModel.ID;
+                                syncWebId = channelModel.WebInfoId;
+                                syncParentId = channelModel.ID;
                             }
                             else
                             {
@@ -322,9 +322,9 @@ namespace Lanravia.BLL
                         {
                             Models.Channel modelcopy = new Models.Channel();
                             UI.SetChangeValue(modelcopy, model, GetFormValidator(true, model.WebInfoId, "1", "").GetFormValidatorItemArray());
-                            modelcopy.WebInfoId = webId2;
-                            modelcopy.ParentId = channelId2;
-                            var webLanguage = WebInfoManager.GetModelbyCacheId(webId2)?.Language ?? 0;
+                            modelcopy.WebInfoId = syncWebId;
+                            modelcopy.ParentId = syncParentId;
+                            var webLanguage = WebInfoManager.GetModelbyCacheId(syncWebId)?.Language ?? 0;
                             modelcopy.Title = WebInfoManager.ConvertToLanguageString(webLanguage, modelcopy.Title);
                             modelcopy.TitleSub = WebInfoManager.ConvertToLanguageString(webLanguage, modelcopy.TitleSub);
                             modelcopy.SeoTitle = WebInfoManager.ConvertToLanguageString(webLanguage, modelcopy.SeoTitle);
@@ -541,26 +541,26 @@ namespace Lanravia.BLL
             {
                 var linqWhere = MyExtensions.True<Models.Channel>();
                 linqWhere = linqWhere.And(li => li.WebInfoId == webId && idlist.Contains(li.ID));
-                var model = GetAllList(0, linqWhere);
-                if (model == null || model.Count == 0)
+                var list = GetAllList(0, linqWhere);
+                if (list == null || list.Count == 0)
                 {
                     resultModel.Set(false, 4001, "未找到您要删除的信息，该信息或许已被删除！");
                 }
                 else
                 {
-                    Boolean b = true;
+                    Boolean canDelete = true;
 
                     List<long> newIdList = new List<long>();
-                    foreach (var x in model)
+                    foreach (var x in list)
                     {
                         if (x.Count > 0)
                         {
-                            b = false;
+                            canDelete = false;
                             break;
                         }
                         newIdList.Add(x.ID);
                     }
-                    if (!b)
+                    if (!canDelete)
                     {
                         resultModel.Set(false, 4002, "要删除的栏目不可以有子栏目，请先删除子栏目！");
                     }
@@ -626,15 +626,15 @@ namespace Lanravia.BLL
                 }
                 else
                 {
-                    IList<Models.Channel> model = GetAllList(0, (li => idlist.Contains(li.ID) && li.Status == true && li.WebInfoId == webId && li.WebInfoChannelTypeId > 0 && li.Url != "" && li.Url != "#"));
-                    if (model == null || model.Count == 0)
+                    IList<Models.Channel> channelList = GetAllList(0, (li => idlist.Contains(li.ID) && li.Status == true && li.WebInfoId == webId && li.WebInfoChannelTypeId > 0 && li.Url != "" && li.Url != "#"));
+                    if (channelList == null || channelList.Count == 0)
                     {
                         resultModel.Set(false, 200002, "请选择要推送的信息,禁止访问的栏目不会被推送！");
                     }
                     else
                     {
-                        string rootUlr = Common.GetRootUrl() + "/";
-                        List<string> urlList = model.Select(x =>
+                        string rootUrl = Common.GetRootUrl() + "/";
+                        List<string> urlList = channelList.Select(x =>
                         {
                             string url = CommonMvc.GetWebUrl(web, "", x.Url);
                             if (url.ToLower().StartsWith("http://") || url.ToLower().StartsWith("https://"))
@@ -647,7 +647,7 @@ namespace Lanravia.BLL
                             }
                             else
                             {
-                                return rootUlr + url.TrimStart('/');
+                                return rootUrl + url.TrimStart('/');
                             }
 
                         })?.Distinct()?.Where(x => x != "")?.ToList();
@@ -713,12 +713,12 @@ namespace Lanravia.BLL
             {
                 foreach (var li in data)
                 {
-                    string ex = "├-";
+                    string prefix = "├-";
                     for (long i = isShowTop ? 0 : 1; i < li.Leveled; i++)
                     {
-                        ex += "----";
+                        prefix += "----";
                     }
-                    list.Add(li.ID + "", ex + li.Title);
+                    list.Add(li.ID + "", prefix + li.Title);
                 }
             }
             return list;
@@ -733,11 +733,11 @@ namespace Lanravia.BLL
             if (languageWebInfoList != null)
             {
                 long leveled = (isShowTop ? 0 : 1);
-                foreach (var wz in languageWebInfoList)
+                foreach (var webInfo in languageWebInfoList)
                 {
                     if (isShowTop)
                     {
-                        list.Add((0 - wz.ID) + "", wz.Name + "----├-顶级栏目");
+                        list.Add((0 - webInfo.ID) + "", webInfo.Name + "----├-顶级栏目");
                     }
                     IList<long> noList = new List<long>();
                     foreach (var x in (noId ?? "").Split(new char[] { ',' }))
@@ -747,17 +747,17 @@ namespace Lanravia.BLL
                             noList.Add(Convert.ToInt64(x));
                         }
                     }
-                    var data = GetAllChildList(wz.ID, 0, noList);
+                    var data = GetAllChildList(webInfo.ID, 0, noList);
                     if (data != null && data.Count > 0)
                     {
                         foreach (var li in data)
                         {
-                            string ex = wz.Name + "----├-";
+                            string prefix = webInfo.Name + "----├-";
                             for (long i = leveled; i < li.Leveled; i++)
                             {
-                                ex += "----";
+                                prefix += "----";
                             }
-                            list.Add(li.ID + "", ex + li.Title);
+                            list.Add(li.ID + "", prefix + li.Title);
                         }
                     }
                 }
@@ -775,7 +775,7 @@ namespace Lanravia.BLL
             if (languageWebInfoList != null)
             {
 
-                foreach (var wz in languageWebInfoList)
+                foreach (var webInfo in languageWebInfoList)
                 {
                     IList<long> noList = new List<long>();
                     foreach (var x in (noId ?? "").Split(new char[] { ',' }))
@@ -787,23 +787,23 @@ namespace Lanravia.BLL
                     }
                     if (WebConfigManager.GetConfigByCache()?.IsSelectTree ?? false)
                     {
-                        var data = GetAllChildList(wz.ID, 0, null);
+                        var data = GetAllChildList(webInfo.ID, 0, null);
                         if (data != null && data.Count > 0)
                         {
                             foreach (var li in data)
                             {
-                                string ex = wz.Name + "----├-";
+                                string prefix = webInfo.Name + "----├-";
                                 for (long i = 1; i < li.Leveled; i++)
                                 {
-                                    ex += "----";
+                                    prefix += "----";
                                 }
                                 if (webTypeId == 0 || li.WebInfoChannelTypeId == webTypeId)
                                 {
-                                    list.Add(new ChosenDisableModel() { Value = li.ID + "", Title = ex + li.Title, Disabled = false });
+                                    list.Add(new ChosenDisableModel() { Value = li.ID + "", Title = prefix + li.Title, Disabled = false });
                                 }
                                 else
                                 {
-                                    list.Add(new ChosenDisableModel() { Value = li.ID + "", Title = ex + li.Title, Disabled = true });
+                                    list.Add(new ChosenDisableModel() { Value = li.ID + "", Title = prefix + li.Title, Disabled = true });
                                 }
 
                             }
@@ -811,13 +811,13 @@ namespace Lanravia.BLL
                     }
                     else
                     {
-                        var data2 = GetAllIDTitleByType(wz.ID, webTypeId, noList);
-                        if (data2 != null && data2.Count > 0)
+                        var data = GetAllIDTitleByType(webInfo.ID, webTypeId, noList);
+                        if (data != null && data.Count > 0)
                         {
 
-                            foreach (var li in data2)
+                            foreach (var li in data)
                             {
-                                list.Add(new ChosenDisableModel() { Title = wz.Name + "----  " + li.Value.Title + string.Format("[ID:{0}]", li.Value.ID), Value = li.Value.ID + "", Disabled = false });
+                                list.Add(new ChosenDisableModel() { Title = webInfo.Name + "----  " + li.Value.Title + string.Format("[ID:{0}]", li.Value.ID), Value = li.Value.ID + "", Disabled = false });
 
                             }
                         }
@@ -850,14 +850,14 @@ namespace Lanravia.BLL
             }
 
             StringBuilder builder = new StringBuilder();
-            var model = GetOneAllList(webId, lid, noList, isMustDisplay, isMustStatus);
+            var childList = GetOneAllList(webId, lid, noList, isMustDisplay, isMustStatus);
 
-            if (model != null)
+            if (childList != null)
             {
-                for (int i = 0; i < model.Count; i++)
+                for (int i = 0; i < childList.Count; i++)
                 {
-                    Models.Channel li = model[i];
-                    builder.Append(GetAllListMenuString(menuStyle, webId, li.ID, noList, isMustDisplay, isMustStatus, li, i, model.Count, 0));
+                    Models.Channel li = childList[i];
+                    builder.Append(GetAllListMenuString(menuStyle, webId, li.ID, noList, isMustDisplay, isMustStatus, li, i, childList.Count, 0));
                 }
 
             }
@@ -886,18 +886,18 @@ namespace Lanravia.BLL
             }
 
             StringBuilder builder = new StringBuilder();
-            var model = GetOneAllList(webId, lid, noList, isMustDisplay, isMustStatus);
+            var childList = GetOneAllList(webId, lid, noList, isMustDisplay, isMustStatus);
 
-            if (model != null)
+            if (childList != null)
             {
-                for (int i = 0; i < model.Count; i++)
+                for (int i = 0; i < childList.Count; i++)
                 {
-                    Models.Channel li = model[i];
-                    builder.Append(GetAllListMenuString(menuStyle.ChildMenuStyle ?? menuStyle, webId, li.ID, noList, isMustDisplay, isMustStatus, li, i, model.Count, deep + 1));
+                    Models.Channel li = childList[i];
+                    builder.Append(GetAllListMenuString(menuStyle.ChildMenuStyle ?? menuStyle, webId, li.ID, noList, isMustDisplay, isMustStatus, li, i, childList.Count, deep + 1));
                 }
             }
 
-            MenuItem menuItem = new MenuItem() { Builder = new StringBuilder(), Channel = parent, ChildString = builder.ToString(), Index = index, Count = count, Deep = deep, ChildChannels = model };
+            MenuItem menuItem = new MenuItem() { Builder = new StringBuilder(), Channel = parent, ChildString = builder.ToString(), Index = index, Count = count, Deep = deep, ChildChannels = childList };
 
             menuStyle.CovertChannelToString?.Invoke(menuItem);
             return menuItem.Builder.ToString();
@@ -915,14 +915,14 @@ namespace Lanravia.BLL
             }
 
             StringBuilder builder = new StringBuilder();
-            var model = GetOneFooterAllList(webId, lid, noList, isMustDisplay, isMustStatus);
+            var childList = GetOneFooterAllList(webId, lid, noList, isMustDisplay, isMustStatus);
 
-            if (model != null)
+            if (childList != null)
             {
-                for (int i = 0; i < model.Count; i++)
+                for (int i = 0; i < childList.Count; i++)
                 {
-                    Models.Channel li = model[i];
-                    builder.Append(GetAllFooterListMenuString(menuStyle, webId, li.ID, noList, isMustDisplay, isMustStatus, li, i, model.Count, 0));
+                    Models.Channel li = childList[i];
+                    builder.Append(GetAllFooterListMenuString(menuStyle, webId, li.ID, noList, isMustDisplay, isMustStatus, li, i, childList.Count, 0));
                 }
 
             }
@@ -951,18 +951,18 @@ namespace Lanravia.BLL
             }
 
             StringBuilder builder = new StringBuilder();
-            var model = GetOneFooterAllList(webId, lid, noList, isMustDisplay, isMustStatus);
+            var childList = GetOneFooterAllList(webId, lid, noList, isMustDisplay, isMustStatus);
 
-            if (model != null)
+            if (childList != null)
             {
-                for (int i = 0; i < model.Count; i++)
+                for (int i = 0; i < childList.Count; i++)
                 {
-                    Models.Channel li = model[i];
-                    builder.Append(GetAllFooterListMenuString(menuStyle.ChildMenuStyle ?? menuStyle, webId, li.ID, noList, isMustDisplay, isMustStatus, li, i, model.Count, deep + 1));
+                    Models.Channel li = childList[i];
+                    builder.Append(GetAllFooterListMenuString(menuStyle.ChildMenuStyle ?? menuStyle, webId, li.ID, noList, isMustDisplay, isMustStatus, li, i, childList.Count, deep + 1));
                 }
             }
 
-            MenuItem menuItem = new MenuItem() { Builder = new StringBuilder(), Channel = parent, ChildString = builder.ToString(), Index = index, Count = count, Deep = deep, ChildChannels = model };
+            MenuItem menuItem = new MenuItem() { Builder = new StringBuilder(), Channel = parent, ChildString = builder.ToString(), Index = index, Count = count, Deep = deep, ChildChannels = childList };
 
             menuStyle.CovertChannelToString?.Invoke(menuItem);
             return menuItem.Builder.ToString();
@@ -980,12 +980,12 @@ namespace Lanravia.BLL
                 {
                     foreach (var li in data)
                     {
-                        string ex = "├-";
+                        string prefix = "├-";
                         for (long i = 0; i < li.Leveled; i++)
                         {
-                            ex += "----";
+                            prefix += "----";
                         }
-                        list.Add(li.ID + "", ex + li.Title);
+                        list.Add(li.ID + "", prefix + li.Title);
                     }
                 }
                 return list;
@@ -1023,18 +1023,18 @@ namespace Lanravia.BLL
                 {
                     foreach (var li in data)
                     {
-                        string ex = "├-";
+                        string prefix = "├-";
                         for (long i = 1; i < li.Leveled; i++)
                         {
-                            ex += "----";
+                            prefix += "----";
                         }
                         if (li.WebInfoChannelTypeId == channelTypeId)
                         {
-                            list.Add(new ChosenDisableModel() { Value = li.ID + "", Title = ex + li.Title, Disabled = false });
+                            list.Add(new ChosenDisableModel() { Value = li.ID + "", Title = prefix + li.Title, Disabled = false });
                         }
                         else
                         {
-                            list.Add(new ChosenDisableModel() { Value = li.ID + "", Title = ex + li.Title, Disabled = true });
+                            list.Add(new ChosenDisableModel() { Value = li.ID + "", Title = prefix + li.Title, Disabled = true });
                         }
 
                     }
@@ -1097,18 +1097,18 @@ namespace Lanravia.BLL
             {
                 foreach (var li in data)
                 {
-                    string ex = "├-";
+                    string prefix = "├-";
                     for (long i = 1; i < li.Leveled; i++)
                     {
-                        ex += "----";
+                        prefix += "----";
                     }
                     if (li.WebInfoChannelTypeId != channelTypeId)
                     {
-                        list.Add(new ChosenDisableModel() { Value = li.ID + "", Title = ex + li.Title, Disabled = false });
+                        list.Add(new ChosenDisableModel() { Value = li.ID + "", Title = prefix + li.Title, Disabled = false });
                     }
                     else
                     {
-                        list.Add(new ChosenDisableModel() { Value = li.ID + "", Title = ex + li.Title, Disabled = true });
+                        list.Add(new ChosenDisableModel() { Value = li.ID + "", Title = prefix + li.Title, Disabled = true });
                     }
 
                 }
@@ -1117,14 +1117,14 @@ namespace Lanravia.BLL
         }
         public static bool Reset(long webId, long lid = 0, long leftid = 0)
         {
-            int indexWeb = 0;
+            int count = 0;
 
             var query = MyExtensions.True<Models.Channel>();
             query = query.And(m => m.WebInfoId == webId);
-            var b = new Dictionary<Expression<Func<Models.Channel, object>>, bool>();
-            b.Add(m => m.ParentId, false);
-            b.Add(m => m.Pid, false);//如果没有下面的排序会很灵异
-            var modelList = GetAllList(indexWeb, query, b);
+            var order = new Dictionary<Expression<Func<Models.Channel, object>>, bool>();
+            order.Add(m => m.ParentId, false);
+            order.Add(m => m.Pid, false);//如果没有下面的排序会很灵异
+            var modelList = GetAllList(count, query, order);
             if (modelList != null && modelList.Count > 0)
             {
                 long rightid = 0;
@@ -1922,15 +1922,15 @@ namespace Lanravia.BLL
                     }
                     else
                     {
-                        long webId2 = 0;
-                        long channelId2 = 0;
+                        long syncWebId = 0;
+                        long syncParentId = 0;
 
                         if (model.SyncAddChannelId != null && model.SyncAddChannelId < 0)
                         {
-                            webId2 = 0 - (model.SyncAddChannelId ?? 0);
-                            channelId2 = 0;
+                            syncWebId = 0 - (model.SyncAddChannelId ?? 0);
+                            syncParentId = 0;
 
-                            if (WebInfoManager.GetModelbyCacheId(webId2) == null)
+                            if (WebInfoManager.GetModelbyCacheId(syncWebId) == null)
                             {
 
                                 resultModel.Set(false, 1005, "未找到要同步添加到的网站目录！", model);
@@ -1942,8 +1942,8 @@ namespace Lanravia.BLL
                             var channelModel = GetModelbyCacheId(model.SyncAddChannelId ?? 0);
                             if (channelModel != null)
                             {
-                                webId2 = channelModel.WebInfoId;
-                                channelId2 = channelModel.ID;
+                                syncWebId = channelModel.WebInfoId;
+                                syncParentId = channelModel.ID;
                             }
                             else
                             {
@@ -1956,9 +1956,9 @@ namespace Lanravia.BLL
                         {
                             Models.Channel modelcopy = new Models.Channel();
                             UI.SetChangeValue(modelcopy, model, GetSubFormValidator(true, model.WebInfoId, parentWebInfoChannelTypeId, "1", "").GetFormValidatorItemArray());
-                            modelcopy.WebInfoId = webId2;
-                            modelcopy.ParentId = channelId2;
-                            var webLanguage = WebInfoManager.GetModelbyCacheId(webId2)?.Language ?? 0;
+                            modelcopy.WebInfoId = syncWebId;
+                            modelcopy.ParentId = syncParentId;
+                            var webLanguage = WebInfoManager.GetModelbyCacheId(syncWebId)?.Language ?? 0;
                             modelcopy.Title = WebInfoManager.ConvertToLanguageString(webLanguage, modelcopy.Title);
                             modelcopy.TitleSub = WebInfoManager.ConvertToLanguageString(webLanguage, modelcopy.TitleSub);
                             modelcopy.SeoTitle = WebInfoManager.ConvertToLanguageString(webLanguage, modelcopy.SeoTitle);
@@ -2109,26 +2109,26 @@ namespace Lanravia.BLL
                     var typeIdList = GetChannelByType(webInfoChannelTypeId);
                     linqWhere = linqWhere.And(li => typeIdList.Contains(li.ParentId));
                 }
-                var model = GetAllList(0, linqWhere);
-                if (model == null || model.Count == 0)
+                var list = GetAllList(0, linqWhere);
+                if (list == null || list.Count == 0)
                 {
                     resultModel.Set(false, 4001, "未找到您要删除的信息，该信息或许已被删除！");
                 }
                 else
                 {
-                    Boolean b = true;
+                    Boolean canDelete = true;
 
                     List<long> newIdList = new List<long>();
-                    foreach (var x in model)
+                    foreach (var x in list)
                     {
                         if (x.Count > 0)
                         {
-                            b = false;
+                            canDelete = false;
                             break;
                         }
                         newIdList.Add(x.ID);
                     }
-                    if (!b)
+                    if (!canDelete)
                     {
                         resultModel.Set(false, 4002, "要删除的栏目不可以有子栏目，请先删除子栏目！");
                     }
