@@ -236,8 +236,8 @@ namespace Lanravia.BLL
                 return r;
             }
 
-            var f = GetFormValidator(true, webId, webTypeId, "1");
-            r = f.Check(model);
+            var formValidator = GetFormValidator(true, webId, webTypeId, "1");
+            r = formValidator.Check(model);
 
             if (!r.success)
             {
@@ -270,8 +270,8 @@ namespace Lanravia.BLL
             }
             else
             {
-                long webId1 = 0;
-                long webInfoChannelTypeId2 = 0;
+                long syncWebId = 0;
+                long syncChannelId = 0;
 
                 if (model.SyncAddChannelId < 0)
                 {
@@ -280,12 +280,12 @@ namespace Lanravia.BLL
                 }
                 else
                 {
-                    var m = ChannelManager.GetModelbyCacheId(model.SyncAddChannelId.Value);
+                    var channel = ChannelManager.GetModelbyCacheId(model.SyncAddChannelId.Value);
 
-                    if (m != null)
+                    if (channel != null)
                     {
-                        webId1 = m.WebInfoId;
-                        webInfoChannelTypeId2 = m.ID;
+                        syncWebId = channel.WebInfoId;
+                        syncChannelId = channel.ID;
                     }
                     else
                     {
@@ -295,35 +295,35 @@ namespace Lanravia.BLL
                 }
                 if (r.success)
                 {
-                    Models.ArticleAbout model1 = new Models.ArticleAbout();
-                    Lanravia.UI.SetChangeValue(model1, model, GetFormValidator(true, webId, webTypeId, "1").GetFormValidatorItemArray());
+                    Models.ArticleAbout syncModel = new Models.ArticleAbout();
+                    Lanravia.UI.SetChangeValue(syncModel, model, GetFormValidator(true, webId, webTypeId, "1").GetFormValidatorItemArray());
 
-                    model1.channelId = webInfoChannelTypeId2;
+                    syncModel.channelId = syncChannelId;
 
-                    var lan = WebInfoManager.GetModelbyCacheId(webId1)?.Language ?? 0;
+                    var language = WebInfoManager.GetModelbyCacheId(syncWebId)?.Language ?? 0;
 
-                    model1.title = WebInfoManager.ConvertToLanguageString(lan, model1.title);
-                    model1.titleSub = WebInfoManager.ConvertToLanguageString(lan, model1.titleSub);
+                    syncModel.title = WebInfoManager.ConvertToLanguageString(language, syncModel.title);
+                    syncModel.titleSub = WebInfoManager.ConvertToLanguageString(language, syncModel.titleSub);
 
-                    model1.seoTitle = WebInfoManager.ConvertToLanguageString(lan, model1.seoTitle);
-                    model1.seoKeywords = WebInfoManager.ConvertToLanguageString(lan, model1.seoKeywords);
-                    model1.seoDescription = WebInfoManager.ConvertToLanguageString(lan, model1.seoDescription);
+                    syncModel.seoTitle = WebInfoManager.ConvertToLanguageString(language, syncModel.seoTitle);
+                    syncModel.seoKeywords = WebInfoManager.ConvertToLanguageString(language, syncModel.seoKeywords);
+                    syncModel.seoDescription = WebInfoManager.ConvertToLanguageString(language, syncModel.seoDescription);
 
-                    model1.img = WebInfoManager.ConvertToLanguageString(lan, model1.img);
-                    model1.image = WebInfoManager.ConvertToLanguageString(lan, model1.image);
-                    model1.images = WebInfoManager.ConvertToLanguageString(lan, model1.images);
-                    model1.imagesTitle = WebInfoManager.ConvertToLanguageString(lan, model1.imagesTitle);
-                    model1.comment = WebInfoManager.ConvertToLanguageString(lan, model1.comment);
-                    model1.text1 = WebInfoManager.ConvertToLanguageString(lan, model1.text1);
-                    model1.text2 = WebInfoManager.ConvertToLanguageString(lan, model1.text2);
-                    model1.text3 = WebInfoManager.ConvertToLanguageString(lan, model1.text3);
-                    model1.text4 = WebInfoManager.ConvertToLanguageString(lan, model1.text4);
-                    model1.text5 = WebInfoManager.ConvertToLanguageString(lan, model1.text5);
-                    model1.text6 = WebInfoManager.ConvertToLanguageString(lan, model1.text6);
-                    model1.text7 = WebInfoManager.ConvertToLanguageString(lan, model1.text7);
-                    model1.text8 = WebInfoManager.ConvertToLanguageString(lan, model1.text8);
+                    syncModel.img = WebInfoManager.ConvertToLanguageString(language, syncModel.img);
+                    syncModel.image = WebInfoManager.ConvertToLanguageString(language, syncModel.image);
+                    syncModel.images = WebInfoManager.ConvertToLanguageString(language, syncModel.images);
+                    syncModel.imagesTitle = WebInfoManager.ConvertToLanguageString(language, syncModel.imagesTitle);
+                    syncModel.comment = WebInfoManager.ConvertToLanguageString(language, syncModel.comment);
+                    syncModel.text1 = WebInfoManager.ConvertToLanguageString(language, syncModel.text1);
+                    syncModel.text2 = WebInfoManager.ConvertToLanguageString(language, syncModel.text2);
+                    syncModel.text3 = WebInfoManager.ConvertToLanguageString(language, syncModel.text3);
+                    syncModel.text4 = WebInfoManager.ConvertToLanguageString(language, syncModel.text4);
+                    syncModel.text5 = WebInfoManager.ConvertToLanguageString(language, syncModel.text5);
+                    syncModel.text6 = WebInfoManager.ConvertToLanguageString(language, syncModel.text6);
+                    syncModel.text7 = WebInfoManager.ConvertToLanguageString(language, syncModel.text7);
+                    syncModel.text8 = WebInfoManager.ConvertToLanguageString(language, syncModel.text8);
 
-                    r = GetFormValidator(true, webId1, webTypeId, "1").Check(model1);
+                    r = GetFormValidator(true, syncWebId, webTypeId, "1").Check(syncModel);
 
                     if (r.success)
                     {
@@ -335,12 +335,12 @@ namespace Lanravia.BLL
                         model.lastTime = model.addTime;
                         model.lastIp = model.addIp;
 
-                        model1.addTime = TimeHelper.Now;
-                        model1.addIp = IPUrlHelper.GetIP();
+                        syncModel.addTime = TimeHelper.Now;
+                        syncModel.addIp = IPUrlHelper.GetIP();
 
-                        model1.lastTime = model1.addTime;
-                        model1.lastIp = model1.addIp;
-                        if (ArticleAboutServices.InsertList(new List<Models.ArticleAbout>() { model, model1 }))
+                        syncModel.lastTime = syncModel.addTime;
+                        syncModel.lastIp = syncModel.addIp;
+                        if (ArticleAboutServices.InsertList(new List<Models.ArticleAbout>() { model, syncModel }))
                         {
                             RemoveCache();
 
@@ -371,31 +371,31 @@ namespace Lanravia.BLL
                 return r;
             }
 
-            var f = GetFormValidator(false, webId, webTypeId, "1");
-            r = f.Check(model);
+            var formValidator = GetFormValidator(false, webId, webTypeId, "1");
+            r = formValidator.Check(model);
 
             if (r.success)
             {
                 r.Set(Command);
 
 
-                var Model = GetModelbyId(model.ID);
-                if (Model == null)
+                var modelDb = GetModelbyId(model.ID);
+                if (modelDb == null)
                 {
                     r.Set(false, 2002, "未找到该信息！", null);
                     return r;
                 }
 
-                Lanravia.UI.SetChangeValue(Model, model, GetFormValidator(false, webId, webTypeId, "1").GetFormValidatorItemArray());
+                Lanravia.UI.SetChangeValue(modelDb, model, GetFormValidator(false, webId, webTypeId, "1").GetFormValidatorItemArray());
 
-                Model.lastTime = TimeHelper.Now;
-                Model.lastIp = IPUrlHelper.GetIP();
+                modelDb.lastTime = TimeHelper.Now;
+                modelDb.lastIp = IPUrlHelper.GetIP();
 
-                if (ArticleAboutServices.Update(Model))
+                if (ArticleAboutServices.Update(modelDb))
                 {
                     RemoveCache();
 
-                    r.Set(true, 2003, "操作成功！", Model);
+                    r.Set(true, 2003, "操作成功！", modelDb);
                     return r;
                 }
 
@@ -515,14 +515,14 @@ namespace Lanravia.BLL
                 return r;
             }
 
-            List<ArticleAbout> list2 = new List<ArticleAbout>();
+            List<ArticleAbout> insertList = new List<ArticleAbout>();
 
-            foreach (var Model in list)
+            foreach (var item in list)
             {
-                list2.Add(Model.CopyToModel<ArticleAbout>(new ArticleAbout()));
+                insertList.Add(item.CopyToModel<ArticleAbout>(new ArticleAbout()));
             }
 
-            if (ArticleAboutServices.InsertList(list2))
+            if (ArticleAboutServices.InsertList(insertList))
             {
                 RemoveCache();
 
@@ -891,8 +891,8 @@ namespace Lanravia.BLL
             {
                 return null;
             }
-            var wId = model.Channel.WebInfoChannelTypeId;
-            var list = GetAllList(1, li => li.Channel.WebInfoChannelTypeId == wId && li.isShow == true && li.ID != model.ID && (li.sortTime < model.sortTime || (li.sortTime == model.sortTime && li.ID < model.ID)), new Dictionary<Expression<Func<ArticleAbout, object>>, bool>() { { m => m.sortTime, true }, { m => m.ID, true } });
+            var channelTypeId = model.Channel.WebInfoChannelTypeId;
+            var list = GetAllList(1, li => li.Channel.WebInfoChannelTypeId == channelTypeId && li.isShow == true && li.ID != model.ID && (li.sortTime < model.sortTime || (li.sortTime == model.sortTime && li.ID < model.ID)), new Dictionary<Expression<Func<ArticleAbout, object>>, bool>() { { m => m.sortTime, true }, { m => m.ID, true } });
             if (list != null && list.Count > 0)
             {
                 return list[0];
@@ -911,8 +911,8 @@ namespace Lanravia.BLL
             {
                 return null;
             }
-            var wId = model.Channel.WebInfoChannelTypeId;
-            var list = GetAllList(1, li => li.Channel.WebInfoChannelTypeId == wId && li.isShow == true && li.ID != model.ID && (li.sortTime > model.sortTime || (li.sortTime == model.sortTime && li.ID > model.ID)), new Dictionary<Expression<Func<ArticleAbout, object>>, bool>() { { m => m.sortTime, false }, { m => m.ID, false } });
+            var channelTypeId = model.Channel.WebInfoChannelTypeId;
+            var list = GetAllList(1, li => li.Channel.WebInfoChannelTypeId == channelTypeId && li.isShow == true && li.ID != model.ID && (li.sortTime > model.sortTime || (li.sortTime == model.sortTime && li.ID > model.ID)), new Dictionary<Expression<Func<ArticleAbout, object>>, bool>() { { m => m.sortTime, false }, { m => m.ID, false } });
             if (list != null && list.Count > 0)
             {
                 return list[list.Count - 1];
