@@ -31,12 +31,12 @@ namespace Lanravia.BLL
             grid.AddGridColumn(new GridColumn("链接", "Url", GridServiceFun.Creat<Models.ArticleKeyWord>(m => m.Url), false, "center", 200));
             grid.AddGridColumn(new GridColumn("排序", "SortTime", GridServiceFun.Creat<Models.ArticleKeyWord>(m => TimeHelper.FormatTime(m.SortTime)), false, "center", 120));
             //判断是否管理员
-            AuthorizeIdentity<Models.PermissionsAdmin> mo = AuthorizeIHelper.GetPrincipal<Models.PermissionsAdmin>();
+            AuthorizeIdentity<Models.PermissionsAdmin> adminIdentity = AuthorizeIHelper.GetPrincipal<Models.PermissionsAdmin>();
 
-            if (null != mo && null != mo.UserModel)
+            if (null != adminIdentity && null != adminIdentity.UserModel)
             {
                 //修改
-                if (AdminHelper.CheckMenus(mo.UserModel, Command + "Edit").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Edit").success)
                 {
                     //添加右键菜单
                     grid.AddGridColumnButton(new GridColumnButton("Article_ApiManager", Lanravia.Enum.GridColumnButtonType.Function, "下移", "Edit_moveDown", GridServiceFun.Creat<Models.ArticleKeyWord>(m => false), "layui-btn-moveDown", Command + "Move"));
@@ -47,16 +47,16 @@ namespace Lanravia.BLL
 
             grid.AddGridColumn(new GridColumn("更新时间", "LastTime", GridServiceFun.Creat<Models.ArticleKeyWord>(m => TimeHelper.FormatTime(m.LastTime)), false, "center", 120));
             grid.AddGridColumn(new GridColumn("更新IP", "LastIp", GridServiceFun.Creat<Models.ArticleKeyWord>(m => m.LastIp), false, "center", 100));
-            if (null != mo && null != mo.UserModel)
+            if (null != adminIdentity && null != adminIdentity.UserModel)
             {
                 //修改
-                if (AdminHelper.CheckMenus(mo.UserModel, Command + "Edit").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Edit").success)
                 {
                     //添加右键菜单
                     grid.AddGridColumnButton(new GridColumnButton("Article_Manager", Lanravia.Enum.GridColumnButtonType.Button, "修改", "Edit_ID", GridServiceFun.Creat<Models.ArticleKeyWord>(m => m.ID), "edit", Command + "Edit?id={id}", "", false, "center", 60));
                 }
                 //添加 
-                if (AdminHelper.CheckMenus(mo.UserModel, Command + "Add").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Add").success)
                 {
                     //添加网格按钮;
                     grid.AddGridButton(new GridButton("Article_Manager", Lanravia.Enum.GridButtonType.Button, "Add", "添加", Command + "Add", "add"));
@@ -67,7 +67,7 @@ namespace Lanravia.BLL
                     }
                 }
                 //删除
-                if (AdminHelper.CheckMenus(mo.UserModel, Command + "Delete").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Delete").success)
                 {
                     //添加网格按钮;
                     grid.AddGridButton(new GridButton("Article_ApiManager", Lanravia.Enum.GridButtonType.Function, "Delete", "删除", Command + "Delete", "delete"));
@@ -169,8 +169,8 @@ namespace Lanravia.BLL
                 if (result.success)
                 {
                     result.Set(Command);
-                    Models.ArticleKeyWord model2 = GetModelbyTitle(model.Title, model.WebInfoId);
-                    if (model2 != null && model2.ID!=model.ID)
+                    Models.ArticleKeyWord sameTitle = GetModelbyTitle(model.Title, model.WebInfoId);
+                    if (sameTitle != null && sameTitle.ID!=model.ID)
                         result.Set(false, 2001, "该关键词已存在，不能修改为该关键词！");
                     else
                     {
@@ -527,7 +527,7 @@ if (DAL.ArticleKeyWordServices.Update(oldModel))
             }
             return result;
         }
-        static ToolGood.Words.WordsSearchEx3 getPrivoder(long webId)
+        static ToolGood.Words.WordsSearchEx3 GetWordsSearch(long webId)
         {
             if (_WordsMatchList == null || !_WordsMatchList.ContainsKey(webId)|| CacheHelper.Get(Command + "_WordsSearchisInit_" + webId) == null)
             {
@@ -540,10 +540,10 @@ if (DAL.ArticleKeyWordServices.Update(oldModel))
                             keyWordsList = new List<string>();
                         if (null == _WordsMatchList)
                             _WordsMatchList = new System.Collections.Concurrent.ConcurrentDictionary<long, ToolGood.Words.WordsSearchEx3>();
-                        ToolGood.Words.WordsSearchEx3 list = new ToolGood.Words.WordsSearchEx3();
+                        ToolGood.Words.WordsSearchEx3 wordsSearch = new ToolGood.Words.WordsSearchEx3();
                         if (keyWordsList.Count > 0)
-                            list.SetKeywords(keyWordsList);
-                        _WordsMatchList[webId] = list;
+                            wordsSearch.SetKeywords(keyWordsList);
+                        _WordsMatchList[webId] = wordsSearch;
                         CacheHelper.Set(Command + "_WordsSearchisInit_" + webId, true);
                     }
                 }              
@@ -558,21 +558,21 @@ if (DAL.ArticleKeyWordServices.Update(oldModel))
         {
             content = content ?? "";
             string result = content ?? "";
-            List<string> keys = getPrivoder(webId).FindAll(content)?.Select(x=>x.Keyword).Distinct()?.ToList();
+            List<string> keys = GetWordsSearch(webId).FindAll(content)?.Select(x=>x.Keyword).Distinct()?.ToList();
             if (keys != null && keys.Count > 0)
             {
                 foreach (KeyValuePair<string, string> model in GetCacheListbyWebId(webId)?.Where(x => keys.Contains(x.Key)) ?? new Dictionary<string, string>())
                 {
                     string newresult = "";
-                    string count = result ?? "";
+                    string remaining = result ?? "";
                     int indexkey = 0;
                     do
                     {
-                        indexkey = count.IndexOf(model.Key);
-                        if (indexkey < count.Length && indexkey > -1)
+                        indexkey = remaining.IndexOf(model.Key);
+                        if (indexkey < remaining.Length && indexkey > -1)
                         {
-                            newresult += count.Substring(0, indexkey);
-                            count = count.Substring(indexkey + model.Key.Length);
+                            newresult += remaining.Substring(0, indexkey);
+                            remaining = remaining.Substring(indexkey + model.Key.Length);
                             if (newresult.ToLower().LastIndexOf("<a ") <= newresult.ToLower().LastIndexOf("</a") && newresult.LastIndexOf("<") <= newresult.LastIndexOf(">"))
                             {
                                 newresult += "<a href=\"" + model.Value + "\" target=\"_blank\">" + model.Key + "</a>";
@@ -582,7 +582,7 @@ if (DAL.ArticleKeyWordServices.Update(oldModel))
                                 newresult += model.Key;
                         }
                     } while (indexkey > -1);
-                    result = newresult + count;
+                    result = newresult + remaining;
                 }
             }
             else

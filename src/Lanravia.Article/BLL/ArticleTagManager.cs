@@ -49,8 +49,8 @@ namespace Lanravia.BLL
                 ;
 
             //操作
-            var menu = AuthorizeIHelper.GetPrincipal<Models.PermissionsAdmin>();
-            if (menu != null && menu.UserModel != null && AdminHelper.CheckMenus(menu.UserModel, Command + "Edit").success)
+            var adminIdentity = AuthorizeIHelper.GetPrincipal<Models.PermissionsAdmin>();
+            if (adminIdentity != null && adminIdentity.UserModel != null && AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Edit").success)
             {
                 grid.AddGridColumnButton(new GridColumnButton("Article_ApiManager", Enum.GridColumnButtonType.LayEvent, "下移", "Edit_moveDown", GridServiceFun.Creat((Models.ArticleTag m) => { return false; }), "layui-btn-moveDown", Command + "Move", "", false, "center", 80));
                 grid.AddGridColumnButton(new GridColumnButton("Article_ApiManager", Enum.GridColumnButtonType.LayEvent, "上移", "Edit_moveUp", GridServiceFun.Creat((Models.ArticleTag m) => { return true; }), "layui-btn-moveUp", Command + "Move", "", false, "center", 80));
@@ -60,13 +60,13 @@ namespace Lanravia.BLL
              .AddGridColumn(new GridColumn("更新时间", "LastTime", GridServiceFun.Creat((Models.ArticleTag m) => { return TimeHelper.FormatTime(m.LastTime); }), false, "center", 120))
             .AddGridColumn(new GridColumn("更新IP", "LastIp", GridServiceFun.Creat((Models.ArticleTag m) => { return m.LastIp; }), false, "center", 100))
               ;
-            if (menu != null && menu.UserModel != null)
+            if (adminIdentity != null && adminIdentity.UserModel != null)
             {
-                if (AdminHelper.CheckMenus(menu.UserModel, Command + "Edit").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Edit").success)
                 {
                     grid.AddGridColumnButton(new GridColumnButton("Article_Manager", Enum.GridColumnButtonType.LayOpen, "修改", "Edit_ID", GridServiceFun.Creat((Models.ArticleTag m) => { return m.ID; }), "edit", Command + "Edit?id={id}", "", false, "center", 60));
                 }
-                if (AdminHelper.CheckMenus(menu.UserModel, Command + "Add").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Add").success)
                 {
                     grid.AddGridButton(new GridButton("Article_Manager", Enum.GridButtonType.LayOpen, "Add", "添加", Command + "Add", "add", " "));
                     if (WebConfigManager.GetConfigByCache().isDeBug)
@@ -74,11 +74,11 @@ namespace Lanravia.BLL
                         grid.AddGridButton(new GridButton("Article_ApiManager", Enum.GridButtonType.LayConfirm, "Order", "重置排序", Command + "ResetOrder", "post", " "));
                     }
                 }
-                if (AdminHelper.CheckMenus(menu.UserModel, Command + "Delete").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Delete").success)
                 {
                     grid.AddGridButton(new GridButton("Article_ApiManager", Enum.GridButtonType.LayConfirm, "Delete", "删除", Command + "Delete", "delete", " "));
                 }
-                if (AdminHelper.CheckMenus(menu.UserModel, "UrlSubmitConfigPush").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, "UrlSubmitConfigPush").success)
                 {
                     grid.AddGridButton(new GridButton("Article_ApiManager", Enum.GridButtonType.LayConfirm, "Push", "推送搜索引擎收录", Command + "Push", "post", " "));
                 }
@@ -295,35 +295,35 @@ namespace Lanravia.BLL
             }
             result.Set(Command);
 
-            var model0 = GetModelbyTitle(model.Title, model.WebInfoId);
-            if (model0 != null && model0.ID != model.ID)
+            var sameTitle = GetModelbyTitle(model.Title, model.WebInfoId);
+            if (sameTitle != null && sameTitle.ID != model.ID)
             {
                 result.Set(false, 2001, "该标签已存在，不能修改为该标签！");
                 return result;
             }
 
-            var model1 = GetModelbyId(model.ID);
-            if (model1 == null)
+            var oldModel = GetModelbyId(model.ID);
+            if (oldModel == null)
             {
                 result.Set(false, 2002, "未找到该信息！");
                 return result;
             }
-            if (model1 != null)
+            if (oldModel != null)
             { 
-                Lanravia.UI.SetChangeValue(model1, model, GetFormValidator("1").GetFormValidatorItemArray(), null, true);
+                Lanravia.UI.SetChangeValue(oldModel, model, GetFormValidator("1").GetFormValidatorItemArray(), null, true);
 
-                model1.LastTime = TimeHelper.Now;
-                model1.LastIp = IPUrlHelper.GetIP();
+                oldModel.LastTime = TimeHelper.Now;
+                oldModel.LastIp = IPUrlHelper.GetIP();
                 if (string.IsNullOrWhiteSpace(model.Profile))
                 {
-                    model1.Profile = StringHelper.GetLength(StringHelper.NoHTML(model1.Comment), 400);
+                    oldModel.Profile = StringHelper.GetLength(StringHelper.NoHTML(oldModel.Comment), 400);
                 }
-                if (DAL.ArticleTagServices.Update(model1))
+                if (DAL.ArticleTagServices.Update(oldModel))
                 {
                     RemoveCache();
                     //更新关联
-                    UpdateCount(model1.ID);
-                    result.Set(true, 2003, "操作成功！", model1);
+                    UpdateCount(oldModel.ID);
+                    result.Set(true, 2003, "操作成功！", oldModel);
                 }
                 else
                 {
@@ -376,8 +376,8 @@ namespace Lanravia.BLL
                 result.Set(false, 4000, "请选择要删除的信息！");
                 return result;
             }
-            var idlist2 = GetAllList(0, li => idlist.Contains(li.ID) && li.WebInfoId != webId);
-            if (idlist2 != null && idlist2.Count > 0)
+            var tags = GetAllList(0, li => idlist.Contains(li.ID) && li.WebInfoId != webId);
+            if (tags != null && tags.Count > 0)
             {
                 result.Set(false, 3001, "部分信息已更改，请刷新后再试！");
                 return result;
@@ -417,11 +417,11 @@ namespace Lanravia.BLL
 
             DateTime time = model.SortTime;
 
-            IList<Models.ArticleTag> model2 = null;
+            IList<Models.ArticleTag> nextList = null;
             if (move)
             {
                 exp = exp.And(li => li.SortTime >= time && li.ID != Id);
-                model2 = GetAllList(1, exp, new Dictionary<Expression<Func<Models.ArticleTag, object>>, bool>() {
+                nextList = GetAllList(1, exp, new Dictionary<Expression<Func<Models.ArticleTag, object>>, bool>() {
                 { m => m.IsTop, false },
                 { m => m.SortTime, false },
                 { m => m.ID, false }
@@ -430,25 +430,25 @@ namespace Lanravia.BLL
             else
             {
                 exp = exp.And(li => li.SortTime <= time && li.ID != Id);
-                model2 = GetAllList(1, exp, new Dictionary<Expression<Func<Models.ArticleTag, object>>, bool>() {
+                nextList = GetAllList(1, exp, new Dictionary<Expression<Func<Models.ArticleTag, object>>, bool>() {
                 { m => m.IsTop, true },
                 { m => m.SortTime, true },
                 { m => m.ID, true }
                 });
             }
-            if (model2 != null && model2.Count > 0)
+            if (nextList != null && nextList.Count > 0)
             {
-                if (model.SortTime == model2[0].SortTime)//相等就增加一秒
+                if (model.SortTime == nextList[0].SortTime)//相等就增加一秒
                 {
                     model.SortTime = model.SortTime.AddSeconds(move ? 1 : -1);
                 }
                 else
                 {
-                    model.SortTime = model2[0].SortTime;
-                    model2[0].SortTime = time;
+                    model.SortTime = nextList[0].SortTime;
+                    nextList[0].SortTime = time;
                 }
 
-                if (DAL.ArticleTagServices.UpdateList(new List<Models.ArticleTag>() { model, model2[0] }))
+                if (DAL.ArticleTagServices.UpdateList(new List<Models.ArticleTag>() { model, nextList[0] }))
                 {
                     RemoveCache();
                     result.Set(true, 6001, "操作成功！");
@@ -483,12 +483,12 @@ namespace Lanravia.BLL
                 }
                 var webInfoChannelTypeId = list[0].ID;
                 //获取站点详情地址
-                var list2 = ChannelManager.GetAllList(1, li => li.WebInfoChannelTypeId == webInfoChannelTypeId && li.Status, m => m.ID);
-                if (list2 == null || list2.Count == 0)
+                var channels = ChannelManager.GetAllList(1, li => li.WebInfoChannelTypeId == webInfoChannelTypeId && li.Status, m => m.ID);
+                if (channels == null || channels.Count == 0)
                 {
                     return "";
                 }
-                url = list2[0].ChildUrl.Replace("{channelId}", list2[0].ID.ToString());
+                url = channels[0].ChildUrl.Replace("{channelId}", channels[0].ID.ToString());
                 CacheHelper.Set(Command + "_GetTagChildUrl_" + webId, url);
             }
             return url;
@@ -508,10 +508,10 @@ namespace Lanravia.BLL
             {
                 var webInfoChannelTypeId = list[0].ID;
                 //获取站点详情地址
-                var list2 = ChannelManager.GetAllList(1, m => m.WebInfoChannelTypeId == webInfoChannelTypeId && m.Status, m => m.ID);
-                if (list2 != null && list2.Count > 0)
+                var channels = ChannelManager.GetAllList(1, m => m.WebInfoChannelTypeId == webInfoChannelTypeId && m.Status, m => m.ID);
+                if (channels != null && channels.Count > 0)
                 {
-                    model = list2[0];
+                    model = channels[0];
                 }
             }
             return model;
@@ -578,21 +578,21 @@ namespace Lanravia.BLL
                 return result;
             }
 
-            var idlist2 = GetAllList(0, li => idlist.Contains(li.ID) && li.WebInfoId != webId);
-            if (idlist2 != null && idlist2.Count > 0)
+            var tags = GetAllList(0, li => idlist.Contains(li.ID) && li.WebInfoId != webId);
+            if (tags != null && tags.Count > 0)
             {
                 result.Set(false, 200002, "部分标签已更改，请刷新后再试！");
                 return result;
             }
-            idlist2 = GetAllList(0, li => idlist.Contains(li.ID) && li.IsShow && li.WebInfoId == webId);
-            if (idlist2 == null || idlist2.Count == 0)
+            tags = GetAllList(0, li => idlist.Contains(li.ID) && li.IsShow && li.WebInfoId == webId);
+            if (tags == null || tags.Count == 0)
             {
                 result.Set(false, 200003, "请选择要推送的标签,禁止访问的标签地址不会被推送！");
                 return result;
             }
 
             var rootUlr = Lanravia.Common.GetRootUrl() + "/";
-            List<string> list = idlist2.Select(x =>
+            List<string> list = tags.Select(x =>
             {
 
                 var url = GetTagUrl(webId, x.ID);
@@ -638,28 +638,28 @@ namespace Lanravia.BLL
                 result.Set(false, 7000, "请选择要重置排序的信息！");
                 return result;
             }
-            var idlist2 = GetAllList(0, li => idlist.Contains(li.ID) && li.WebInfoId != webId);
-            if (idlist2 != null && idlist2.Count > 0)
+            var tags = GetAllList(0, li => idlist.Contains(li.ID) && li.WebInfoId != webId);
+            if (tags != null && tags.Count > 0)
             {
                 result.Set(false, 7001, "部分信息已更改，请刷新后再试！");
                 return result;
             }
-            idlist2 = GetAllList(0, li => idlist.Contains(li.ID) && li.WebInfoId == webId, new Dictionary<Expression<Func<Models.ArticleTag, object>>, bool>() {
+            tags = GetAllList(0, li => idlist.Contains(li.ID) && li.WebInfoId == webId, new Dictionary<Expression<Func<Models.ArticleTag, object>>, bool>() {
                 { m => m.SortTime, false },
                 { m => m.ID, false }
                 });
-            if (idlist2 == null || idlist2.Count == 0)
+            if (tags == null || tags.Count == 0)
             {
                 result.Set(false, 7000, "请选择要重置排序的信息！");
                 return result;
             }
             DateTime time = TimeHelper.Now;
-            for (int i = idlist2.Count; i > 0; i--)
+            for (int i = tags.Count; i > 0; i--)
             {
-                idlist2[i - 1].SortTime = time;
+                tags[i - 1].SortTime = time;
                 time = time.AddSeconds(-1);
             }
-            if (DAL.ArticleTagServices.UpdateList(idlist2))
+            if (DAL.ArticleTagServices.UpdateList(tags))
             {
                 RemoveCache();
                 result.Set(true, 7002, "操作成功！");
