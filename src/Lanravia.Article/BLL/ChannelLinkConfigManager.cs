@@ -35,14 +35,14 @@ namespace Lanravia
                 .AddGridColumn(new GridColumn("控件", "DoNetControl", GridServiceFun.Creat<ChannelLinkConfig>(delegate (ChannelLinkConfig m) { return dlist.GetStringValue(m.DoNetControl.ToString(), ""); }), false, "left", 100))
                 ;
 
-            var a = AuthorizeIHelper.GetPrincipal<Models.PermissionsAdmin>();
-            if (a != null && a.UserModel != null)
+            var adminIdentity = AuthorizeIHelper.GetPrincipal<Models.PermissionsAdmin>();
+            if (adminIdentity != null && adminIdentity.UserModel != null)
             {
-                if (AdminHelper.CheckMenus(a.UserModel, Command + "Edit").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Edit").success)
                 {
                     grid.AddGridColumnButton(new GridColumnButton("Article_Manager", GridColumnButtonType.参数, "修改", "Edit_ID", GridServiceFun.Creat<ChannelLinkConfig>(delegate (ChannelLinkConfig m) { return m.ID; }), "edit", Command + "Edit?id={id}", "", false, "center", 60));
                 }
-                if (AdminHelper.CheckMenus(a.UserModel, Command + "Add").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Add").success)
                 {
                     grid.AddGridButton(new GridButton("Article_Manager", GridButtonType.有参数, "Add", "添加", Command + "Add", "add", " "));
                     if (WebConfigManager.GetConfigByCache().isDeBug)
@@ -51,7 +51,7 @@ namespace Lanravia
                     }
 
                 }
-                if (AdminHelper.CheckMenus(a.UserModel, Command + "Delete").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Delete").success)
                 {
                     grid.AddGridButton(new GridButton("Article_ApiManager", GridButtonType.参数, "Delete", "删除", Command + "Delete", "delete", " "));
                 }
@@ -137,7 +137,7 @@ namespace Lanravia
         {
             return CacheHelper.GetOrSet(Command + "_GetColumnList_", delegate ()
             {
-                var kvlist = (new string[] { "ID", "WebInfoID", "Channel", "SyncAddChannelId" }).Select(x => x.ToLower());
+                var excludedNames = (new string[] { "ID", "WebInfoID", "Channel", "SyncAddChannelId" }).Select(x => x.ToLower());
                 var d = new Dictionary<string, string>();
                 try
                 {
@@ -146,7 +146,7 @@ namespace Lanravia
                     {
                         foreach (var p in list)
                         {
-                            if (!kvlist.Contains(p.Name.ToLower()))
+                            if (!excludedNames.Contains(p.Name.ToLower()))
                             {
                                 d[p.Name] = p.Name;
                             }
@@ -194,8 +194,8 @@ namespace Lanravia
                 r.Set(false, 10001, "当前目录不存在，请刷新后再试！");
                 return r;
             }
-            var cll = GetModelbyName(model.WebInfoID, model.Name);
-            if (cll != null && cll.Any())
+            var sameName = GetModelbyName(model.WebInfoID, model.Name);
+            if (sameName != null && sameName.Any())
             {
                 r.Set(false, 10003, "该目录已存在该字段信息!");
                 return r;
@@ -243,24 +243,24 @@ namespace Lanravia
                 r.Set(false, 20002, "当前目录不存在，请刷新后再试！");
                 return r;
             }
-            var cll = GetModelbyName(model.WebInfoID, model.Name);
-            if (cll != null && cll.Any(m => m.ID != model.ID))
+            var sameName = GetModelbyName(model.WebInfoID, model.Name);
+            if (sameName != null && sameName.Any(m => m.ID != model.ID))
             {
                 r.Set(false, 20003, "该目录已存在该字段信息!");
                 return r;
             }
-            var m2 = GetModelbyId(model.ID);
-            if (m2 == null || m2.WebInfoID != webId)
+            var oldModel = GetModelbyId(model.ID);
+            if (oldModel == null || oldModel.WebInfoID != webId)
             {
                 r.Set(false, 20004, "未找到该信息！");
                 return r;
             }
-            UI.SetChangeValue(m2, model, GetFormValidator("1").GetFormValidatorItemArray());
+            UI.SetChangeValue(oldModel, model, GetFormValidator("1").GetFormValidatorItemArray());
 
-            if (DAL.ChannelLinkConfigServices.Update(m2))
+            if (DAL.ChannelLinkConfigServices.Update(oldModel))
             {
                 RemoveCache();
-                r.Set(true, 20005, "操作成功！", m2);
+                r.Set(true, 20005, "操作成功！", oldModel);
             }
             else
             {
@@ -332,18 +332,18 @@ namespace Lanravia
                 return r;
             }
             System.Linq.Expressions.Expression<Func<ChannelLinkConfig, bool>> linqWhere = li => idlist.Contains(li.ID) && li.WebInfoID == webId;
-            var l = GetAllList(0, linqWhere);
-            if (l == null || l.Count == 0)
+            var configs = GetAllList(0, linqWhere);
+            if (configs == null || configs.Count == 0)
             {
                 r.Set(false, 4000, "请选择要删除的信息！");
                 return r;
             }
-            var idl = new List<long>();
-            foreach (var m in l)
+            var ids = new List<long>();
+            foreach (var m in configs)
             {
-                idl.Add(m.ID);
+                ids.Add(m.ID);
             }
-            if (DAL.ChannelLinkConfigServices.DeleteList(idl))
+            if (DAL.ChannelLinkConfigServices.DeleteList(ids))
             {
                 RemoveCache();
                 r.Set(true, 3004, "操作成功！");
@@ -368,18 +368,18 @@ namespace Lanravia
                 return r;
             }
             System.Linq.Expressions.Expression<Func<ChannelLinkConfig, bool>> linqWhere = li => idlist.Contains(li.ID);
-            var l = GetAllList(0, linqWhere);
-            if (l == null || l.Count == 0)
+            var configs = GetAllList(0, linqWhere);
+            if (configs == null || configs.Count == 0)
             {
                 r.Set(false, 5002, "请选择要复制的信息！");
                 return r;
             }
-            var idl = new List<ChannelLinkConfig>();
-            foreach (var m in l)
+            var copies = new List<ChannelLinkConfig>();
+            foreach (var m in configs)
             {
-                idl.Add(m.CopyToModel(new Lanravia.ChannelLinkConfig()));
+                copies.Add(m.CopyToModel(new Lanravia.ChannelLinkConfig()));
             }
-            if (DAL.ChannelLinkConfigServices.InsertList(idl))
+            if (DAL.ChannelLinkConfigServices.InsertList(copies))
             {
                 RemoveCache();
                 r.Set(true, 5003, "操作成功！");

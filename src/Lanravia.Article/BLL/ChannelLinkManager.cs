@@ -32,14 +32,14 @@ namespace Lanravia.BLL
                 .AddGridColumn(new GridColumn(@"链接", @"Url", GridServiceFun.Creat<ChannelLink>(m => m.Url), false, "center", 120))
                 .AddGridColumn(new GridColumn(@"更新时间", @"LastTime", GridServiceFun.Creat<ChannelLink>(m => TimeHelper.FormatTime(m.LastTime)), false, "center", 120))
                 .AddGridColumn(new GridColumn(@"更新IP", @"LastIp", GridServiceFun.Creat<ChannelLink>(m => m.LastIp), false, "center", 100));
-            var ai = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
-            if (ai != null && ai.UserModel != null)
+            var adminIdentity = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
+            if (adminIdentity != null && adminIdentity.UserModel != null)
             {
-                if (AdminHelper.CheckMenus(ai.UserModel, Command + "Edit").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Edit").success)
                 {
                     myFlexiGrid.AddGridColumnButton(new GridColumnButton("Article_Manager", GridColumnButtonType.edit, @"修改", "ID", GridServiceFun.Creat<ChannelLink>(m => m.ID), @"edit", Command + "Edit?id={id}"));
                 }
-                if (AdminHelper.CheckMenus(ai.UserModel, Command + "Add").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Add").success)
                 {
                     myFlexiGrid.AddGridButton(new GridButton("Article_Manager", GridButtonType.add, "Add", @"添加", Command + "Add", @"add"));
                     if (WebConfigManager.GetConfigByCache().isDeBug)
@@ -47,7 +47,7 @@ namespace Lanravia.BLL
                         myFlexiGrid.AddGridButton(new GridButton("Article_ApiManager", GridButtonType.post, "Post", @"复制", Command + "Copy", @"post"));
                     }
                 }
-                if (AdminHelper.CheckMenus(ai.UserModel, Command + "Delete").success)
+                if (AdminHelper.CheckMenus(adminIdentity.UserModel, Command + "Delete").success)
                 {
                     myFlexiGrid.AddGridButton(new GridButton("Article_ApiManager", GridButtonType.post, "Delete", @"删除", Command + "Delete", @"delete"));
                 }
@@ -59,8 +59,7 @@ namespace Lanravia.BLL
 
         public static FormValidator GetFormValidator(bool isInsert, long webId, string groupName = "1")
         {
-            FormValidator myFormValidator = ChannelLinkConfigManager.GetCreatFormValidator(isInsert, webId, groupName);
-            return myFormValidator;
+            return ChannelLinkConfigManager.GetCreatFormValidator(isInsert, webId, groupName);
         }
         #endregion
         public static IList<ChosenDisableModel> GetChannelChosenDisable(long webId)
@@ -172,18 +171,18 @@ namespace Lanravia.BLL
             }
             if (myResultModel.success)
             {
-                var mynochange = new ChannelLink();
-                UI.SetChangeValue(mynochange, model, GetFormValidator(true, webId, "1").GetFormValidatorItemArray(), null, true);
-                mynochange.ChannelId = channelid;
+                var syncModel = new ChannelLink();
+                UI.SetChangeValue(syncModel, model, GetFormValidator(true, webId, "1").GetFormValidatorItemArray(), null, true);
+                syncModel.ChannelId = channelid;
 
                 long Language = WebInfoManager.GetModelbyCacheId(SyncWebInfoId)?.Language ?? 0;//获取语言
                 //标题
-                mynochange.Title = WebInfoManager.ConvertToLanguageString(Language, mynochange.Title);
+                syncModel.Title = WebInfoManager.ConvertToLanguageString(Language, syncModel.Title);
                 //备注
-                mynochange.Comment = WebInfoManager.ConvertToLanguageString(Language, mynochange.Comment);
+                syncModel.Comment = WebInfoManager.ConvertToLanguageString(Language, syncModel.Comment);
 
 
-                myResultModel = GetFormValidator(true, SyncWebInfoId, "1").Check(mynochange);
+                myResultModel = GetFormValidator(true, SyncWebInfoId, "1").Check(syncModel);
                 if (myResultModel.success)
                 {
                     myResultModel.Set(Command);
@@ -193,13 +192,13 @@ namespace Lanravia.BLL
                     model.LastTime = model.AddTime;
                     model.LastIp = model.AddIp;
 
-                    mynochange.AddTime = TimeHelper.Now;
-                    mynochange.AddIp = IPUrlHelper.GetIP();
-                    mynochange.LastTime = mynochange.AddTime;
-                    mynochange.LastIp = mynochange.AddIp;
+                    syncModel.AddTime = TimeHelper.Now;
+                    syncModel.AddIp = IPUrlHelper.GetIP();
+                    syncModel.LastTime = syncModel.AddTime;
+                    syncModel.LastIp = syncModel.AddIp;
 
-                    List<ChannelLink> ipList = new List<ChannelLink>() { model, mynochange };
-                    if (ChannelLinkServices.InsertList(ipList))
+                    List<ChannelLink> newLinks = new List<ChannelLink>() { model, syncModel };
+                    if (ChannelLinkServices.InsertList(newLinks))
                     {
 
                         RemoveCache();
@@ -339,13 +338,13 @@ namespace Lanravia.BLL
                 myResultModel.Set(false, 5002, @"请选择要复制的信息！", null);
                 return myResultModel;
             }
-            var modeList = new List<ChannelLink>();
+            var copies = new List<ChannelLink>();
             foreach (var item in mychannellinkList)
             {
-                modeList.Add(item.CopyToModel<ChannelLink>(new ChannelLink()));
+                copies.Add(item.CopyToModel<ChannelLink>(new ChannelLink()));
 
             }
-            if (ChannelLinkServices.InsertList(modeList))
+            if (ChannelLinkServices.InsertList(copies))
             {
 
                 RemoveCache();
@@ -416,25 +415,25 @@ namespace Lanravia.BLL
         /// <summary>
         /// 用栏目ID获取菜单列表
         /// </summary>
-        public static IList<ChannelLink> GetListbyChannelId(long lid)
+        public static IList<ChannelLink> GetListbyChannelId(long channelId)
         {
-            var mycachelink = (IList<ChannelLink>)CacheHelper.Get(Command + "_GetListbyChannelId_" + lid);
+            var mycachelink = (IList<ChannelLink>)CacheHelper.Get(Command + "_GetListbyChannelId_" + channelId);
             if (mycachelink == null)
             {
-                System.Linq.Expressions.Expression<Func<ChannelLink, bool>> createOperatoron = MyExtensions.True<ChannelLink>();
-                if (lid > 0)
+                System.Linq.Expressions.Expression<Func<ChannelLink, bool>> linqWhere = MyExtensions.True<ChannelLink>();
+                if (channelId > 0)
                 {
-                    createOperatoron = createOperatoron.And(m => m.ChannelId == lid);
+                    linqWhere = linqWhere.And(m => m.ChannelId == channelId);
                 }
-                createOperatoron = createOperatoron.And(model => model.Status);
+                linqWhere = linqWhere.And(model => model.Status);
 
-                var mylinkList = GetAllList(0, createOperatoron, new Dictionary<System.Linq.Expressions.Expression<Func<ChannelLink, object>>, bool>() {
+                var mylinkList = GetAllList(0, linqWhere, new Dictionary<System.Linq.Expressions.Expression<Func<ChannelLink, object>>, bool>() {
                     {model=>model.Pid, false},
                     {model=>model.LastTime, true},
                 });
                 if (mylinkList != null)
                 {
-                    CacheHelper.Set(Command + "_GetListbyChannelId_" + lid, mylinkList);
+                    CacheHelper.Set(Command + "_GetListbyChannelId_" + channelId, mylinkList);
                 }
                 return mylinkList;
             }
@@ -444,9 +443,9 @@ namespace Lanravia.BLL
         /// <summary>
         /// 用栏目ID获取单个链接
         /// </summary>
-        public static ChannelLink GetModelbyChannelId(long lid)
+        public static ChannelLink GetModelbyChannelId(long channelId)
         {
-            IList<ChannelLink> mylinkList = GetListbyChannelId(lid);
+            IList<ChannelLink> mylinkList = GetListbyChannelId(channelId);
             if (mylinkList == null)
             {
                 return null;
