@@ -70,15 +70,13 @@ namespace Lanravia.BLL
         #region  生成表单验证
         public static UIContextBase.FormValidator GetFormValidator(string groupName = "1")
         {
-            UIContextBase.FormValidator formValidator = Lanravia.UIContextBase.SimpleFormValidator("基本信息", Command + "GetFormValidator")
+            return Lanravia.UIContextBase.SimpleFormValidator("基本信息", Command + "GetFormValidator")
                  .SetGroup(groupName)
                  .AddFormValidatorItem(op =>
                {
                    op.Creat("标题", "Title", DoNetControl.text).SetDefaultValue("").SetOnShow("请输入标题", "请输入标题").SetInputValidator(new InputValidator(FormValidType.Length, "1", "50", "标题请输入50字符以内"));
                })
                  ;
-
-            return formValidator;
         }
         #endregion
 
@@ -155,25 +153,25 @@ namespace Lanravia.BLL
                 return resultModel;
             }
             resultModel.Set(Command);
-            ArticleParamType m2 = ArticleParamTypeManager.GetModelbyName(model.Title);
-            if (m2 != null && m2.ID != model.ID)
+            ArticleParamType sameTitle = ArticleParamTypeManager.GetModelbyName(model.Title);
+            if (sameTitle != null && sameTitle.ID != model.ID)
             {
                 resultModel.Set(false, 2001, "该分类名称已存在！");
                 return resultModel;
             }
-            m2 = ArticleParamTypeManager.GetModelbyId(model.ID);
-            if (m2 == null)
+            ArticleParamType oldModel = ArticleParamTypeManager.GetModelbyId(model.ID);
+            if (oldModel == null)
             {
                 resultModel.Set(false, 2002, "未找到该信息！");
                 return resultModel;
             }
 
-            UI.SetChangeValue(m2, model, ArticleParamTypeManager.GetFormValidator("1").GetFormValidatorItemArray());
+            UI.SetChangeValue(oldModel, model, ArticleParamTypeManager.GetFormValidator("1").GetFormValidatorItemArray());
             
-            if (Lanravia.DAL.ArticleParamTypeServices.Update(m2))
+            if (Lanravia.DAL.ArticleParamTypeServices.Update(oldModel))
             {
-                ArticleParamTypeManager.RemoveCache(m2.ID);
-                resultModel.Set(true, 2003, "操作成功！", m2);
+                ArticleParamTypeManager.RemoveCache(oldModel.ID);
+                resultModel.Set(true, 2003, "操作成功！", oldModel);
                 return resultModel;
             }
             else
@@ -224,7 +222,7 @@ namespace Lanravia.BLL
                 return resultModel;
             }
 
-            IList<ArticleParamType> list = ArticleParamTypeManager.GetAllList(0, (mainArticleType) => idlist.Contains(mainArticleType.ID));
+            IList<ArticleParamType> list = ArticleParamTypeManager.GetAllList(0, li => idlist.Contains(li.ID));
             if (list == null || list.Count == 0)
             {
                 resultModel.Set(false, 4001, "操作成功！");
@@ -329,26 +327,26 @@ namespace Lanravia.BLL
             ResultModel resultModel = new ResultModel(Command, 0, false);
             if (idList != null && idList.Count > 0)
             {
-                IList<ArticleParamType> childList = ArticleParamTypeManager.GetAllList(0, li => idList.Contains(li.ID), null, false);
-                if (childList != null && childList.Count > 0)
+                IList<ArticleParamType> paramTypes = ArticleParamTypeManager.GetAllList(0, li => idList.Contains(li.ID), null, false);
+                if (paramTypes != null && paramTypes.Count > 0)
                 {
-                    foreach (var lcc in childList)
+                    foreach (var paramType in paramTypes)
                     {
-                        lcc.Count = ArticleParamManager.GetCount(m => m.ArticleParamTypeId == lcc.ID);
+                        paramType.Count = ArticleParamManager.GetCount(m => m.ArticleParamTypeId == paramType.ID);
                     }
-                    ArticleParamTypeServices.UpdateList(childList);
+                    ArticleParamTypeServices.UpdateList(paramTypes);
                 }
             }
             else
             {
-                IList<ArticleParamType> parentList = ArticleParamTypeManager.GetAllList(0, null, null, false);
-                if (parentList != null && parentList.Count > 0)
+                IList<ArticleParamType> allParamTypes = ArticleParamTypeManager.GetAllList(0, null, null, false);
+                if (allParamTypes != null && allParamTypes.Count > 0)
                 {
-                    foreach (var lcc in parentList)
+                    foreach (var paramType in allParamTypes)
                     {
-                        lcc.Count = ArticleParamManager.GetCount(m => m.ArticleParamTypeId == lcc.ID);
+                        paramType.Count = ArticleParamManager.GetCount(m => m.ArticleParamTypeId == paramType.ID);
                     }
-                    ArticleParamTypeServices.UpdateList(parentList);
+                    ArticleParamTypeServices.UpdateList(allParamTypes);
                 }
             }
 
@@ -371,9 +369,9 @@ namespace Lanravia.BLL
                 IList<ArticleParamType> list = ArticleParamTypeManager.GetAllList(0, null, m => m.ID);
                 if (list != null && list.Count > 0)
                 {
-                    foreach (var lll in list)
+                    foreach (var paramType in list)
                     {
-                        d.Add(lll.ID, lll.Title);
+                        d.Add(paramType.ID, paramType.Title);
                     }
 
                     Lanravia.CacheHelper.Set(Command + "_GetChannelList_", d);
@@ -396,9 +394,9 @@ namespace Lanravia.BLL
                 IList<ArticleParamType> list = ArticleParamTypeManager.GetAllList(0, wc, m => m.ID);
                 if (list != null && list.Count > 0)
                 {
-                    foreach (var lll in list)
+                    foreach (var paramType in list)
                     {
-                        d.Add(lll.ID + "", lll.Title);
+                        d.Add(paramType.ID + "", paramType.Title);
                     }
 
                     Lanravia.CacheHelper.Set(Command + "_GetDictionaryList_", d);

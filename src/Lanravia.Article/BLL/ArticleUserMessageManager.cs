@@ -140,8 +140,8 @@ namespace Lanravia.BLL
                     }
                     model.Images = model.Images ?? "";
                     var images = model.Images.Split(',').Where(x => !string.IsNullOrWhiteSpace(x)).Distinct().ToList();
-                    int? croub = UserFilesManager.GetAllList(linqWhere: m => m.UserID == userId && images.Contains(m.FilePath))?.Count;
-                    if (croub != images.Count)
+                    int? foundCount = UserFilesManager.GetAllList(linqWhere: m => m.UserID == userId && images.Contains(m.FilePath))?.Count;
+                    if (foundCount != images.Count)
                     {
                         mResult.Set(false, 1007, "图片信息核对失败！");
                         return mResult;
@@ -245,30 +245,30 @@ namespace Lanravia.BLL
                 mResult.Set(false, 5000, "请选择要删除的信息！");
                 return mResult;
             }
-            int s = 0;
-            int e = 0;
+            int deleted = 0;
+            int failed = 0;
             foreach (var id in idlist)
             {
                 if (DeleteById(id).success)
                 {
-                    s++;
+                    deleted++;
                 }
                 else
                 {
-                    e++;
+                    failed++;
                 }
             }
-            if (s > 0 && e > 0)
+            if (deleted > 0 && failed > 0)
             {
-                mResult.Set(true, 0, $"成功删除{s.ToString()}条信息，有{e.ToString()}条删除失败！");
+                mResult.Set(true, 0, $"成功删除{deleted.ToString()}条信息，有{failed.ToString()}条删除失败！");
             }
-            else if (e > 0)
+            else if (failed > 0)
             {
-                mResult.Set(false, 0, $"删除{e.ToString()}条信息失败！");
+                mResult.Set(false, 0, $"删除{failed.ToString()}条信息失败！");
             }
-            else if (s > 0)
+            else if (deleted > 0)
             {
-                mResult.Set(true, 0, $"成功删除{s.ToString()}条信息！");
+                mResult.Set(true, 0, $"成功删除{deleted.ToString()}条信息！");
             }
             else
             {
@@ -291,11 +291,11 @@ namespace Lanravia.BLL
         /// 用户,文章查找数据
         /// </summary>
         /// <param name="userId">用户ID</param>
-        /// <param name="aId">文章留言ID</param>
+        /// <param name="articleId">文章ID</param>
         /// <returns>返回文章留言</returns>
-        public static ArticleUserMessage GetModelbyId(long userId, long aId)
+        public static ArticleUserMessage GetModelbyId(long userId, long articleId)
         {
-            var mList = GetAllList(1, m => m.UserId == userId && m.ArticleId == aId);
+            var mList = GetAllList(1, m => m.UserId == userId && m.ArticleId == articleId);
             if (mList != null && mList.Count > 0)
             {
                 return mList[0];
