@@ -20,12 +20,12 @@ namespace Lanravia.BLL
         /// <returns></returns>
         public static FlexiGrid GetGrid()
         {
-            Dictionary<string, string> channelList = ArticleParamTypeManager.GetDictionaryList();
+            Dictionary<string, string> paramTypeList = ArticleParamTypeManager.GetDictionaryList();
 
             FlexiGrid gride = UIContextBase.SimpleGrid("Article_ApiManager", Command + "List")
                         .SetUsePager(true)
                       .AddGridColumn(new GridColumn("ID", "ID", GridServiceFun.Creat<ArticleParam>((m) => { return m.ID; })))
-                       .AddGridColumn(new GridColumn("分类", "ArticleParamTypeId", GridServiceFun.Creat<ArticleParam>((m) => { return channelList.Lanravia_GetOrDefault(m.ArticleParamTypeId.ToString(), ""); }), align: "center", width: 100))
+                       .AddGridColumn(new GridColumn("分类", "ArticleParamTypeId", GridServiceFun.Creat<ArticleParam>((m) => { return paramTypeList.Lanravia_GetOrDefault(m.ArticleParamTypeId.ToString(), ""); }), align: "center", width: 100))
                        .AddGridColumn(new GridColumn("名称", "Title", GridServiceFun.Creat<ArticleParam>((m) => { return m.Title; }), align: "left", width: 200))
                        .AddGridColumn(new GridColumn("图片", "Image", GridServiceFun.Creat<ArticleParam>((m) => { return LinkHelper.GetImage("followtips", m.Image, m.Image, 56, 16, ""); }), align: "center", width: 60))
                        .AddGridColumn(new GridColumn("值", "Value", GridServiceFun.Creat<ArticleParam>((m) => { return m.Value; }), align: "center", width: 50))
@@ -179,26 +179,26 @@ namespace Lanravia.BLL
             if (resultModel.success)
             {
                 resultModel.Set(Command);
-                ArticleParam temModel = GetModelbyValue(model.WebInfoId, model.ArticleParamTypeId, model.Value);
-                if (temModel != null && temModel.ID != model.ID)
+                ArticleParam sameValue = GetModelbyValue(model.WebInfoId, model.ArticleParamTypeId, model.Value);
+                if (sameValue != null && sameValue.ID != model.ID)
                 {
                     resultModel.Set(false, 1001, "该参数值已存在！");
                     return resultModel;
                 }
-                temModel = GetModelbyId(model.ID);
-                if (temModel == null || temModel.WebInfoId != webId)
+                ArticleParam oldModel = GetModelbyId(model.ID);
+                if (oldModel == null || oldModel.WebInfoId != webId)
                 {
                     resultModel.Set(false, 2002, "未找到该信息！");
                     return resultModel;
                 }
-                long oldChannelId = temModel.ArticleParamTypeId;
-                UI.SetChangeValue(temModel, model, GetFormValidator("1", true).GetFormValidatorItemArray());
+                long oldParamTypeId = oldModel.ArticleParamTypeId;
+                UI.SetChangeValue(oldModel, model, GetFormValidator("1", true).GetFormValidatorItemArray());
 
-                if (ArticleParamServices.Update(temModel))
+                if (ArticleParamServices.Update(oldModel))
                 {
-                    ArticleParamTypeManager.UpdateCount(new List<long>() { oldChannelId, temModel.ArticleParamTypeId });
+                    ArticleParamTypeManager.UpdateCount(new List<long>() { oldParamTypeId, oldModel.ArticleParamTypeId });
                     RemoveCache();
-                    resultModel.Set(true, 2003, "操作成功！", temModel);
+                    resultModel.Set(true, 2003, "操作成功！", oldModel);
                     return resultModel;
                 }
 
@@ -256,16 +256,16 @@ namespace Lanravia.BLL
                 resultModel.Set(false, 4001, "操作成功！");
                 return resultModel;
             }
-            List<long> idList = new List<long>();
-            foreach (ArticleParam member in li)
+            List<long> ids = new List<long>();
+            foreach (ArticleParam param in li)
             {
-                idList.Add(member.ID);
+                ids.Add(param.ID);
             }
 
-            if (ArticleParamServices.DeleteList(idList))//批量删除
+            if (ArticleParamServices.DeleteList(ids))//批量删除
             {
-                IEnumerable<long> channel = li.Select(m => m.ArticleParamTypeId);
-                ArticleParamTypeManager.UpdateCount(channel == null ? null : channel.ToList());
+                IEnumerable<long> paramTypeIds = li.Select(m => m.ArticleParamTypeId);
+                ArticleParamTypeManager.UpdateCount(paramTypeIds == null ? null : paramTypeIds.ToList());
 
                 RemoveCache();
                 resultModel.Set(true, 4004, "操作成功！");
@@ -296,16 +296,16 @@ namespace Lanravia.BLL
                 resultModel.Set(false, 5002, "请选择要复制的信息！");
                 return resultModel;
             }
-            List<ArticleParam> ds = new List<ArticleParam>();
-            foreach (ArticleParam member in li)
+            List<ArticleParam> copies = new List<ArticleParam>();
+            foreach (ArticleParam param in li)
             {
-                ds.Add(member.CopyToModel(new ArticleParam()));
+                copies.Add(param.CopyToModel(new ArticleParam()));
             }
 
 
-            if (ArticleParamServices.InsertList(ds))//批量插入
+            if (ArticleParamServices.InsertList(copies))//批量插入
             {
-                ArticleParamTypeManager.UpdateCount(ds.Select(m => m.ArticleParamTypeId).Distinct().ToList());
+                ArticleParamTypeManager.UpdateCount(copies.Select(m => m.ArticleParamTypeId).Distinct().ToList());
                 RemoveCache();
                 resultModel.Set(true, 5003, "操作成功！");
                 return resultModel;
@@ -328,9 +328,9 @@ namespace Lanravia.BLL
             {
                 exp = MyExtensions.True<ArticleParam>();
             }
-            long fatherId = model.ArticleParamTypeId;
+            long paramTypeId = model.ArticleParamTypeId;
 
-            exp = exp.AndIF(webId > 0, (m) => m.WebInfoId == webId).And((m) => m.ArticleParamTypeId == fatherId);//搜索条件
+            exp = exp.AndIF(webId > 0, (m) => m.WebInfoId == webId).And((m) => m.ArticleParamTypeId == paramTypeId);//搜索条件
             DateTime time = model.SortTime;
 
             IList<ArticleParam> li = null;
@@ -402,9 +402,9 @@ namespace Lanravia.BLL
                 return resultModel;
             }
             DateTime time = TimeHelper.Now;
-            for (int id = li.Count; id > 0; id--)
+            for (int i = li.Count; i > 0; i--)
             {
-                li[id - 1].SortTime = time;
+                li[i - 1].SortTime = time;
                 time = time.AddSeconds(-1);
             }
             //批量更新
@@ -431,11 +431,11 @@ namespace Lanravia.BLL
         {
             return ArticleParamServices.GetModelbyId(ID);
         }
-        public static ArticleParam GetModelbyValue(long webId, long lid, long value)
+        public static ArticleParam GetModelbyValue(long webId, long paramTypeId, long value)
         {
             IList<ArticleParam> li;
 
-            li = GetAllList(1, (m) => m.ArticleParamTypeId == lid && m.Value == value && m.WebInfoId == webId);
+            li = GetAllList(1, (m) => m.ArticleParamTypeId == paramTypeId && m.Value == value && m.WebInfoId == webId);
             if (li != null && li.Count > 0)
             {
                 return li[0];
@@ -445,23 +445,23 @@ namespace Lanravia.BLL
         /// <summary>
         /// 获取一栏目的参数列表
         /// </summary>
-        /// <param name="lid"></param>
+        /// <param name="paramTypeId"></param>
         /// <returns></returns>
-        public static IList<ArticleParam> GetListbyChannelId(long webId, long lid)
+        public static IList<ArticleParam> GetListbyChannelId(long webId, long paramTypeId)
         {
-            IList<ArticleParam> li = (IList<ArticleParam>)CacheHelper.Get(Command + "_GetListbyChannelId_" + webId + "_" + lid);
+            IList<ArticleParam> li = (IList<ArticleParam>)CacheHelper.Get(Command + "_GetListbyChannelId_" + webId + "_" + paramTypeId);
 
             if (li != null)
             {
                 return li;
             }
             Expression<Func<ArticleParam, bool>> exp = MyExtensions.True<ArticleParam>();
-            exp = exp.And((m) => m.WebInfoId == webId && m.ArticleParamTypeId == lid);
+            exp = exp.And((m) => m.WebInfoId == webId && m.ArticleParamTypeId == paramTypeId);
 
             li = GetAllList(0, exp, new Dictionary<Expression<Func<ArticleParam, object>>, bool>() { { model => model.SortTime, true }, { model => model.AddTime, true } });
             if (li != null)
             {
-                CacheHelper.Set(Command + "_GetListbyChannelId_" + webId + "_" + lid, li);
+                CacheHelper.Set(Command + "_GetListbyChannelId_" + webId + "_" + paramTypeId, li);
             }
             return li;
         }
@@ -537,11 +537,11 @@ namespace Lanravia.BLL
         /// <summary>
         /// 获取一栏目的参数列表
         /// </summary>
-        /// <param name="lid"></param>
+        /// <param name="paramTypeId"></param>
         /// <returns></returns>
-        public static Dictionary<string, string> GetDictionaryList(long webId, long lid)
+        public static Dictionary<string, string> GetDictionaryList(long webId, long paramTypeId)
         {
-            Dictionary<string, string> li = (Dictionary<string, string>)CacheHelper.Get(Command + "_GetDictionaryList_" + webId + "_" + lid);
+            Dictionary<string, string> li = (Dictionary<string, string>)CacheHelper.Get(Command + "_GetDictionaryList_" + webId + "_" + paramTypeId);
 
             if (li == null)
             {
@@ -549,16 +549,16 @@ namespace Lanravia.BLL
                 li = new Dictionary<string, string>();
 
                 Expression<Func<ArticleParam, bool>> exp = MyExtensions.True<ArticleParam>();
-                exp = exp.And((m) => m.WebInfoId == webId && m.ArticleParamTypeId == lid);
+                exp = exp.And((m) => m.WebInfoId == webId && m.ArticleParamTypeId == paramTypeId);
 
-                IList<ArticleParam> las = GetAllList(0, exp, new Dictionary<Expression<Func<ArticleParam, object>>, bool>() { { model => model.SortTime, true }, { model => model.AddTime, true } });
-                if (las != null && las.Count > 0)
+                IList<ArticleParam> paramList = GetAllList(0, exp, new Dictionary<Expression<Func<ArticleParam, object>>, bool>() { { model => model.SortTime, true }, { model => model.AddTime, true } });
+                if (paramList != null && paramList.Count > 0)
                 {
-                    foreach (ArticleParam param in las)
+                    foreach (ArticleParam param in paramList)
                     {
                         li[param.Value.ToString() ?? ""] = param.Title;
                     }
-                    CacheHelper.Set(Command + "_GetDictionaryList_" + webId + "_" + lid, li);
+                    CacheHelper.Set(Command + "_GetDictionaryList_" + webId + "_" + paramTypeId, li);
                 }
             }
             return li;
@@ -566,11 +566,11 @@ namespace Lanravia.BLL
         /// <summary>
         /// 获取一栏目的参数列表
         /// </summary>
-        /// <param name="lid"></param>
+        /// <param name="paramTypeId"></param>
         /// <returns></returns>
-        public static Dictionary<string, string> GetDictionaryList(long lid)
+        public static Dictionary<string, string> GetDictionaryList(long paramTypeId)
         {
-            Dictionary<string, string> li = (Dictionary<string, string>)CacheHelper.Get(Command + "_GetDictionaryList_" + lid);
+            Dictionary<string, string> li = (Dictionary<string, string>)CacheHelper.Get(Command + "_GetDictionaryList_" + paramTypeId);
 
             if (li == null)
             {
@@ -578,16 +578,16 @@ namespace Lanravia.BLL
                 li = new Dictionary<string, string>();
 
                 Expression<Func<ArticleParam, bool>> exp = MyExtensions.True<ArticleParam>();
-                exp = exp.And((m) => m.ArticleParamTypeId == lid);
+                exp = exp.And((m) => m.ArticleParamTypeId == paramTypeId);
 
-                IList<ArticleParam> las = GetAllList(0, exp, new Dictionary<Expression<Func<ArticleParam, object>>, bool>() { { model => model.SortTime, true }, { model => model.AddTime, true } });
-                if (las != null && las.Count > 0)
+                IList<ArticleParam> paramList = GetAllList(0, exp, new Dictionary<Expression<Func<ArticleParam, object>>, bool>() { { model => model.SortTime, true }, { model => model.AddTime, true } });
+                if (paramList != null && paramList.Count > 0)
                 {
-                    foreach (ArticleParam param in las)
+                    foreach (ArticleParam param in paramList)
                     {
                         li[param.Value.ToString() ?? ""] = param.Title;
                     }
-                    CacheHelper.Set(Command + "_GetDictionaryList_" + lid, li);
+                    CacheHelper.Set(Command + "_GetDictionaryList_" + paramTypeId, li);
                 }
             }
             return li;
