@@ -82,7 +82,7 @@ namespace Lanravia
         /// <returns></returns>
         public static UIContextBase.FormValidator GetFormValidator(long webId,string groupName = "1")
         { 
-            UIContextBase.FormValidator v = UIContextBase.SimpleFormValidator("基本信息", Command + "GetFormValidator").SetGroup(groupName)
+            return UIContextBase.SimpleFormValidator("基本信息", Command + "GetFormValidator").SetGroup(groupName)
                 .AddFormValidatorItem(op => op.Creat("栏目类型", "WebInfoChannelTypeId", Lanravia.Enum.DoNetControl. 下拉选择).SetDefaultValue("").SetParam(GetWebInfoChannelType(webId)).SetOnShow("请选择栏目类型", "请选择栏目类型", "请选择栏目类型", null).SetInputValidator(new Lanravia.InputValidator(Lanravia.Enum.FormValidType. 字符串限制, "1", int.MaxValue.ToString(), "请选择栏目类型")))
                 .AddFormValidatorItem(op => op.Creat("标题", "Title", Lanravia.Enum.DoNetControl. 纯文本框).SetDefaultValue("").SetOnShow("请输入标题", "请输入标题", "标题不能留空", null).SetInputValidator(new Lanravia.InputValidator(Lanravia.Enum.FormValidType. 字符串限制, "1", "100", "标题请输入1-100字符"))) 
                 .AddFormValidatorItem(op => op.Creat("字段名", "Name", Lanravia.Enum.DoNetControl. 下拉选择).SetDefaultValue("").SetOnShow("请选择字段名", "请选择字段名", "请选择字段名", null).SetParam(Lanravia.BLL.ArticleAboutManager.GetColumnList()).SetInputValidator(new Lanravia.InputValidator(Lanravia.Enum.FormValidType. 字符串限制, "1", int.MaxValue.ToString(), "请选择字段名")) )
@@ -101,8 +101,6 @@ namespace Lanravia
                 .AddFormValidatorItem(op => op.Creat("正则验证", "ValidList", Lanravia.Enum.DoNetControl. 下拉选择).SetDefaultValue("").SetParam(UI.GetValidTypeList()).SetOnShow("请选择正则验证", "请选择正则验证", "", null).SetInputValidator(new Lanravia.InputValidator(Lanravia.Enum.FormValidType. 字符串限制, "0", int.MaxValue.ToString(), "请选择正则验证")))
                 .AddFormValidatorItem(op => op.Creat("正则错误提示", "ValidError", Lanravia.Enum.DoNetControl. 纯文本框).SetDefaultValue("").SetOnShow("请输入正则错误提示", "请输入正则错误提示", "", null).SetInputValidator(new Lanravia.InputValidator(Lanravia.Enum.FormValidType. 字符串限制, "0", "500", "正则错误提示请输入500字符以内")))
                 ;
-
-            return v;
         }
         #endregion
         #region 获取所有栏目类型值(Dictionary)
@@ -208,25 +206,25 @@ namespace Lanravia
                     }
                     else
                     {
-                        ArticleAboutConfig Cmodel = GetModelbyName(model.WebInfoChannelTypeId, model.Name);
-                        if (Cmodel != null && Cmodel.ID != model.ID)
+                        ArticleAboutConfig sameName = GetModelbyName(model.WebInfoChannelTypeId, model.Name);
+                        if (sameName != null && sameName.ID != model.ID)
                         {
                             r.Set(false, 20003, "该目录已存在该字段信息!");
                         }
                         else
                         {
-                            Cmodel = GetModelbyId(model.ID);//获取更改前的对象
-                            if (Cmodel == null)
+                            ArticleAboutConfig oldModel = GetModelbyId(model.ID);//获取更改前的对象
+                            if (oldModel == null)
                             {
                                 r.Set(false, 20004, "未找到该信息！");
                             }
                             else
                             {
-                                UI.SetChangeValue(Cmodel, model, GetFormValidator(webId, "1").GetFormValidatorItemArray(), null);
-                                if (Lanravia.DAL.ArticleAboutConfigServices.Update(Cmodel))
+                                UI.SetChangeValue(oldModel, model, GetFormValidator(webId, "1").GetFormValidatorItemArray(), null);
+                                if (Lanravia.DAL.ArticleAboutConfigServices.Update(oldModel))
                                 {
                                     RemoveCache();
-                                    r.Set(true, 20005, "操作成功！", Cmodel);
+                                    r.Set(true, 20005, "操作成功！", oldModel);
                                 }
                                 else
                                 {
@@ -242,9 +240,9 @@ namespace Lanravia
 
         #endregion
 
-        #region 根据ID获取对象Clo.Models.ArticleAboutConfig
+        #region 根据ID获取对象Lanravia.ArticleAboutConfig
         /// <summary>
-        /// 根据ID获取对象Clo.Models.ArticleAboutConfig
+        /// 根据ID获取对象Lanravia.ArticleAboutConfig
         /// </summary>
         /// <param name="ID">唯一键</param>
         /// <returns></returns>
@@ -327,12 +325,12 @@ namespace Lanravia
                 }
                 else
                 {
-                    List<long> Cidlist = new List<long>();
+                    List<long> ids = new List<long>();
                     foreach (var li in models)
                     {
-                        Cidlist.Add(li.ID);
+                        ids.Add(li.ID);
                     }
-                    if (Lanravia.DAL.ArticleAboutConfigServices.DeleteList(Cidlist))
+                    if (Lanravia.DAL.ArticleAboutConfigServices.DeleteList(ids))
                     {
                         RemoveCache();
                         r.Set(true, 3004, "操作成功！");
@@ -363,19 +361,19 @@ namespace Lanravia
             }
             else
             {
-                IList<ArticleAboutConfig> Cmodels = GetAllList(0, m => idlist.Contains(m.ID), null, false);
-                if (Cmodels == null || Cmodels.Count == 0)
+                IList<ArticleAboutConfig> configs = GetAllList(0, m => idlist.Contains(m.ID), null, false);
+                if (configs == null || configs.Count == 0)
                 {
                     r.Set(false, 5002, "请选择要复制的信息！");
                 }
                 else
                 {
-                    List<ArticleAboutConfig> models = new List<ArticleAboutConfig>();
-                    foreach (var li in Cmodels)
+                    List<ArticleAboutConfig> copies = new List<ArticleAboutConfig>();
+                    foreach (var li in configs)
                     {
-                        models.Add((ArticleAboutConfig)li.CopyToModel(new ArticleAboutConfig()));
+                        copies.Add(li.CopyToModel(new ArticleAboutConfig()));
                     }
-                    if (Lanravia.DAL.ArticleAboutConfigServices.InsertList(models))
+                    if (Lanravia.DAL.ArticleAboutConfigServices.InsertList(copies))
                     {
                         RemoveCache();
                         r.Set(true, 5003, "操作成功！");
@@ -657,7 +655,7 @@ namespace Lanravia
         {
             DateTime now = TimeHelper.Now;
             string ip = IPUrlHelper.GetIP();
-            List<ArticleAboutConfig> list = new List<ArticleAboutConfig> {
+            return new List<ArticleAboutConfig> {
                 new ArticleAboutConfig(){
 WebInfoChannelTypeId=webCtID,
 Name="channelId",
@@ -839,7 +837,6 @@ AddIp=ip
 }
 
             };
-            return list;
         }
         #endregion
     }
