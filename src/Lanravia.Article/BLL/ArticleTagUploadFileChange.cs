@@ -21,10 +21,10 @@ namespace Lanravia.BLL
                 {
                     if (!string.IsNullOrWhiteSpace(r.Comment))
                     {
-                        var cs = ChangeHtml(r.Comment, r.ID);
-                        r.Comment = cs.html;
-                        _success = _success + cs.success;
-                        _errors = _errors + cs.error;
+                        var changed = ChangeHtml(r.Comment, r.ID);
+                        r.Comment = changed.html;
+                        _success = _success + changed.success;
+                        _errors = _errors + changed.error;
                     }
                 }
                 ArticleTagServices.UpdateList(ListModel);

@@ -39,13 +39,13 @@ namespace Lanravia.BLL
                     {
                         foreach (var r in mListModel)
                         {
-                            bool yes = false;
-                            foreach (var trr in mWebInfoChannelTypeLists.FindAll(t => t.WebInfoChannelTypeId == webTypeId))
+                            bool changed = false;
+                            foreach (var field in mWebInfoChannelTypeLists.FindAll(t => t.WebInfoChannelTypeId == webTypeId))
                             {
-                                var mresult = ChangeDotNetControl(trr.DoNetControl, r.Get<string>(trr.Name, ""), r.ID);
-                                yes |= mresult.Item1;
+                                var mresult = ChangeDotNetControl(field.DoNetControl, r.Get<string>(field.Name, ""), r.ID);
+                                changed |= mresult.Item1;
                                 string html = mresult.Item2;
-                                r.Set(trr.Name, html);
+                                r.Set(field.Name, html);
                                 if (mresult.Item1)
                                 {
                                     _success++;
@@ -55,7 +55,7 @@ namespace Lanravia.BLL
                                     _errors++;
                                 }
                             }
-                            if (yes)
+                            if (changed)
                             {
                                 ListModel.Add(r);
                             }

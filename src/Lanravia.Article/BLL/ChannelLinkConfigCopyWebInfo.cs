@@ -8,16 +8,16 @@ namespace Lanravia
         {
             if (newWebInfo.CopyWebType != Enum.CopyWebType.不复制 && newWebInfo.CopyWebType != Enum.CopyWebType.复制站组属性)
             {
-                var zlist = ChannelLinkConfigManager.GetAllList(0, m => m.WebInfoID == oldWebInfo.ID);
-                if (zlist != null && zlist.Count > 0)
+                var configs = ChannelLinkConfigManager.GetAllList(0, m => m.WebInfoID == oldWebInfo.ID);
+                if (configs != null && configs.Count > 0)
                 {
-                    foreach (var v in zlist)
+                    foreach (var config in configs)
                     {
 
-                        var newv = v.CopyToModel(new Lanravia.ChannelLinkConfig());
-                        newv.WebInfoID = newWebInfo.ID;
-                        newv.WebInfo = newWebInfo;
-                        DAL.ChannelLinkConfigServices.Insert(newv);
+                        var newConfig = config.CopyToModel(new Lanravia.ChannelLinkConfig());
+                        newConfig.WebInfoID = newWebInfo.ID;
+                        newConfig.WebInfo = newWebInfo;
+                        DAL.ChannelLinkConfigServices.Insert(newConfig);
                     }
                 }
             }

@@ -18,7 +18,7 @@ namespace Lanravia.BLL
         /// <returns>成功数量、失败数量.</returns>
         public override (long, long) Change()
         {
-            long fileok = 0, errorok = 0;
+            long fileok = 0, errors = 0;
             var roothost = FileUpload.GetRootUrl();
             var myCMSLink = ChannelLinkManager.GetAllList(0);
             if (myCMSLink != null && myCMSLink.Count > 0)
@@ -35,21 +35,21 @@ namespace Lanravia.BLL
                         }
                         else
                         {
-                            errorok++;
+                            errors++;
                         }
                     }
 
                     if (!string.IsNullOrWhiteSpace(item.Image) && !item.Image.StartsWith(roothost))
                     {
-                        (bool backIsok, string backImgurl) = ChangeFilePath(item.Image, UploadType.CMSLink, item.ID);
-                        if (backIsok)
+                        (bool imageIsok, string imageUrl) = ChangeFilePath(item.Image, UploadType.CMSLink, item.ID);
+                        if (imageIsok)
                         {
-                            item.Image = backImgurl;
+                            item.Image = imageUrl;
                             fileok++;
                         }
                         else
                         {
-                            errorok++;
+                            errors++;
                         }
                     }
 
@@ -58,12 +58,12 @@ namespace Lanravia.BLL
                         var (commentFileOK, commentErrorok, newComment) = ChangeHtml(item.Comment, item.ID);
                         item.Comment = newComment;
                         fileok += commentFileOK;
-                        errorok += commentErrorok;
+                        errors += commentErrorok;
                     }
                 }
                 ChannelLinkServices.Update(myCMSLink);
             }
-            return (fileok, errorok);
+            return (fileok, errors);
         }
     }
 }
