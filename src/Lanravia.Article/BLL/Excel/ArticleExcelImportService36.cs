@@ -46,16 +46,14 @@ namespace Lanravia.BLL
 			dt.Columns.Add(new DataColumn("資產周轉率(次)", typeof(string)));
 			dt.Columns.Add(new DataColumn("發行股數", typeof(string)));
 
-			int pageIndex = 0;
-			Expression<Func<Article, bool>> Where = exp;
 			var sortDictionary = new Dictionary<Expression<Func<Article, object>>, bool>();
 			sortDictionary.Add(m => m.isTop, true);
 			sortDictionary.Add(m => m.sortTime, true);
 			sortDictionary.Add(m => m.ID, true);
-			IList<Article> Alist = ArticleManager.GetAllList(pageIndex, Where, sortDictionary);
-			if (Alist != null)
+			IList<Article> articles = ArticleManager.GetAllList(0, exp, sortDictionary);
+			if (articles != null)
 			{
-				foreach (var item in Alist)
+				foreach (var item in articles)
 				{
 					DataRow row = dt.NewRow();
 					row["項目"] = item.title;
@@ -140,7 +138,7 @@ namespace Lanravia.BLL
 				return result;
 			}
 			string admininfo = admin?.Name ?? "";
-			string text = "";
+			string errors = "";
 			string sIp = IPUrlHelper.GetIP();
 			var now = TimeHelper.Now;
 			foreach (DataRow row in dt.Rows)
@@ -209,23 +207,22 @@ namespace Lanravia.BLL
 					long16 = 0
 				};
 
-				if (strerror == "" && text == "")
+				if (strerror == "" && errors == "")
 				{
 					rtlist.Add(model);
 				}
 				else
 				{
-					text += strerror;
+					errors += strerror;
 				}
 			}
-			if (text != "")
+			if (errors != "")
 			{
-				result.Set(false, 0, text);
+				result.Set(false, 0, errors);
 			}
 			else
 			{
-				bool isCache = false;
-				result.Set(true, 1001, "数据转换成功", null, isCache);
+				result.Set(true, 1001, "数据转换成功", null, false);
 			}
 			return result;
 		}
