@@ -11,7 +11,7 @@ namespace Lanravia.PermissionsLogType
         public MyDictionary<string,string> RegistTo()
         {
             MyDictionary<string, string> dic = new MyDictionary<string, string>();
-            dic.Add(ArticleAboutLogType.ArticleAboutList.ToString(), "附加信息管理");
+            dic.Add(ArticleAboutLogType.ArticleAboutList, "附加信息管理");
             return dic;
         }
     }

@@ -11,7 +11,7 @@ namespace Lanravia.PermissionsLogType
         public MyDictionary<string,string> RegistTo()
         {
             MyDictionary<string, string> dic = new MyDictionary<string, string>();
-            dic.Add(ArticleLogType.ArticleList.ToString(), "信息管理");
+            dic.Add(ArticleLogType.ArticleList, "信息管理");
             return dic;
         }
     }

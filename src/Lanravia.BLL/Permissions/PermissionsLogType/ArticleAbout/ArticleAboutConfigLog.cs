@@ -10,7 +10,7 @@ namespace Lanravia.PermissionsLogType
         public MyDictionary<string,string> RegistTo()
         {
             MyDictionary<string, string> dic = new MyDictionary<string, string>();
-            dic.Add(ArticleAboutConfigLogType.ArticleAboutConfig.ToString(), "栏目文案设置信息");
+            dic.Add(ArticleAboutConfigLogType.ArticleAboutConfig, "栏目文案设置信息");
 
             return dic;
         }

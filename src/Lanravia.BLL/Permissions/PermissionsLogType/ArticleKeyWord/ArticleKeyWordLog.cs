@@ -11,7 +11,7 @@ namespace Lanravia.PermissionsLogType
         public MyDictionary<string,string> RegistTo()
         {
             MyDictionary<string, string> dic = new MyDictionary<string, string>();
-            dic.Add(ArticleKeyWordLogType.ArticleKeyWordList.ToString(), "关键词管理");
+            dic.Add(ArticleKeyWordLogType.ArticleKeyWordList, "关键词管理");
             return dic;
         }
     }

@@ -11,7 +11,7 @@ namespace Lanravia.PermissionsLogType
         public MyDictionary<string,string> RegistTo()
         {
             MyDictionary<string, string> dic = new MyDictionary<string, string>();
-            dic.Add(ArticleParamLogType.ArticleParamList.ToString(), "信息参数管理");
+            dic.Add(ArticleParamLogType.ArticleParamList, "信息参数管理");
             return dic;
         }
     }

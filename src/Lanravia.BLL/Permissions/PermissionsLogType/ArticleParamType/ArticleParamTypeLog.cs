@@ -11,7 +11,7 @@ namespace Lanravia.PermissionsLogType
         public MyDictionary<string,string> RegistTo()
         {
             MyDictionary<string, string> dic = new MyDictionary<string, string>();
-            dic.Add(ArticleParamTypeLogType.ArticleParamTypeList.ToString(), "信息参数类型管理");
+            dic.Add(ArticleParamTypeLogType.ArticleParamTypeList, "信息参数类型管理");
             return dic;
         }
     }

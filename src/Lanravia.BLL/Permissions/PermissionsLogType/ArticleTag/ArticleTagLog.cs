@@ -11,7 +11,7 @@ namespace Lanravia.PermissionsLogType
         public MyDictionary<string,string> RegistTo()
         {
             MyDictionary<string, string> dic = new MyDictionary<string, string>();
-            dic.Add(ArticleTagLogType.ArticleTagList.ToString(), "标签管理");
+            dic.Add(ArticleTagLogType.ArticleTagList, "标签管理");
             return dic;
         }
     }

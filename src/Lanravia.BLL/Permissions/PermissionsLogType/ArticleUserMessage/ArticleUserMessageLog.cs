@@ -8,7 +8,7 @@ namespace Lanravia.ArticleUserMessageType
         public MyDictionary<string, string> RegistTo()
         {
             MyDictionary<string, string> Dic = new MyDictionary<string, string>();
-            Dic.Add(ArticleUserMessageLogType.ArticleUserMessageList.ToString(), "用户留言管理");
+            Dic.Add(ArticleUserMessageLogType.ArticleUserMessageList, "用户留言管理");
 
             return Dic;
         }

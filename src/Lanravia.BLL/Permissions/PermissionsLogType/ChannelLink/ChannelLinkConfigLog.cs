@@ -10,7 +10,7 @@ namespace Lanravia.PermissionsLogType
         public MyDictionary<string,string> RegistTo()
         {
             MyDictionary<string, string> dic = new MyDictionary<string, string>();
-            dic.Add(ChannelLinkConfigLogType.ChannelLinkConfig.ToString(), "栏目设置信息");
+            dic.Add(ChannelLinkConfigLogType.ChannelLinkConfig, "栏目设置信息");
 
             return dic;
         }

@@ -14,7 +14,7 @@ namespace Lanravia.PermissionsLogType
         {
             MyDictionary<string, string> dic = new MyDictionary<string, string>();
 
-            dic.Add(ChannelLinkLogType.ChannelLinkList.ToString(), "栏目链接管理");
+            dic.Add(ChannelLinkLogType.ChannelLinkList, "栏目链接管理");
             return dic;
         }
 

@@ -8,7 +8,7 @@ namespace Lanravia.UserFavoriteType
         public MyDictionary<string, string> RegistTo()
         {
             MyDictionary<string, string> Dic = new MyDictionary<string, string>();
-            Dic.Add(UserFavoriteLogType.UserFavoriteList.ToString(), "用户收藏管理");
+            Dic.Add(UserFavoriteLogType.UserFavoriteList, "用户收藏管理");
 
             return Dic;
         }
