@@ -107,8 +107,6 @@ namespace Lanravia.BLL
 
         public static ResultModel DeleteUserFavorite(long userId,long id)
         {
-            ResultModel result = new ResultModel(Command, 0, false);
-
             UserFavorite model = GetModelbyId(id);
             return DeleteUserFavorite(userId,model);
         }
@@ -251,9 +249,9 @@ namespace Lanravia.BLL
             return UserFavoriteServices.GetModelbyId(ID);
         }
 
-        public static UserFavorite GetModelbyId(long userId,long aId)
+        public static UserFavorite GetModelbyId(long userId,long articleId)
         {
-            var list = UserFavoriteManager.GetAllList(1,m=>m.UserId==userId && m.ArticleId == aId);
+            var list = UserFavoriteManager.GetAllList(1,m=>m.UserId==userId && m.ArticleId == articleId);
             if (list != null && list.Count > 0)
             {
                 return list[0];
