@@ -182,7 +182,7 @@ namespace Lanravia.DAL
         /// <returns></returns>
         public static bool Excel(List<ArticleAbout> list)
         {
-            bool reo = false;
+            bool result = false;
             if (list != null && list.Count > 0)
             {
                 WriteContext.BulkMerge(list, options =>
@@ -218,13 +218,13 @@ namespace Lanravia.DAL
                         c.comment
                     };
                 });
-                reo = true;
+                result = true;
             }
             else
             {
-                reo = true;
+                result = true;
             }
-            return reo;
+            return result;
         }
 
 

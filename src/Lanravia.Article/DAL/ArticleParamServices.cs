@@ -88,7 +88,7 @@ namespace Lanravia.DAL
         /// </summary>
         public static bool Excel(List<ArticleParam> list)
         {
-            var cg = false;
+            var result = false;
             if (list != null && list.Count > 0)
             {
                 WriteContext.BulkMerge(list, options =>
@@ -100,13 +100,13 @@ namespace Lanravia.DAL
                     options.ColumnPrimaryKeyExpression = c => new { c.WebInfoId, c.ArticleParamTypeId, c.Value };
                     options.ColumnInputExpression = c => new { c.WebInfoId, c.ArticleParamTypeId, c.Title, c.Image, c.Theme, c.SortTime, c.Value, c.AddTime, c.AddIp };
                 });
-                cg = true;
+                result = true;
             }
             else
             {
-                cg = true;
+                result = true;
             }
-            return cg;
+            return result;
         }
 
         /// <summary>

@@ -84,7 +84,7 @@ namespace Lanravia.DAL
         }
         public static bool Excel(List<ArticleTag> list)
         {
-            bool flag = false;
+            bool result = false;
             if (list != null && list.Count > 0)
             {
                 WriteContext.BulkMerge(list, (EntityBulkOperation<ArticleTag> options) =>
@@ -98,13 +98,13 @@ namespace Lanravia.DAL
                     options.ColumnInputExpression =
                               c => new { WebInfoId = c.WebInfoId, Title = c.Title, TitleSub = c.TitleSub, SeoTitle = c.SeoTitle, SeoKeywords = c.SeoKeywords, SeoDescription = c.SeoDescription, ReleaseTime = c.ReleaseTime, AddTime = c.AddTime, AddIp = c.AddIp, SortTime = c.SortTime, LastTime = c.LastTime, LastIp = c.LastIp, IsTop = c.IsTop, IsShow = c.IsShow, Clicks = c.Clicks, Count = c.Count, Profile = c.Profile, Comment = c.Comment };
                 });
-                flag = true;
+                result = true;
             }
             else
             {
-                flag = true;
+                result = true;
             }
-            return flag;
+            return result;
         }
         #endregion
 

@@ -79,7 +79,7 @@ namespace Lanravia.DAL
 
         public static bool Excel(List<Models.ArticleKeyWord> list)
         {
-            bool rint = false;
+            bool result = false;
             if (list != null && list.Count > 0)
             {
                 WriteContext.BulkMerge(list, options =>
@@ -106,13 +106,13 @@ namespace Lanravia.DAL
                         c.Url
                     };
                 });
-                rint = true;
+                result = true;
             }
             else
             {
-                rint = true;
+                result = true;
             }
-            return rint;
+            return result;
         }
 
         #endregion
