@@ -291,8 +291,7 @@ namespace Lanravia.DAL
 
         public static PreOperation<ArticleAbout> Include()
         {
-            PreOperation<ArticleAbout> operation = new PreOperation<ArticleAbout>(list => list.Include(model => model.Channel));
-            return operation;
+            return new PreOperation<ArticleAbout>(list => list.Include(model => model.Channel));
         }
 
         public static bool DeleteList(Expression<Func<ArticleAbout, bool>> expression)
