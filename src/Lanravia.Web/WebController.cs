@@ -204,7 +204,7 @@ namespace Lanravia
                     return this.Redirect(url);
                 }
             }
-            string url2 = "";
+            string defaultPage = "";
             var authorityUrl = IPUrlHelper.GetAuthorityUrl().ToLower();
             var yuMingList = Lanravia.WebInfoManager.GetYuMingList();
             if (yuMingList.ContainsKey(authorityUrl))
@@ -222,32 +222,32 @@ namespace Lanravia
                 {
                     return new RedirectResult(webConfig.DefaultPage);
                 }
-                url2 = webConfig.DefaultPage;
+                defaultPage = webConfig.DefaultPage;
             }
            
-            if (string.IsNullOrWhiteSpace(url2)|| url2 == "index.html")
+            if (string.IsNullOrWhiteSpace(defaultPage)|| defaultPage == "index.html")
             {
-                var channel = Lanravia.BLL.ChannelManager.GetModelbyUrlNotLink("index.html");
-                Lanravia.Models.Channel channel2 = null;
-                if (channel != null &&channel.Count()>0)
+                var channels = Lanravia.BLL.ChannelManager.GetModelbyUrlNotLink("index.html");
+                Lanravia.Models.Channel indexChannel = null;
+                if (channels != null &&channels.Count()>0)
                 {
-                    foreach (var item in channel)
+                    foreach (var item in channels)
                     {
-                        var webInfo3 = WebInfoManager.GetModelbyCacheId(item.WebInfoId);
-                        if (webInfo3 != null && webInfo3.WebPath.ToLower()=="default/")
+                        var channelWebInfo = WebInfoManager.GetModelbyCacheId(item.WebInfoId);
+                        if (channelWebInfo != null && channelWebInfo.WebPath.ToLower()=="default/")
                         {
-                            channel2 = item;
+                            indexChannel = item;
                             break;
                         }
                     }
-                    if (channel2==null)
+                    if (indexChannel==null)
                     {
-                        channel2 = channel.ElementAt(0);
+                        indexChannel = channels.ElementAt(0);
                     }
                 }
-                if (channel2 != null)
+                if (indexChannel != null)
                 {
-                    var action = QueryAndExe(channel2.WebInfoId, url2);
+                    var action = QueryAndExe(indexChannel.WebInfoId, defaultPage);
                     if (action != null)
                     {
                         return action;
@@ -255,11 +255,11 @@ namespace Lanravia
                 }
                
             }
-            if (string.IsNullOrWhiteSpace(url2))
+            if (string.IsNullOrWhiteSpace(defaultPage))
             {
-                url2 = "index.html";
+                defaultPage = "index.html";
             }
-            return new RedirectResult(url2);
+            return new RedirectResult(defaultPage);
         }
         /// <summary>
         /// 自动重定向
@@ -632,12 +632,12 @@ namespace Lanravia
             WebModel.ScriptCss = new HtmlString(scriptCss.ToString());
 
             WebModel.SetMeta(WebModel.Title, seoTitle.Replace("{page}", pageIndex.ToString()), seoKeywords, seoDescription);
-            var channel2 = Lanravia.BLL.ChannelManager.GetModelbyCacheId(channelId);
-            if (channel2==null)
+            var listChannel = Lanravia.BLL.ChannelManager.GetModelbyCacheId(channelId);
+            if (listChannel==null)
             {
                 return CommonMvc.RedirectToNotFoundResult();
             }
-            var webInfoChannelType = Lanravia.BLL.WebInfoChannelTypeManager.GetModelbyCacheId(channel2.WebInfoChannelTypeId);
+            var webInfoChannelType = Lanravia.BLL.WebInfoChannelTypeManager.GetModelbyCacheId(listChannel.WebInfoChannelTypeId);
             if (webInfoChannelType == null || webInfoChannelType.ControllerName.ToLower() != "web" || webInfoChannelType.ActionName.ToLower() != "list")
             {
                 return CommonMvc.RedirectToNotFoundResult();
@@ -850,10 +850,10 @@ namespace Lanravia
             }
             var fileName = chaingeContent.title;
             var fileExtension = FileHelper.GetFileExtension(fileName);
-            var fileExtension2 = FileHelper.GetFileExtension(attachmentURL);
-            if (fileExtension != fileExtension2)
+            var attachmentExtension = FileHelper.GetFileExtension(attachmentURL);
+            if (fileExtension != attachmentExtension)
             {
-                fileName += fileExtension2;
+                fileName += attachmentExtension;
             }
             var contentType = GetContentType(attachmentURL);
             return File(attachmentURL, contentType, fileName);
@@ -1429,15 +1429,15 @@ namespace Lanravia
                 var yuMingList = Lanravia.WebInfoManager.GetFilterYuMingList();
                 if (yuMingList.ContainsKey(authorityUrl))
                 {
-                    long webId2= yuMingList.GetValueOrDefault(authorityUrl).Key;
-                    var webInfo3 = WebInfoManager.GetModelbyCacheId(webId2);
-                    if (webInfo3 == null)
+                    long domainWebId= yuMingList.GetValueOrDefault(authorityUrl).Key;
+                    var domainWebInfo = WebInfoManager.GetModelbyCacheId(domainWebId);
+                    if (domainWebInfo == null)
                     {
                         return null;
                     }
-                    if (webId2==webId||webInfo3.CopyWebInfoId == webId)
+                    if (domainWebId==webId||domainWebInfo.CopyWebInfoId == webId)
                     {
-                        return webInfo3;
+                        return domainWebInfo;
                     }
                 }
                 return WebInfoManager.GetModelbyCacheId(webId);
@@ -1528,12 +1528,12 @@ namespace Lanravia
                 }
                 if (DataWebInfo != null)
                 {
-                    var webPath2 = DataWebInfo.WebPath;
-                    if (string.IsNullOrWhiteSpace(webPath2))
+                    var dataWebPath = DataWebInfo.WebPath;
+                    if (string.IsNullOrWhiteSpace(dataWebPath))
                     {
-                        webPath2 = "default/";
+                        dataWebPath = "default/";
                     }
-                    return (UploadHelper.StaticFileUpload?.GetRootUrl()??"/") + "content/" + webPath2 + url + "?time=" + CurrentWebInfo.LastTime.ToString("yyyyMMddHHmmss");
+                    return (UploadHelper.StaticFileUpload?.GetRootUrl()??"/") + "content/" + dataWebPath + url + "?time=" + CurrentWebInfo.LastTime.ToString("yyyyMMddHHmmss");
                 }
                 return url + "?time=" + CurrentWebInfo.LastTime.ToString("yyyyMMddHHmmss");
             }
@@ -1616,10 +1616,10 @@ namespace Lanravia
             {
                 if (CurrentWebId != DataWebInfoId && CurrentWebInfo != null)
                 {
-                    var webPath2 = (UploadHelper.StaticFileUpload?.GetRootUrl() ?? "/") + "content/" + CurrentWebInfo.WebPath + url;
-                    if (System.IO.File.Exists(FileHelper.MapPath(webPath2)))
+                    var webPath = (UploadHelper.StaticFileUpload?.GetRootUrl() ?? "/") + "content/" + CurrentWebInfo.WebPath + url;
+                    if (System.IO.File.Exists(FileHelper.MapPath(webPath)))
                     {
-                        return webPath2;
+                        return webPath;
                     }
                 }
                 if (DataWebInfo != null)
@@ -1685,12 +1685,12 @@ namespace Lanravia
                 }
                 if (DataWebInfo != null)
                 {
-                    var webPath2 = DataWebInfo.WebPath;
-                    if (string.IsNullOrWhiteSpace(webPath2))
+                    var dataWebPath = DataWebInfo.WebPath;
+                    if (string.IsNullOrWhiteSpace(dataWebPath))
                     {
-                        webPath2 = "Default/";
+                        dataWebPath = "Default/";
                     }
-                    return "~/Views/" + webPath2 + url;
+                    return "~/Views/" + dataWebPath + url;
                 }
                 return url;
             }
