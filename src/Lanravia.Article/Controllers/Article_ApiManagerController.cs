@@ -1187,7 +1187,7 @@ namespace Lanravia.Controllers
 
         #endregion
 
-        #region 
+        #region ArticleKeyWord 关键词管理
 
         /// <summary>
         /// 获取关键词管理列表
@@ -1238,15 +1238,14 @@ namespace Lanravia.Controllers
                 outDt.Columns.Add(new System.Data.DataColumn("排序时间", typeof(System.String)));
                 outDt.Columns.Add(new System.Data.DataColumn("链接", typeof(System.String)));
 
-                int totalCount2 = 0;
-                IList<ArticleKeyWord> modelList2 = ArticleKeyWordManager.GetAllList(totalCount2, exp, new Dictionary<System.Linq.Expressions.Expression<Func<ArticleKeyWord, object>>, bool>() {
+                IList<ArticleKeyWord> exportList = ArticleKeyWordManager.GetAllList(0, exp, new Dictionary<System.Linq.Expressions.Expression<Func<ArticleKeyWord, object>>, bool>() {
                     { m => m.SortTime , true},
                     { m => m.ID , true}
                 });
 
-                if (modelList2 != null)
+                if (exportList != null)
                 {
-                    foreach (ArticleKeyWord keyword in modelList2)
+                    foreach (ArticleKeyWord keyword in exportList)
                     {
                         System.Data.DataRow dr = outDt.NewRow();
 
@@ -1876,16 +1875,15 @@ namespace Lanravia.Controllers
                 outDt.Columns.Add(new System.Data.DataColumn("简介", typeof(System.String)));
                 outDt.Columns.Add(new System.Data.DataColumn("内容", typeof(System.String)));
 
-                int totalCount2 = 0;
-                IList<ArticleTag> modelList2 = ArticleTagManager.GetAllList(totalCount2, exp, new Dictionary<System.Linq.Expressions.Expression<Func<ArticleTag, object>>, bool>() {
+                IList<ArticleTag> exportList = ArticleTagManager.GetAllList(0, exp, new Dictionary<System.Linq.Expressions.Expression<Func<ArticleTag, object>>, bool>() {
                     { m => m.IsTop , true},
                     { m => m.SortTime , true},
                     { m => m.ID , true}
                 });
 
-                if (modelList2 != null)
+                if (exportList != null)
                 {
-                    foreach (ArticleTag artTag in modelList2)
+                    foreach (ArticleTag artTag in exportList)
                     {
                         System.Data.DataRow dr = outDt.NewRow();
 
@@ -1904,9 +1902,9 @@ namespace Lanravia.Controllers
                     }
                 }
 
-                string keywordFileName = "标签管理" + TimeHelper.Now.ToString("yyyy-MM-dd") + ".xls";
+                string tagFileName = "标签管理" + TimeHelper.Now.ToString("yyyy-MM-dd") + ".xls";
 
-                Lanravia.ExcelHelper.ExcelXLSOut(outDt, keywordFileName, true);
+                Lanravia.ExcelHelper.ExcelXLSOut(outDt, tagFileName, true);
             }
             else
             {
@@ -2149,9 +2147,9 @@ namespace Lanravia.Controllers
         public ResultModel ArticleUserMessage([FromBody]Models.ArticleUserMessage model)
         {
             ResultModel result = new ResultModel("ArticleUserMessage");
-            long user = AuthorizeIHelper.GetPrincipal<UserLoginDevice>()?.UserModel?.UserID ?? 0;
+            long userId = AuthorizeIHelper.GetPrincipal<UserLoginDevice>()?.UserModel?.UserID ?? 0;
 
-            result = ArticleUserMessageManager.AddArticleUserMessage(user, RequestHelper.GetLong("id", 0), model);
+            result = ArticleUserMessageManager.AddArticleUserMessage(userId, RequestHelper.GetLong("id", 0), model);
 
             if (result.success)
             {
@@ -2176,9 +2174,9 @@ namespace Lanravia.Controllers
         {
             ResultModel result = new ResultModel("DelArticleUserMessage");
 
-            long UserID = Models.AuthorizeIHelper.GetPrincipal<Models.UserLoginDevice>().UserModel.UserID;
+            long userId = Models.AuthorizeIHelper.GetPrincipal<Models.UserLoginDevice>().UserModel.UserID;
 
-            result = ArticleUserMessageManager.DeleteArticleUserMessage(UserID, RequestHelper.GetLong("id", 0));
+            result = ArticleUserMessageManager.DeleteArticleUserMessage(userId, RequestHelper.GetLong("id", 0));
 
             if (result.success)
             {
