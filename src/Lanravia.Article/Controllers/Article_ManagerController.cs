@@ -1324,20 +1324,20 @@ namespace Lanravia.Controllers
             dtExport.Columns.Add(new DataColumn("网址", typeof(string)));
             dtExport.Columns.Add(new DataColumn("标题", typeof(string)));
             var urlRoot = Common.GetRootUrl();
-            Dictionary<long, WebInfo> webMode = new Dictionary<long, WebInfo>();
+            Dictionary<long, WebInfo> webInfos = new Dictionary<long, WebInfo>();
             //栏目
-            var modelList = ChannelManager.GetAllChildList();
-            if (modelList != null)
+            var channelList = ChannelManager.GetAllChildList();
+            if (channelList != null)
             {
-                foreach (var channel in modelList)
+                foreach (var channel in channelList)
                 {
                     if (channel.WebInfoChannelTypeId > 0 && !string.IsNullOrWhiteSpace(channel.Url))
                     {
-                        if (!webMode.ContainsKey(channel.WebInfoId))
+                        if (!webInfos.ContainsKey(channel.WebInfoId))
                         {
-                            webMode.Add(channel.WebInfoId, WebInfoManager.GetModelbyCacheId(channel.WebInfoId));
+                            webInfos.Add(channel.WebInfoId, WebInfoManager.GetModelbyCacheId(channel.WebInfoId));
                         }
-                        var url = Lanravia.CommonMvc.GetWebUrl(webMode[channel.WebInfoId], "", channel.Url.Replace("{channelId}", channel.ID.ToString()));
+                        var url = Lanravia.CommonMvc.GetWebUrl(webInfos[channel.WebInfoId], "", channel.Url.Replace("{channelId}", channel.ID.ToString()));
                         if (!url.StartsWith(urlRoot) && !url.StartsWith("http://") && !url.StartsWith("https://"))
                         {
                             if (url.StartsWith("/"))
@@ -1366,9 +1366,9 @@ namespace Lanravia.Controllers
                         if (string.IsNullOrWhiteSpace(titleChannel))
                         {
                             titleChannel = channel.Title;
-                            if (!string.IsNullOrWhiteSpace(webMode[channel.WebInfoId]?.Title))
+                            if (!string.IsNullOrWhiteSpace(webInfos[channel.WebInfoId]?.Title))
                             {
-                                titleChannel += webMode[channel.WebInfoId]?.Title;
+                                titleChannel += webInfos[channel.WebInfoId]?.Title;
                             }
                         }
                         System.Data.DataRow dr = dtExport.NewRow();
@@ -1381,21 +1381,21 @@ namespace Lanravia.Controllers
 
             var channelDic = ChannelManager.GetAllChildIDUrlList();
             //信息
-            int page = 0;
+            int count = 0;
             System.Linq.Expressions.Expression<Func<Lanravia.Models.Article, bool>> expArticle = m => (m.Channel.WebInfo.ID > 0 && m.isShow && m.Channel.Url != m.Channel.ChildUrl);
             {
                 Dictionary<System.Linq.Expressions.Expression<Func<Lanravia.Models.Article, Object>>, bool> dicOrderBy = new Dictionary<System.Linq.Expressions.Expression<Func<Lanravia.Models.Article, Object>>, bool>();
                 dicOrderBy.Add((m => m.ID), false);
-                var modelList2 = ArticleManager.GetReceptionAllList(page, expArticle, dicOrderBy);
-                if (modelList2 != null)
+                var articles = ArticleManager.GetReceptionAllList(count, expArticle, dicOrderBy);
+                if (articles != null)
                 {
-                    foreach (var article in modelList2)
+                    foreach (var article in articles)
                     {
-                        if (!webMode.ContainsKey(article.Channel.WebInfoId))
+                        if (!webInfos.ContainsKey(article.Channel.WebInfoId))
                         {
-                            webMode.Add(article.Channel.WebInfoId, WebInfoManager.GetModelbyCacheId(article.Channel.WebInfoId));
+                            webInfos.Add(article.Channel.WebInfoId, WebInfoManager.GetModelbyCacheId(article.Channel.WebInfoId));
                         }
-                        var url = Lanravia.CommonMvc.GetWebUrl(webMode[article.Channel.WebInfoId], "", channelDic.GetStringValue(article.channelId).Replace("{channelId}", article.channelId.ToString()).Replace("{articleId}", article.ID.ToString()));
+                        var url = Lanravia.CommonMvc.GetWebUrl(webInfos[article.Channel.WebInfoId], "", channelDic.GetStringValue(article.channelId).Replace("{channelId}", article.channelId.ToString()).Replace("{articleId}", article.ID.ToString()));
                         if (!url.StartsWith(urlRoot) && !url.StartsWith("http://") && !url.StartsWith("https://"))
                         {
                             if (url.StartsWith("/"))
@@ -1411,9 +1411,9 @@ namespace Lanravia.Controllers
                         if (string.IsNullOrWhiteSpace(title))
                         {
                             title = article.title;
-                            if (!string.IsNullOrWhiteSpace(webMode[article.Channel.WebInfoId]?.Title))
+                            if (!string.IsNullOrWhiteSpace(webInfos[article.Channel.WebInfoId]?.Title))
                             {
-                                title += webMode[article.Channel.WebInfoId]?.Title;
+                                title += webInfos[article.Channel.WebInfoId]?.Title;
                             }
                         }
                         System.Data.DataRow dr = dtExport.NewRow();
@@ -1423,29 +1423,29 @@ namespace Lanravia.Controllers
                     }
                 }
             }
-            page = 0;
+            count = 0;
 
             System.Linq.Expressions.Expression<Func<Lanravia.Models.ArticleTag, bool>> expArticleTag = (m => m.ID > 0 && m.IsShow);
             {
                 Dictionary<System.Linq.Expressions.Expression<Func<Lanravia.Models.ArticleTag, Object>>, bool> dicOrderBy = new Dictionary<System.Linq.Expressions.Expression<Func<Lanravia.Models.ArticleTag, Object>>, bool>();
                 dicOrderBy.Add((m => m.ID), false);
-                var modelList3 = ArticleTagManager.GetReceptionAllList(page, expArticleTag, dicOrderBy);
-                var wmChannelDic = new Dictionary<long, Lanravia.Models.Channel>();
-                if (modelList3 != null)
+                var tags = ArticleTagManager.GetReceptionAllList(count, expArticleTag, dicOrderBy);
+                var tagChannels = new Dictionary<long, Lanravia.Models.Channel>();
+                if (tags != null)
                 {
-                    foreach (var article in modelList3)
+                    foreach (var tag in tags)
                     {
-                        if (!wmChannelDic.ContainsKey(article.WebInfoId))
+                        if (!tagChannels.ContainsKey(tag.WebInfoId))
                         {
-                            wmChannelDic[article.WebInfoId] = ArticleTagManager.GetTagChannel(article.WebInfoId);
+                            tagChannels[tag.WebInfoId] = ArticleTagManager.GetTagChannel(tag.WebInfoId);
                         }
-                        if (!webMode.ContainsKey(article.WebInfoId))
+                        if (!webInfos.ContainsKey(tag.WebInfoId))
                         {
-                            webMode.Add(article.WebInfoId, WebInfoManager.GetModelbyCacheId(article.WebInfoId));
+                            webInfos.Add(tag.WebInfoId, WebInfoManager.GetModelbyCacheId(tag.WebInfoId));
                         }
-                        if (webMode[article.WebInfoId] != null && wmChannelDic[article.WebInfoId] != null)
+                        if (webInfos[tag.WebInfoId] != null && tagChannels[tag.WebInfoId] != null)
                         {
-                            var url = Lanravia.CommonMvc.GetWebUrl(webMode[article.WebInfoId], "", ArticleTagManager.GetTagUrl(article.WebInfoId, article.ID));
+                            var url = Lanravia.CommonMvc.GetWebUrl(webInfos[tag.WebInfoId], "", ArticleTagManager.GetTagUrl(tag.WebInfoId, tag.ID));
                             if (!url.StartsWith(urlRoot) && !url.StartsWith("http://") && !url.StartsWith("https://"))
                             {
                                 if (url.StartsWith("/"))
@@ -1457,13 +1457,13 @@ namespace Lanravia.Controllers
                                     url = urlRoot + "/" + url;
                                 }
                             }
-                            var title = article.SeoTitle.Replace("{page}", "1");
+                            var title = tag.SeoTitle.Replace("{page}", "1");
                             if (string.IsNullOrWhiteSpace(title))
                             {
-                                title = article.Title;
-                                if (!string.IsNullOrWhiteSpace(webMode[article.WebInfoId]?.Title))
+                                title = tag.Title;
+                                if (!string.IsNullOrWhiteSpace(webInfos[tag.WebInfoId]?.Title))
                                 {
-                                    title += webMode[article.WebInfoId]?.Title;
+                                    title += webInfos[tag.WebInfoId]?.Title;
                                 }
                             }
                             System.Data.DataRow dr = dtExport.NewRow();
