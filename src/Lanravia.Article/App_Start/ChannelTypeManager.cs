@@ -72,11 +72,11 @@ namespace Lanravia
         /// <param name="routes"></param>
         public static void RegisterRoutes(System.Web.Routing.RouteCollection routes)
         {
-            var list = ChannelManager.GetAllChildList(0, 0, null, false, true);
+            var channelList = ChannelManager.GetAllChildList(0, 0, null, false, true);
 
-            if (list != null)
+            if (channelList != null)
             {
-                foreach (var li in list)
+                foreach (var li in channelList)
                 {
                     if (li.WebInfoChannelTypeId > 0)
                     {
@@ -86,18 +86,18 @@ namespace Lanravia
                     }
                 }
             }
-            var list2 = ArticleManager.GetAllList(0, m => m.customUrl != "");
-            if (list2 != null)
+            var customUrlArticles = ArticleManager.GetAllList(0, m => m.customUrl != "");
+            if (customUrlArticles != null)
             {
-                foreach (var li in list2)
+                foreach (var li in customUrlArticles)
                 {
                     if (!string.IsNullOrWhiteSpace(li.customUrl))
                     {
-                        var c = ChannelManager.GetModelbyCacheId(li.channelId);
-                        if (c != null)
+                        var channel = ChannelManager.GetModelbyCacheId(li.channelId);
+                        if (channel != null)
                         {
-                            Web.RouteConfigHelper.RouteUpdate(c.WebInfoId, c.ID,
-                            WebInfoChannelTypeManager.GetModelbyCacheId(c.WebInfoChannelTypeId),
+                            Web.RouteConfigHelper.RouteUpdate(channel.WebInfoId, channel.ID,
+                            WebInfoChannelTypeManager.GetModelbyCacheId(channel.WebInfoChannelTypeId),
                             li.ID, li.customUrl);
 
                         }

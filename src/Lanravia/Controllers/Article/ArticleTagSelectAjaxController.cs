@@ -64,7 +64,7 @@ namespace Lanravia
             /// 总数量
             /// </summary>
             long total = 0;
-            SetApiParams((HttpContext.Current?.Request.Params.ToString() ?? "").Split('&').FirstOrDefault(y => true) ?? "");
+            SetApiParams((HttpContext.Current?.Request.Params.ToString() ?? "").Split('&').FirstOrDefault() ?? "");
             /// <summary>
             /// 查询条件
             /// </summary>
