@@ -10,7 +10,7 @@ using Xunit;
 namespace Lanravia.Tests
 {
     /// <summary>
-    /// 供其他模块调用的插件（J18 站点复制、J19 上传存储更换）：在本进程中按那些模块的方式（AssemblyHelper 查找）调用，检查写入的数据
+    /// 供其他模块调用的插件（站点复制、上传存储更换）：在本进程中按那些模块的方式（AssemblyHelper 查找）调用，检查写入的数据
     /// </summary>
     public class HookTests
     {

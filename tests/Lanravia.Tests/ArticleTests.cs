@@ -15,7 +15,7 @@ namespace Lanravia.Tests
     /// <summary>
     /// 信息管理(列表、搜索排序分页、添加、修改、删除、复制、转移栏目、排序、置顶/首页/状态)、ajax下拉选择、推送搜索引擎收录
     /// </summary>
-    public class ArticleJobTests
+    public class ArticleTests
     {
         private const string Api = "api/" + SiteClient.AdminPath + "Article_ApiManager/";
         // 栏目类型：列表(Web/List)、单页(Web/About)、标签(Web/Tag)
@@ -70,7 +70,7 @@ namespace Lanravia.Tests
         /// 信息管理：列表页、添加页，添加、列表(本站和全部站点)、修改、删除；自定义地址是前台路由，改地址或删除后404
         /// </summary>
         [Fact]
-        public async Task ArticleJob_AddListEditDeleteAndCustomUrlRoute()
+        public async Task Article_AddListEditDeleteAndCustomUrlRoute()
         {
             using (var site = await SiteClient.SignedIn())
             {
@@ -100,7 +100,7 @@ namespace Lanravia.Tests
         /// 信息列表的搜索(栏目、标题、置顶、状态)、排序和分页
         /// </summary>
         [Fact]
-        public async Task ArticleJob_SearchSortAndPaging()
+        public async Task Article_SearchSortAndPaging()
         {
             using (var site = await SiteClient.SignedIn())
             {
@@ -125,7 +125,7 @@ namespace Lanravia.Tests
         /// 上移、下移、重置排序(反序)，置顶、首页推荐、显示开关
         /// </summary>
         [Fact]
-        public async Task ArticleJob_MoveResetOrderAndSwitches()
+        public async Task Article_MoveResetOrderAndSwitches()
         {
             using (var site = await SiteClient.SignedIn())
             {
@@ -157,7 +157,7 @@ namespace Lanravia.Tests
         /// 复制；转移到同类型的栏目，不可转移到其他类型的栏目
         /// </summary>
         [Fact]
-        public async Task ArticleJob_CopyAndMoveToAnotherChannel()
+        public async Task Article_CopyAndMoveToAnotherChannel()
         {
             using (var site = await SiteClient.SignedIn())
             {

@@ -11,9 +11,9 @@ using Xunit;
 namespace Lanravia.Tests
 {
     /// <summary>
-    /// J13 用户留言、J14 用户收藏：会员以种子会员的访问令牌调用前台接口，后台列表、查看、删除
+    /// 用户留言、用户收藏：会员以种子会员的访问令牌调用前台接口，后台列表、查看、删除
     /// </summary>
-    public class MemberJobTests
+    public class MemberTests
     {
         private const string MemberToken = "member-token-1";
         private const long MemberId = 1;
@@ -158,7 +158,7 @@ namespace Lanravia.Tests
         /// 出错：未登录（只允许会员留言的栏目、删除、收藏）、信息不存在、删除其他会员的留言和收藏；都不写数据
         /// </summary>
         [Fact]
-        public async Task MemberJobsRefuseWithoutMemberMissingArticleOrOthersRecords()
+        public async Task MemberApisRefuseWithoutMemberMissingArticleOrOthersRecords()
         {
             var article = AddArticle();
             long other = AddOtherMember();

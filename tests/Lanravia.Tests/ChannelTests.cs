@@ -15,7 +15,7 @@ namespace Lanravia.Tests
     /// <summary>
     /// 栏目管理(树形列表、添加、修改、删除、转移、状态)与子栏目管理，以及栏目地址的前台路由
     /// </summary>
-    public class ChannelJobTests
+    public class ChannelTests
     {
         private const string Api = "api/" + SiteClient.AdminPath + "Article_ApiManager/";
         // 栏目类型：空列表(Web/EmptyList，详情页不查信息)
@@ -68,7 +68,7 @@ namespace Lanravia.Tests
         /// 栏目管理：列表页和添加页(字段来自 ChannelConfig)，添加、修改、状态、删除
         /// </summary>
         [Fact]
-        public async Task ChannelJob_AddEditStatusDeleteFromTheAdminPages()
+        public async Task Channel_AddEditStatusDeleteFromTheAdminPages()
         {
             using (var site = await SiteClient.SignedIn())
             {
@@ -98,7 +98,7 @@ namespace Lanravia.Tests
         /// 子栏目管理：某类型栏目下的子栏目列表、添加、修改、删除
         /// </summary>
         [Fact]
-        public async Task ChannelSubJob_ListAddEditDelete()
+        public async Task SubChannel_ListAddEditDelete()
         {
             using (var site = await SiteClient.SignedIn())
             {

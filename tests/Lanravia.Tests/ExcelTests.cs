@@ -13,9 +13,9 @@ using Xunit;
 namespace Lanravia.Tests
 {
     /// <summary>
-    /// Excel 导入导出（jobs.md J2、J3、J5）：财务报表栏目类型 10086 的导入/导出、标签和关键词导出、全站链接导出
+    /// Excel 导入导出：财务报表栏目类型 10086 的导入/导出、标签和关键词导出、全站链接导出
     /// </summary>
-    public class ExcelJobTests
+    public class ExcelTests
     {
         const string Api = "api/admin/Article_ApiManager/";
         static readonly string[] Headers = { "項目", "營業收入", "營業毛利", "營業利益", "本期淨利", "歸屬母公司淨利", "營業毛利率", "營業利益率", "淨利率", "總資產", "流動資產", "非流動資產", "負債", "流動負債", "非流動負債", "股東權益", "營業活動現金流", "投資活動現金流", "籌資活動現金流", "現金股利(元)", "每股淨值(元)", "EPS(元)", "資產負債比率", "權益報酬率", "資產周轉率(次)", "發行股數" };
@@ -95,7 +95,7 @@ namespace Lanravia.Tests
         }
 
         /// <summary>
-        /// J2：列表有“导入财务数据”按钮；上传的工作簿的行成为所选栏目的信息
+        /// 列表有“导入财务数据”按钮；上传的工作簿的行成为所选栏目的信息
         /// </summary>
         [Fact]
         public async Task ImportWorkbookAddsArticlesToChosenChannel()
@@ -118,7 +118,7 @@ namespace Lanravia.Tests
         }
 
         /// <summary>
-        /// J3：信息列表 excel=true 经栏目类型的导出服务导出；标签、关键词列表导出
+        /// 信息列表 excel=true 经栏目类型的导出服务导出；标签、关键词列表导出
         /// </summary>
         [Fact]
         public async Task ListsExportToExcel()
@@ -154,7 +154,7 @@ namespace Lanravia.Tests
         }
 
         /// <summary>
-        /// J5：全站链接导出含栏目、信息和标签的地址与标题
+        /// 全站链接导出含栏目、信息和标签的地址与标题
         /// </summary>
         [Fact]
         public async Task ExportWebUrlListsChannelArticleAndTagUrls()

@@ -14,9 +14,9 @@ using Xunit;
 namespace Lanravia.Tests
 {
     /// <summary>
-    /// 后台：标签、关键词、信息参数及类型、附加信息及其字段、栏目链接及其字段（J10、J11、J12、J9、J8）
+    /// 后台：标签、关键词、信息参数及类型、附加信息及其字段、栏目链接及其字段
     /// </summary>
-    public class ContentConfigJobTests
+    public class ContentConfigTests
     {
         private static readonly string Key = Guid.NewGuid().ToString("N").Substring(0, 8);
 
