@@ -5,7 +5,7 @@ namespace Lanravia
     /// <summary>
     /// 字典的扩展方法
     /// </summary>
-    public static class DictionaryExds
+    public static class DictionaryExtensions
     {
         #region 根据key取值
         /// <summary>
