@@ -215,7 +215,7 @@ namespace Lanravia.MySystemData
             return ((IObjectContextAdapter)this).ObjectContext.CreateObjectSet<T>().EntitySet.ElementType;
         }
 
-        //条件 + 预处理；未给预处理时载入全部单个关联对象（相当于原来的延迟加载）
+        //条件 + 预处理；未给预处理时载入全部单个关联对象（代替已关闭的延迟加载）
         private IQueryable<T> Query<T>(Expression<Func<T, bool>> linqWhere, PreOperation<T> preOperation, bool include) where T : class
         {
             IQueryable<T> query = Set<T>().AsNoTracking();

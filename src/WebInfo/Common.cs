@@ -187,11 +187,11 @@ namespace Lanravia.Models
                     continue;
                 }
                 var flags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase;
-                var p1 = oldModel.GetType().GetProperty(item.name ?? "", flags);
-                var p2 = newModel.GetType().GetProperty(item.name ?? "", flags);
-                if (p1 != null && p2 != null && p1.CanWrite && p1.PropertyType.IsAssignableFrom(p2.PropertyType))
+                var oldProperty = oldModel.GetType().GetProperty(item.name ?? "", flags);
+                var newProperty = newModel.GetType().GetProperty(item.name ?? "", flags);
+                if (oldProperty != null && newProperty != null && oldProperty.CanWrite && oldProperty.PropertyType.IsAssignableFrom(newProperty.PropertyType))
                 {
-                    p1.SetValue(oldModel, p2.GetValue(newModel));
+                    oldProperty.SetValue(oldModel, newProperty.GetValue(newModel));
                 }
             }
         }
