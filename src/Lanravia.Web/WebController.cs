@@ -70,16 +70,16 @@ namespace Lanravia
                 WebModel.pageIndex = pageIndex;
             }
             WebModel.keyText = keyText;
-            Lanravia.Models.Article chaingeContent = Lanravia.BLL.ArticleManager.GetModelbyLid(channel.ID);
-            if (chaingeContent != null)
+            Lanravia.Models.Article content = Lanravia.BLL.ArticleManager.GetModelbyLid(channel.ID);
+            if (content != null)
             {
-                WebModel.articleId = chaingeContent.ID;
-                WebModel.Content = chaingeContent;
-                seoTitle = chaingeContent.seoTitle;
-                seoKeywords = chaingeContent.seoKeywords;
-                seoDescription = chaingeContent.seoDescription;
+                WebModel.articleId = content.ID;
+                WebModel.Content = content;
+                seoTitle = content.seoTitle;
+                seoKeywords = content.seoKeywords;
+                seoDescription = content.seoDescription;
                 //浏览量加1
-                Lanravia.BLL.ArticleManager.UpdateClicks(chaingeContent.ID);
+                Lanravia.BLL.ArticleManager.UpdateClicks(content.ID);
             }
             if (string.IsNullOrWhiteSpace(seoTitle))
             {
@@ -156,14 +156,14 @@ namespace Lanravia
                 WebModel.pageIndex = pageIndex;
             }
             WebModel.keyText = keyText;
-            Lanravia.Models.ArticleAbout chaingeContent = Lanravia.BLL.ArticleAboutManager.GetModelbyLid(channel.ID);
-            if (chaingeContent != null)
+            Lanravia.Models.ArticleAbout content = Lanravia.BLL.ArticleAboutManager.GetModelbyLid(channel.ID);
+            if (content != null)
             {
-                WebModel.articleId = chaingeContent.ID;
-                WebModel.Content = chaingeContent;
-                seoTitle = chaingeContent.seoTitle;
-                seoKeywords = chaingeContent.seoKeywords;
-                seoDescription = chaingeContent.seoDescription;
+                WebModel.articleId = content.ID;
+                WebModel.Content = content;
+                seoTitle = content.seoTitle;
+                seoKeywords = content.seoKeywords;
+                seoDescription = content.seoDescription;
             }
             if (string.IsNullOrWhiteSpace(seoTitle))
             {
@@ -572,16 +572,16 @@ namespace Lanravia
             WebModel.pageIndex = pageIndex;
             WebModel.keyText = keyText;
            
-            Lanravia.Models.Article chaingeContent = Lanravia.BLL.ArticleManager.GetModelbyId(articleId);
-            if (chaingeContent == null || !chaingeContent.isShow)
+            Lanravia.Models.Article content = Lanravia.BLL.ArticleManager.GetModelbyId(articleId);
+            if (content == null || !content.isShow)
             {
                 return CommonMvc.RedirectToNotFoundResult();
             }
-            if(chaingeContent.channelId!= channelId)
+            if(content.channelId!= channelId)
             {
-                if (Lanravia.BLL.ChannelManager.GetChannelChildUrl(chaingeContent.channelId)?.ToLower() != Lanravia.BLL.ChannelManager.GetChannelChildUrl(channelId)?.ToLower())
+                if (Lanravia.BLL.ChannelManager.GetChannelChildUrl(content.channelId)?.ToLower() != Lanravia.BLL.ChannelManager.GetChannelChildUrl(channelId)?.ToLower())
                 {
-                    var newChannel = Lanravia.BLL.ChannelManager.GetModelbyCacheId(chaingeContent.channelId);
+                    var newChannel = Lanravia.BLL.ChannelManager.GetModelbyCacheId(content.channelId);
                     if(newChannel==null)
                     {
                         return CommonMvc.RedirectToNotFoundResult();
@@ -592,26 +592,26 @@ namespace Lanravia
                     }
                     if (!string.IsNullOrWhiteSpace(newChannel.ChildUrl))
                     {
-                        return new RedirectResult(WebModel.GetWebUrl(newChannel.ChildUrl.Replace("{channelId}", "" + chaingeContent.channelId).Replace("{articleId}", "" + chaingeContent.ID)));
+                        return new RedirectResult(WebModel.GetWebUrl(newChannel.ChildUrl.Replace("{channelId}", "" + content.channelId).Replace("{articleId}", "" + content.ID)));
                     }
-                    return new RedirectResult(WebModel.GetWebUrl(newChannel.Url.Replace("{channelId}", "" + chaingeContent.channelId).Replace("{articleId}", "" + chaingeContent.ID)));
+                    return new RedirectResult(WebModel.GetWebUrl(newChannel.Url.Replace("{channelId}", "" + content.channelId).Replace("{articleId}", "" + content.ID)));
                 }
             }
             var webConfig = WebConfigManager.GetConfigByCache();
-            if (!string.IsNullOrWhiteSpace(chaingeContent.customUrl)&&!IPUrlHelper.GetCurrentPage().ToLower().Contains(chaingeContent.customUrl.ToLower()) && webConfig.CustomUrlRedirectMode != Lanravia.Enum.CustomUrlRedirectMode.不重定向)
+            if (!string.IsNullOrWhiteSpace(content.customUrl)&&!IPUrlHelper.GetCurrentPage().ToLower().Contains(content.customUrl.ToLower()) && webConfig.CustomUrlRedirectMode != Lanravia.Enum.CustomUrlRedirectMode.不重定向)
             {
-                return new RedirectResult(WebModel.GetWebUrl(chaingeContent.customUrl), webConfig.CustomUrlRedirectMode!= Lanravia.Enum.CustomUrlRedirectMode.短效重定向);
+                return new RedirectResult(WebModel.GetWebUrl(content.customUrl), webConfig.CustomUrlRedirectMode!= Lanravia.Enum.CustomUrlRedirectMode.短效重定向);
             }
-            WebModel.articleId = chaingeContent.ID;
-            chaingeContent.clicks =chaingeContent.clicks+1;
-            WebModel.Content = chaingeContent;
-            seoTitle = chaingeContent.seoTitle;
-            seoKeywords = chaingeContent.seoKeywords;
-            seoDescription = chaingeContent.seoDescription;
+            WebModel.articleId = content.ID;
+            content.clicks =content.clicks+1;
+            WebModel.Content = content;
+            seoTitle = content.seoTitle;
+            seoKeywords = content.seoKeywords;
+            seoDescription = content.seoDescription;
             //浏览量加1
-            Lanravia.BLL.ArticleManager.UpdateClicks(chaingeContent.ID);
+            Lanravia.BLL.ArticleManager.UpdateClicks(content.ID);
 
-            var channel = Lanravia.BLL.ChannelManager.GetModelbyCacheId(chaingeContent.channelId);
+            var channel = Lanravia.BLL.ChannelManager.GetModelbyCacheId(content.channelId);
             if (channel == null)
             {
                 return CommonMvc.RedirectToNotFoundResult();
@@ -626,7 +626,7 @@ namespace Lanravia
             {
                 return r.Value;
             }
-            WebModel.Title = chaingeContent.title;
+            WebModel.Title = content.title;
             StringBuilder scriptCss = new StringBuilder();
 
             WebModel.ScriptCss = new HtmlString(scriptCss.ToString());
@@ -773,16 +773,16 @@ namespace Lanravia
             WebModel.pageIndex = pageIndex;
             WebModel.keyText = keyText;
 
-            Lanravia.Models.Article chaingeContent = Lanravia.BLL.ArticleManager.GetModelbyId(articleId);
-            if (chaingeContent == null || !chaingeContent.isShow)
+            Lanravia.Models.Article content = Lanravia.BLL.ArticleManager.GetModelbyId(articleId);
+            if (content == null || !content.isShow)
             {
                 return CommonMvc.RedirectToNotFoundResult();
             }
-            if (chaingeContent.channelId != channelId)
+            if (content.channelId != channelId)
             {
-                if (Lanravia.BLL.ChannelManager.GetChannelChildUrl(chaingeContent.channelId)?.ToLower() != Lanravia.BLL.ChannelManager.GetChannelChildUrl(channelId)?.ToLower())
+                if (Lanravia.BLL.ChannelManager.GetChannelChildUrl(content.channelId)?.ToLower() != Lanravia.BLL.ChannelManager.GetChannelChildUrl(channelId)?.ToLower())
                 {
-                    var newChannel = Lanravia.BLL.ChannelManager.GetModelbyCacheId(chaingeContent.channelId);
+                    var newChannel = Lanravia.BLL.ChannelManager.GetModelbyCacheId(content.channelId);
                     if (newChannel == null)
                     {
                         return CommonMvc.RedirectToNotFoundResult();
@@ -793,26 +793,26 @@ namespace Lanravia
                     }
                     if (!string.IsNullOrWhiteSpace(newChannel.ChildUrl))
                     {
-                        return new RedirectResult(WebModel.GetWebUrl(newChannel.ChildUrl.Replace("{channelId}", "" + chaingeContent.channelId).Replace("{articleId}", "" + chaingeContent.ID)));
+                        return new RedirectResult(WebModel.GetWebUrl(newChannel.ChildUrl.Replace("{channelId}", "" + content.channelId).Replace("{articleId}", "" + content.ID)));
                     }
-                    return new RedirectResult(WebModel.GetWebUrl(newChannel.Url.Replace("{channelId}", "" + chaingeContent.channelId).Replace("{articleId}", "" + chaingeContent.ID)));
+                    return new RedirectResult(WebModel.GetWebUrl(newChannel.Url.Replace("{channelId}", "" + content.channelId).Replace("{articleId}", "" + content.ID)));
                 }
             }
             var webConfig = WebConfigManager.GetConfigByCache();
-            if (!string.IsNullOrWhiteSpace(chaingeContent.customUrl) && !IPUrlHelper.GetCurrentPage().ToLower().Contains(chaingeContent.customUrl.ToLower()) && webConfig.CustomUrlRedirectMode != Lanravia.Enum.CustomUrlRedirectMode.不重定向)
+            if (!string.IsNullOrWhiteSpace(content.customUrl) && !IPUrlHelper.GetCurrentPage().ToLower().Contains(content.customUrl.ToLower()) && webConfig.CustomUrlRedirectMode != Lanravia.Enum.CustomUrlRedirectMode.不重定向)
             {
-                return new RedirectResult(WebModel.GetWebUrl(chaingeContent.customUrl), webConfig.CustomUrlRedirectMode != Lanravia.Enum.CustomUrlRedirectMode.短效重定向);
+                return new RedirectResult(WebModel.GetWebUrl(content.customUrl), webConfig.CustomUrlRedirectMode != Lanravia.Enum.CustomUrlRedirectMode.短效重定向);
             }
-            WebModel.articleId = chaingeContent.ID;
-            chaingeContent.clicks = chaingeContent.clicks + 1;
-            WebModel.Content = chaingeContent;
-            seoTitle = chaingeContent.seoTitle;
-            seoKeywords = chaingeContent.seoKeywords;
-            seoDescription = chaingeContent.seoDescription;
+            WebModel.articleId = content.ID;
+            content.clicks = content.clicks + 1;
+            WebModel.Content = content;
+            seoTitle = content.seoTitle;
+            seoKeywords = content.seoKeywords;
+            seoDescription = content.seoDescription;
             //浏览量加1
-            Lanravia.BLL.ArticleManager.UpdateClicks(chaingeContent.ID);
+            Lanravia.BLL.ArticleManager.UpdateClicks(content.ID);
 
-            var channel = Lanravia.BLL.ChannelManager.GetModelbyCacheId(chaingeContent.channelId);
+            var channel = Lanravia.BLL.ChannelManager.GetModelbyCacheId(content.channelId);
             if (channel == null)
             {
                 return CommonMvc.RedirectToNotFoundResult();
@@ -827,7 +827,7 @@ namespace Lanravia
             {
                 return r.Value;
             }
-            WebModel.Title = chaingeContent.title;
+            WebModel.Title = content.title;
             StringBuilder scriptCss = new StringBuilder();
 
             WebModel.SetMeta(WebModel.Title, seoTitle.Replace("{page}", pageIndex.ToString()), seoKeywords, seoDescription);
@@ -838,7 +838,7 @@ namespace Lanravia
                 return CommonMvc.RedirectToNotFoundResult();
             }
 
-            var attachmentURL = chaingeContent.url;
+            var attachmentURL = content.url;
             if (!attachmentURL.ToLower().StartsWith(UploadHelper.LocalUpload.Domain)|| attachmentURL.ToLower().StartsWith("http://")|| attachmentURL.ToLower().StartsWith("https://")|| attachmentURL.ToLower().StartsWith("//"))
             {
                 return new RedirectResult(attachmentURL);
@@ -848,7 +848,7 @@ namespace Lanravia
             {
                 return CommonMvc.RedirectToNotFoundResult();
             }
-            var fileName = chaingeContent.title;
+            var fileName = content.title;
             var fileExtension = FileHelper.GetFileExtension(fileName);
             var attachmentExtension = FileHelper.GetFileExtension(attachmentURL);
             if (fileExtension != attachmentExtension)
@@ -969,7 +969,7 @@ namespace Lanravia
             }
             WebModel.keyText = keyText;
 
-            Lanravia.Models.ArticleTag chaingeContent = Lanravia.BLL.ArticleTagManager.GetModelbyId(articleId);
+            Lanravia.Models.ArticleTag content = Lanravia.BLL.ArticleTagManager.GetModelbyId(articleId);
           
             var channel =  Lanravia.BLL.ChannelManager.GetModelbyCacheId(channelId);
            
@@ -978,7 +978,7 @@ namespace Lanravia
             {
                 webInfoChannelType = Lanravia.BLL.WebInfoChannelTypeManager.GetModelbyCacheId(channel.WebInfoChannelTypeId);
             }
-            if (chaingeContent == null || !chaingeContent.IsShow || channel == null || !channel.Status) {
+            if (content == null || !content.IsShow || channel == null || !channel.Status) {
 
                 return new HttpNotFoundResult();
             }
@@ -987,21 +987,21 @@ namespace Lanravia
                 return new HttpNotFoundResult();
             }
            
-            WebModel.articleId = chaingeContent.ID;
-            chaingeContent.Clicks = chaingeContent.Clicks + 1;
-            WebModel.Content = chaingeContent;
-            seoTitle = chaingeContent.SeoTitle;
-            seoKeywords = chaingeContent.SeoKeywords;
-            seoDescription = chaingeContent.SeoDescription;
+            WebModel.articleId = content.ID;
+            content.Clicks = content.Clicks + 1;
+            WebModel.Content = content;
+            seoTitle = content.SeoTitle;
+            seoKeywords = content.SeoKeywords;
+            seoDescription = content.SeoDescription;
             //浏览量加1
-            Lanravia.BLL.ArticleTagManager.UpdateClicks(chaingeContent.ID);
+            Lanravia.BLL.ArticleTagManager.UpdateClicks(content.ID);
             WebModel.SetChannel(channel);
             var r = WebModel.SetLogin(channel.IsLogin);
             if (r.Key)
             {
                 return r.Value;
             }
-            WebModel.Title = chaingeContent.Title;
+            WebModel.Title = content.Title;
             StringBuilder scriptCss = new StringBuilder();
 
             WebModel.ScriptCss = new HtmlString(scriptCss.ToString());
