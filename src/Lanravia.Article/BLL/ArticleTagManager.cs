@@ -591,23 +591,23 @@ namespace Lanravia.BLL
                 return result;
             }
 
-            var rootUlr = Lanravia.Common.GetRootUrl() + "/";
+            var rootUrl = Lanravia.Common.GetRootUrl() + "/";
             List<string> list = tags.Select(x =>
             {
 
                 var url = GetTagUrl(webId, x.ID);
                 if (!string.IsNullOrWhiteSpace(url))
                 {
-                    var url2 = Lanravia.CommonMvc.GetChildUrl(Lanravia.CommonMvc.GetWebUrl(web, "", url), 0, x.ID);
-                    if (url2.ToLower().StartsWith("http://") || url2.ToLower().StartsWith("https://"))
+                    var webUrl = Lanravia.CommonMvc.GetChildUrl(Lanravia.CommonMvc.GetWebUrl(web, "", url), 0, x.ID);
+                    if (webUrl.ToLower().StartsWith("http://") || webUrl.ToLower().StartsWith("https://"))
                     {
-                        return url2;
+                        return webUrl;
                     }
-                    if (url2 == "javascript:void(0);")
+                    if (webUrl == "javascript:void(0);")
                     {
                         return "";
                     }
-                    return rootUlr + url2.TrimStart('/');
+                    return rootUrl + webUrl.TrimStart('/');
                 }
                 else
                 {
