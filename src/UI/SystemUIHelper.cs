@@ -139,15 +139,17 @@ namespace Lanravia
                     tip = item.onFocus;
                 }
                 var required = item.inputValidator != null && !item.inputValidator.Check("");
+                // 枚举字段的数值,查看与编辑都按它匹配选项
+                var enumValue = raw is System.Enum ? Convert.ToInt64(raw).ToString() : null;
                 html.Append("<div class=\"lr-item\"" + (item.display ? "" : " hidden") + "><label for=\"" + Attr(item.name) + "\">" + Html(title) + (required && !isView ? "<em>*</em>" : "") + "</label><div class=\"lr-input\">");
                 if (isView)
                 {
-                    html.Append("<div class=\"lr-view\" id=\"" + Attr(item.name) + "\">" + Html(GetOptions(param, raw is bool).FirstOrDefault(o => o.Item1 == value || raw is System.Enum && o.Item1 == Convert.ToInt64(raw).ToString())?.Item2 ?? value) + "</div>");
+                    html.Append("<div class=\"lr-view\" id=\"" + Attr(item.name) + "\">" + Html(GetOptions(param, raw is bool).FirstOrDefault(o => o.Item1 == value || o.Item1 == enumValue)?.Item2 ?? value) + "</div>");
                 }
                 else
                 {
                     var attrs = (required ? " required" : "") + (item.disable ? " disabled" : "") + (item.readOnly ? " readonly" : "") + (item.inputValidator != null && !item.inputValidator.IsNumber() && decimal.TryParse(item.inputValidator.max, out var max) && max < int.MaxValue ? " maxlength=\"" + item.inputValidator.max + "\"" : "");
-                    html.Append(Control(item.doNetControl, item.name, item.name, value, param, Translate(form.translate, item.onShow), title, attrs, raw is bool || property?.PropertyType == typeof(bool), false, raw is System.Enum ? Convert.ToInt64(raw).ToString() : null));
+                    html.Append(Control(item.doNetControl, item.name, item.name, value, param, Translate(form.translate, item.onShow), title, attrs, raw is bool || property?.PropertyType == typeof(bool), false, enumValue));
                     html.Append("<span class=\"lr-tip\">" + Html(Translate(form.translate, tip)) + "</span>");
                 }
                 html.Append("</div></div>");
